@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class Converter {
+
+	public Converter () {
+		
+	}
+
+	public static byte[] getByteArray (string st_Data) {
+		byte[] bt_ByteArray = System.Text.Encoding.UTF8.GetBytes (st_Data);
+		return bt_ByteArray;
+	}
+
+	public static string getString (byte[] bt_ByteArray) {
+		string st_Data = System.Text.Encoding.UTF8.GetString (bt_ByteArray);
+		return st_Data;
+	}
+
+	public static int ByteArrayToInt(byte[] bt_ByteArray){
+		if (System.BitConverter.IsLittleEndian)
+			System.Array.Reverse (bt_ByteArray);
+		
+		return System.BitConverter.ToInt32(bt_ByteArray, 0);
+	}
+
+	public static byte[] IntToByteArray(int it_Integer){
+		return System.BitConverter.GetBytes (it_Integer);
+	}
+
+	public static short ByteArrayToShort(byte[] bt_ByteArray){
+		if (System.BitConverter.IsLittleEndian)
+			System.Array.Reverse (bt_ByteArray);
+		
+		return System.BitConverter.ToInt16(bt_ByteArray, 0);
+	}
+
+	public static ushort ByteArrayToUShort(byte[] bt_ByteArray){
+		if (System.BitConverter.IsLittleEndian)
+			System.Array.Reverse (bt_ByteArray);
+
+		return System.BitConverter.ToUInt16 (bt_ByteArray, 0);
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using UE = UnityEngine;
+
+public class GPGSMng : Singleton<GPGSMng> {
+}

@@ -1,0 +1,547 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine.EventSystems;
+
+public partial class GoToWorkManager : MonoBehaviour {
+	public static bool bl_Run;//달리는 여부
+	public Text tx_Combo;//콤보 텍스트
+	public Text tx_BonusMoney;//보너스 돈 텍스트
+	public GameObject go_Rain;//비 프리팹
+	public GameObject go_Wind;//바람 프리팹
+	public GameObject go_Map;//맵 (ActiveSkill Type이 BonusMoney면 Active)
+	public GameObject go_Pause;//일시정지 버튼
+	public GameObject go_PauseRun;//일시정지 팝업
+	public GameObject go_Fever;//피버 (ActiveSkill Type이 BonusMoney면 비활성화)
+	public Transform tf_Characters;//유저, 적 캐릭터가 속한 Transform
+	public Transform tf_Grounds;//바닥 Prefab들이 속한 Transform
+	public Transform tf_Backgrounds;//배경 Prefab들이 속한 Transform
+	public Transform tf_Buildings;//건물 Prefab들이 속한 Transform
+	public Transform tf_Foregrounds;//전경 Prefab들이 속한 Transform
+	public Transform tf_Cars;//차 Prefab들이 속한 Transform
+	public Transform tf_Obstacles;//장애물 Prefab들이 속한 Transform
+	public Transform tf_BossGrounds;//보스 스테이지 바닥 Prefab들이 속한 Transform
+	public Transform tf_LineIndicators;//보스몬스터 감지 IndicatorPrefab들 속한  Transform
+	public Transform tf_GetBonusList;//보스 스테이지 시 보너스가 뿌려지는 올가미 (이제 없는 기능)
+	public Transform tf_BonusItems;//보너스 아이템 Prefab들이 속한 Transform
+	public Transform tf_BoxList;//보스 스테이지 결과 박스
+	public Transform tf_BossBuildings;//보스 스테이지 건물 Prefab들이 속한 Transform
+	public Transform tf_Items;//일반 아이템 Prefab들이 속한 Transform
+	public Transform tf_Colleagues;//동료, 가족 Prefab들이 속한 Transform
+	public Transform tf_Skill;//스킬 Prefab들이 속한 Transform -> 해당 게임에서 아이템파트가 지워졌기에 없는 기능
+	public RectTransform rt_Wind;//바람이 올 때 상단에 날아가는 아이템들
+	public Animator am_UI;//게임 상단에 Quiz가 나오는 Animation -> Quiz 대신 BonusTime이 뷰는 Animation.
+	public Image im_CountDown;//X배속 시 3,2,1 Count Image (2배속이기에 사용이 잘 없음)
+	public EventSystem eventSystem;
+	public Object oj_Dialog;//퀴즈 프리팹
+
+	private SaveData saveData;
+	private float fl_NextBonusManholeXPos;//보너스 스테이지에서 다음 맨홀 뿌려지는 X 위치
+	private int it_CurrentStage;//현재 스테이지
+	private float fl_FeverCount;//피버 게이지
+	private JObject jo_ResultData;//보스 스테이지 결과 Data
+	public static Params.WeatherSort weatherSort;//날씨
+	private Object oj_BonusSideWalk;//보스 스테이지 배경 (해당 Stage/MapData에 BonusSideWalk로 되어 있는 값이 오브젝트)
+	private Object oj_Box;//보스 스테이지 결과 박스 프리팹
+	public static UserControl userControl;//사용자 캐릭터 컨트롤러
+	private AudioControl audioControl;//오디오 컨트롤러
+	public static float fl_WindSpeed;//바람 스피드
+	private Params.AudioClip audioClip;//최근 재생된 AudioClip
+	private bool bl_Bonus;//보스 스테이지 진행 중
+	private bool bl_BonusFinish;//보스 스테이지 끝
+	private float fl_BonusOriginUserXPos;//보스 스테이지로 진입한 해당 스테이지 시작점
+	private int it_GetItemOpenCount;//얻을 아이템 중 오픈한 아이템 count
+	private DialogControl dc_Quiz;//퀴즈 프리팹
+	private StageData stageData;
+
+	public static GoToWorkManager goToWorkManager;
+
+	IEnumerator MakeBox() {
+		tf_BoxList.gameObject.SetActive(true);//Box 출현
+
+		it_GetItemOpenCount = 0;
+		//총 박스가 5개 이하
+		if (((JArray)jo_ResultData["ja_UserGetItemList"]).Count <= 5) {
+			for (int a = 0; a < ((JArray)jo_ResultData["ja_UserGetItemList"]).Count; a++) {
+				yield return new WaitForSeconds(.3f);
+				GameObject go_Box = Instantiate(oj_Box, tf_BoxList.GetChild(0)) as GameObject;
+				go_Box.GetComponent<BoxControl>().setData((int)jo_ResultData["ja_UserGetItemList"][a], delegate
+				{
+					it_GetItemOpenCount++;//얻을 아이템 Open
+					if (it_GetItemOpenCount == ((JArray)jo_ResultData["ja_UserGetItemList"]).Count) {//얻을 아이템을 모두 열었을 때
+						StartCoroutine("BoxFinish");
+					}
+				});
+				go_Box.transform.localPosition = new Vector2(-(((JArray)jo_ResultData["ja_UserGetItemList"]).Count - 1) * 125 + 250 * a, -75);
+			}
+		}
+		//총 박스가 5개 초과
+		else {
+			int it_TopCount = 0;//철창Parent 박스 위치
+			//박스 갯수가 짝수일 때
+			if (((JArray)jo_ResultData["ja_UserGetItemList"]).Count % 2 == 0) {
+				it_TopCount = ((JArray)jo_ResultData["ja_UserGetItemList"]).Count / 2;
+			}
+			//박수 갯수가 홀수일 때
+			else {
+				it_TopCount = ((JArray)jo_ResultData["ja_UserGetItemList"]).Count / 2 + 1;
+			}
+
+			for (int a = 0; a < it_TopCount; a++) {
+				yield return new WaitForSeconds(.3f);
+				GameObject go_Box = Instantiate(oj_Box, tf_BoxList.GetChild(0)) as GameObject;
+				go_Box.GetComponent<BoxControl>().setData((int)jo_ResultData["ja_UserGetItemList"][a], delegate
+				{
+					it_GetItemOpenCount++;//얻을 아이템 Open
+					if (it_GetItemOpenCount == ((JArray)jo_ResultData["ja_UserGetItemList"]).Count) {//얻을 아이템을 모두 열었을 때
+						StartCoroutine("BoxFinish");
+					}
+				});
+				go_Box.transform.localPosition = new Vector2(-(it_TopCount - 1) * 125 + 250 * a, 30);
+			}
+
+			for (int a = it_TopCount; a < ((JArray)jo_ResultData["ja_UserGetItemList"]).Count; a++) {
+				yield return new WaitForSeconds(.3f);
+				GameObject go_Box = Instantiate(oj_Box, tf_BoxList.GetChild(0)) as GameObject;
+				go_Box.GetComponent<BoxControl>().setData((int)jo_ResultData["ja_UserGetItemList"][a], delegate
+				{
+					it_GetItemOpenCount++;//얻을 아이템 Open
+					if (it_GetItemOpenCount == ((JArray)jo_ResultData["ja_UserGetItemList"]).Count) {//얻을 아이템을 모두 열었을 때
+						StartCoroutine("BoxFinish");
+					}
+				});
+				go_Box.transform.localPosition = new Vector2(-(((JArray)jo_ResultData["ja_UserGetItemList"]).Count - it_TopCount - 1) * 125 + 250 * (a - it_TopCount), -120);
+			}
+		}
+
+		tf_BoxList.GetComponent<Animator>().SetTrigger("ButtonUp");
+	}
+
+	IEnumerator FinishGoToWork() {
+		am_UI.SetTrigger("UIResultNewBoxFinish");
+		yield return new WaitForSeconds(.6f);
+		SceneManager.LoadScene("Main");
+	}
+
+	//모두 열기 Button 클릭
+	public void OnClickBoxAllOpen() {
+		audioControl.PlayButtonClick();
+
+		for (int a = 0; a < tf_BoxList.GetChild(0).childCount; a++) {//Box All Open
+			GameObject go_Box = tf_BoxList.GetChild(0).GetChild(a).gameObject;
+			go_Box.GetComponent<BoxControl>().OnClickItem();
+		}
+	}
+
+	//보스 스테이지 결과 Box 종료 시
+	public IEnumerator BoxFinish() {
+		yield return new WaitForSeconds(1.8f);
+		Finish();
+	}
+
+	//해당 스테이지 Game Over 시
+	public void Finish() {
+		audioControl.RemoveSourceAll();
+		//Quiz가 등장하지 않았다면
+		if (jo_ResultData != null && (int)jo_ResultData["it_Result"] == 1) {
+			//Asmodeus X1.0배속이 없는 경우
+			if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State2, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Asmodeus X2.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State2, false, 1, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Asmodeus X3.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State2, false, 2, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Belphegor X1.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State3, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Belphegor X2.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State6, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Belphegor X3.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State6, false, 2, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Belphegor X4.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State7, false, 1, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X1.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X2.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 1, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X3.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 2, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X4.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 4, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X5.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 5, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Valefor X6.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State10, false, 6, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Leviathan X1.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State11, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Leviathan X2.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State12, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Leviathan X3.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State14, false, 2, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Leviathan X4.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State14, false, 3, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Leviathan X5.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State14, false, 4, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Satan X1.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State15, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Satan X2.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State15, false, 1, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Satan X3.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State15, false, 2, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//Satan X4.0배속이 없는 경우
+			else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State15, false, 12, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//해당 스테이지가 Tutorial 및 Subway Start Stage가 아니고 Asmodeus 배속이 해제되지 않았을 때
+			else if (stageData.it_GameSort == 1 && (saveData.getUserDevilkingData().it_UserDevilkingRank != 2 || saveData.getUserDevilkingData().it_UserDevilkingEXE != 0)) {
+				audioControl.PlayBGM(Params.AudioClip.Main);
+				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
+				dc_Quiz = go_Dialog.GetComponent<DialogControl>();
+				dc_Quiz.SetData(DialogControl.DialogSort.AsmodeusQuiz, false, 0, delegate
+				{
+					StartCoroutine("FinishGoToWork");
+				});
+			}
+			//해당 스테이지가 Tutorial 및 Subway Start Stage일 때
+			else {
+				StartCoroutine("FinishGoToWork");
+			}
+		} else {
+			StartCoroutine("FinishGoToWork");
+		}
+	}
+
+	//홈 이동 Button
+	public void OnClickFinish() {
+		audioControl.PlayButtonClick();
+		Time.timeScale = 1f;
+		SceneManager.LoadScene("Main");
+	}
+
+	//일시정지 Button
+	public void PauseRun() {
+		//달리는 동안
+		if (bl_Run) {
+			audioControl.PlayButtonClick();
+			Time.timeScale = 0f;
+			go_PauseRun.SetActive(true);
+			go_Pause.SetActive(false);
+			im_CountDown.gameObject.SetActive(false);
+			setEnableMoveUp(false);
+			setEnableMoveDown(false);
+			audioClip = audioControl.getBaseAudioClip();
+			audioControl.StopBase();
+			audioControl.StopSub();
+			StopCoroutine("PauseCancelCountDown");
+		}
+	}
+
+	//이어서하기 Button
+	public void PauseRunCancel() {
+		//달리는 동안
+		if (bl_Run) {
+			audioControl.PlayButtonClick();
+			go_PauseRun.SetActive(false);
+			StartCoroutine("PauseCancelCountDown");
+			eventSystem.enabled = false;
+		}
+	}
+
+	IEnumerator PauseCancelCountDown() {
+		im_CountDown.gameObject.SetActive(true);
+		float fl_StartTime = Time.realtimeSinceStartup;
+		bool bl_CountDownSound = false;
+		im_CountDown.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
+
+		for (int a = 1; a < 5; a++) {
+			if (a == 4) {
+				im_CountDown.GetComponent<RectTransform>().localScale = new Vector2(2, 2);
+				audioControl.PlayBGM(audioClip);
+				im_CountDown.gameObject.SetActive(false);
+				eventSystem.enabled = true;
+				go_Pause.SetActive(true);
+				Time.timeScale = 1;
+				setEnableMoveUp(true);
+				setEnableMoveDown(true);
+			} else {
+				if (a == 2 && !bl_CountDownSound) {
+					bl_CountDownSound = true;
+					audioControl.SubPlayEffectSound(Params.AudioClip.CountDown);
+				}
+				im_CountDown.sprite = Resources.Load("Images/UIs/Icons/" + (4 - a), typeof(Sprite)) as Sprite;
+			}
+			while (Time.realtimeSinceStartup < fl_StartTime + a) {
+				yield return null;
+			}
+		}
+	}
+
+	//보스 스테이지 시작 시
+	IEnumerator BonusStage(bool bl_In) {
+		bl_Run = false;
+		setEnableMoveUp(false);
+		setEnableMoveDown(false);
+
+		if (!bl_In) {
+			bl_Bonus = false;
+			bl_BonusFinish = true;
+		}
+		userControl.StopRandomBox();
+		userControl.Stop(it_CurrentStage * stageData.it_MapCount * 20f);
+		am_UI.SetTrigger("UIBonusIn");
+		yield return new WaitForSeconds(.5f);
+		//Map Setting
+		tf_Backgrounds.gameObject.SetActive(!bl_In);
+		tf_Buildings.gameObject.SetActive(!bl_In);
+		tf_BossBuildings.gameObject.SetActive(bl_In);
+		tf_Cars.gameObject.SetActive(!bl_In);
+		tf_Characters.gameObject.SetActive(!bl_In);
+		tf_Colleagues.gameObject.SetActive(!bl_In);
+		tf_Foregrounds.gameObject.SetActive(!bl_In);
+		tf_Grounds.gameObject.SetActive(!bl_In);
+		tf_BossGrounds.gameObject.SetActive(bl_In);
+		tf_Items.gameObject.SetActive(!bl_In);
+		tf_Obstacles.gameObject.SetActive(!bl_In);
+		tf_LineIndicators.gameObject.SetActive(!bl_In);
+		go_Map.SetActive(!bl_In);
+		tf_BonusItems.gameObject.SetActive(bl_In);
+		tf_Skill.gameObject.SetActive(!bl_In);
+		tx_BonusMoney.gameObject.SetActive(bl_In);
+		tx_Combo.gameObject.SetActive(!bl_In);
+
+		if (bl_In) {
+			if (weatherSort == Params.WeatherSort.Rain) {
+				go_Rain.SetActive(false);
+				StopCoroutine("RainCircleControl");
+			} else if (weatherSort == Params.WeatherSort.Wind) {
+				go_Wind.SetActive(false);
+				rt_Wind.gameObject.SetActive(false);
+				StopCoroutine("WindControl");
+				fl_WindSpeed = 0;
+			}
+			tf_GetBonusList.gameObject.SetActive(false);
+			fl_NextBonusManholeXPos = 0;
+
+			fl_BonusOriginUserXPos = userControl.getXPos();
+			userControl.ChangeMapPos(0f);
+			BonusTimeChange();
+			go_Fever.SetActive(false);
+
+			for (int a = 0; a < 6; a++) {
+				GameObject go_Ground = Instantiate(oj_BonusSideWalk) as GameObject;
+				go_Ground.transform.SetParent(tf_BossGrounds);
+				go_Ground.transform.localPosition = new Vector3(a * 20, 0, 7.3f);
+			}
+		} else {
+			if (weatherSort == Params.WeatherSort.Rain) {
+				go_Rain.SetActive(true);
+				StartCoroutine("RainCircleControl");
+			} else if (weatherSort == Params.WeatherSort.Wind) {
+				go_Wind.SetActive(true);
+				rt_Wind.gameObject.SetActive(true);
+				StartCoroutine("WindControl");
+			}
+			userControl.ChangeMapPos(fl_BonusOriginUserXPos);
+			if (fl_FeverCount >= 100) {
+				go_Fever.SetActive(true);
+			}
+			RemoveChild(tf_BossGrounds);
+			RemoveChild(tf_BossBuildings);
+			RemoveChild(tf_BonusItems);
+		}
+
+		yield return null;
+
+		if (bl_In) {
+			audioControl.PlayBGM(Params.AudioClip.PlayOverTime);
+		} else {
+			audioControl.PlayBGM(Params.AudioClip.Play);
+		}
+
+		am_UI.SetTrigger("UIBonusInFinish");
+		yield return new WaitForSeconds(.5f);
+		//보스 스테이지 시작
+		if (bl_In) {
+			if (!PlayerPrefs.HasKey("BonusStageTutorial")) {
+				GameObject go_Dialog = Instantiate(goToWorkManager.oj_Dialog) as GameObject;
+				go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.BonusStage, false, 0, delegate
+				{
+					bl_Run = true;
+					goToWorkManager.setEnableMoveUp(true);
+					goToWorkManager.setEnableMoveDown(true);
+					PlayerPrefs.SetInt("BonusStageTutorial", 1);
+					bl_Bonus = true;
+					userControl.RunFever();
+				});
+			} else {
+				bl_Run = true;
+				setEnableMoveUp(true);
+				setEnableMoveDown(true);
+				bl_Bonus = true;
+				userControl.RunFever();
+			}
+		}
+		//일반 스테이지 시작
+		else {
+			bl_Run = true;
+			setEnableMoveUp(true);
+			setEnableMoveDown(true);
+			userControl.RunMiniFever();
+			userControl.FeverFull(fl_FeverCount >= 100);
+		}
+	}
+}
