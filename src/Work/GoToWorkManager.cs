@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using Newtonsoft.Json.Linq;
 
 public partial class GoToWorkManager : MonoBehaviour {
-    public static GoToWorkManager goToWorkManager = null;
 
     private IEnumerator RankUp()
     {

@@ -537,7 +537,7 @@ public class UserControl : MonoBehaviour
             }
             else if (col.tag == "Boss")
             {
-                if(col.GetComponent<BossControl>().getBossState() == Params.BossState.Ready)
+                if(col.GetComponent<BossControl>().getBossState() == Params.UnitState.Normal)
                 {
                     col.GetComponent<BossControl>().Crash();
                     if (unitState == Params.UnitState.Normal)
@@ -661,7 +661,7 @@ public class UserControl : MonoBehaviour
                     if (!manholeControl.isCrash())
                     {
                         manholeControl.Crash();
-                        if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
+                        if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
                         {
                             bl_Fly = true;
                             v2_CurrentSpeed.y = Params.v2_ManholeSpeed.y;
@@ -809,7 +809,7 @@ public class UserControl : MonoBehaviour
                 if (col.tag == "People")
                 {
                     PeopleControl peopleControl = col.GetComponent<PeopleControl>();
-                    if (peopleControl.getPeopleState() == Params.PeopleState.Run)
+                    if (peopleControl.getPeopleState() == Params.UnitState.Normal)
                     {
                         if (!peopleControl.isCrash())
                         {
@@ -1001,7 +1001,7 @@ public class UserControl : MonoBehaviour
                         if (!manholeControl.isCrash())
                         {
                             manholeControl.Crash();
-                            if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
+                            if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
                             {
                                 bl_Fly = true;
                                 onButtonActive(Params.ButtonActive.ActiveMoveOnly);
@@ -1144,7 +1144,7 @@ public class UserControl : MonoBehaviour
                     if (!manholeControl.isCrash())
                     {
                         manholeControl.Crash();
-                        if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
+                        if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
                         {
                             bl_Fly = true;
                             onButtonActive(Params.ButtonActive.ActiveMoveOnly);

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public partial class GoToWorkManager : MonoBehaviour
 {
-    public Object oj_Dialog;
 
     #region 로딩 이펙트
     /// <summary>

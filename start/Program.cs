@@ -1,0 +1,148 @@
+// The host's part: what Unity's player does for this game. It registers the scenes, starts the game server stand-in,
+// loads the first scene and runs the player loop on the typed commands call, set, wait, show and quit.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    // scene name -> the manager class that the scene holds (a scene whose manager is not in the build has only its roots)
+    static readonly string[,] scenes = {
+        { "Loading", "LoadingManager" }, { "Intro", "IntroManager" }, { "Main", "MainManager" },
+        { "Chr", "ChrManager" }, { "Chr2", "ChrManager" }, { "Profile", "ProfileManager" },
+        { "ComEdit", "ComEditManager" }, { "PrepareToWork", "PrepareToWorkManager" },
+        { "PrepareToPVE", "PrepareToPVEManager" }, { "RuleTheWorld", "RuleTheWorldManager" },
+        { "Ranking", "RankingManager" }, { "GoToWork", "GoToWorkManager" },
+    };
+
+    public static void Main()
+    {
+        Boot();
+        int it_Commands = 0;
+        string st_Line;
+        while (!EngineHost.QuitRequested && (st_Line = Console.ReadLine()) != null)
+        {
+            it_Commands++;
+            if (!Command(st_Line.Trim())) break;
+        }
+        if (it_Commands == 0)
+        {
+            EngineHost.Run(5f);
+            Show();
+        }
+        GameServer.Server.Stop();
+    }
+
+    public static void Boot()
+    {
+        for (int i = 0; i < scenes.GetLength(0); i++)
+            EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
+        int it_Port = GameServer.Server.Start(0);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + it_Port + "/");
+        EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
+        SceneManager.LoadScene("Loading");
+        EngineHost.Frame();
+    }
+
+    // one typed command; false ends the program
+    public static bool Command(string st_Line)
+    {
+        string[] st_Words = st_Line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (st_Words.Length == 0) return true;
+        string st_Rest = st_Words.Length > 1 ? st_Words[1] : "";
+        try
+        {
+            switch (st_Words[0])
+            {
+                case "call": Call(st_Rest); break;
+                case "set": Set(st_Rest); break;
+                case "wait": EngineHost.Run(float.Parse(st_Rest, System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "show": Show(); break;
+                case "quit": return false;
+                default: Console.WriteLine("commands: call <Class>.<Method> [args], set <object name> <text>, wait <seconds>, show, quit"); break;
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e is TargetInvocationException ? e.InnerException : e);
+        }
+        return !EngineHost.QuitRequested;
+    }
+
+    // what a button's onClick or an animation event does
+    static void Call(string st_Rest)
+    {
+        string[] st_Words = st_Rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        int it_Dot = st_Words[0].LastIndexOf('.');
+        string st_Class = st_Words[0].Substring(0, it_Dot), st_Method = st_Words[0].Substring(it_Dot + 1);
+        Component target = null;
+        foreach (GameObject go in Objects())
+            foreach (Component c in EngineHost.Components(go))
+                if (target == null && c.GetType().Name == st_Class) target = c;
+        if (target == null) { Console.WriteLine("no " + st_Class + " in the scene"); return; }
+        foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            if (method.Name != st_Method || parameters.Length != st_Words.Length - 1) continue;
+            object[] args = new object[parameters.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type type = parameters[i].ParameterType;
+                args[i] = type.IsEnum ? Enum.Parse(type, st_Words[i + 1]) : Convert.ChangeType(st_Words[i + 1], type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            method.Invoke(target, args);
+            return;
+        }
+        Console.WriteLine("no " + st_Class + "." + st_Method + " with " + (st_Words.Length - 1) + " arguments");
+    }
+
+    // types into an InputField or sets a Toggle, as a touch would
+    static void Set(string st_Rest)
+    {
+        string[] st_Words = st_Rest.Split(' ', 2);
+        string st_Text = st_Words.Length > 1 ? st_Words[1] : "";
+        foreach (GameObject go in Objects())
+        {
+            if (go.name != st_Words[0]) continue;
+            foreach (Component c in EngineHost.Components(go))
+            {
+                if (c is InputField inputField) { inputField.text = st_Text; return; }
+                if (c is Toggle toggle) { toggle.isOn = bool.Parse(st_Text); return; }
+            }
+        }
+        Console.WriteLine("no InputField or Toggle named " + st_Words[0]);
+    }
+
+    // what the screen shows: the scene's name and every active Text
+    public static void Show()
+    {
+        Console.WriteLine("[" + SceneManager.GetActiveScene().name + "]");
+        foreach (GameObject go in Objects())
+            foreach (Component c in EngineHost.Components(go))
+                if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
+                    Console.WriteLine(Path(go.transform) + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
+    }
+
+    static string Path(Transform tf)
+    {
+        return tf.parent == null ? tf.gameObject.name : Path(tf.parent) + "/" + tf.gameObject.name;
+    }
+
+    // the active objects of the running game, depth first
+    static IEnumerable<GameObject> Objects()
+    {
+        var stack = new Stack<GameObject>();
+        List<GameObject> roots = new List<GameObject>(EngineHost.Roots);
+        for (int i = roots.Count - 1; i >= 0; i--) stack.Push(roots[i]);
+        while (stack.Count > 0)
+        {
+            GameObject go = stack.Pop();
+            if (go == null || !go.activeSelf) continue;
+            yield return go;
+            for (int i = go.transform.childCount - 1; i >= 0; i--) stack.Push(go.transform.GetChild(i).gameObject);
+        }
+    }
+}
