@@ -18,6 +18,8 @@ public static class Program
         { "Ranking", "RankingManager" }, { "GoToWork", "GoToWorkManager" },
     };
 
+    public static readonly GameServer.Server Server = new GameServer.Server();
+
     public static void Main()
     {
         Boot();
@@ -33,16 +35,19 @@ public static class Program
             EngineHost.Run(5f);
             Show();
         }
-        GameServer.Server.Stop();
+        Server.Stop();
     }
 
     public static void Boot()
     {
         for (int i = 0; i < scenes.GetLength(0); i++)
             EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
-        int it_Port = GameServer.Server.Start(0);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + it_Port + "/");
-        EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
+        if (Server.Port == 0)
+        {
+            Server.Start(0);
+            EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
+        }
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         SceneManager.LoadScene("Loading");
         EngineHost.Frame();
     }
@@ -99,7 +104,7 @@ public static class Program
         Console.WriteLine("no " + st_Class + "." + st_Method + " with " + (st_Words.Length - 1) + " arguments");
     }
 
-    // types into an InputField or sets a Toggle, as a touch would
+    // types into an InputField (or the Text that shows what is typed) or sets a Toggle, as a touch would
     static void Set(string st_Rest)
     {
         string[] st_Words = st_Rest.Split(' ', 2);
@@ -112,18 +117,27 @@ public static class Program
                 if (c is InputField inputField) { inputField.text = st_Text; return; }
                 if (c is Toggle toggle) { toggle.isOn = bool.Parse(st_Text); return; }
             }
+            foreach (Component c in EngineHost.Components(go))
+                if (c is Text text) { text.text = st_Text; return; }
         }
-        Console.WriteLine("no InputField or Toggle named " + st_Words[0]);
+        Console.WriteLine("no InputField, Toggle or Text named " + st_Words[0]);
     }
 
     // what the screen shows: the scene's name and every active Text
     public static void Show()
     {
         Console.WriteLine("[" + SceneManager.GetActiveScene().name + "]");
+        foreach (string st_Line in Screen()) Console.WriteLine(st_Line);
+    }
+
+    public static List<string> Screen()
+    {
+        List<string> lines = new List<string>();
         foreach (GameObject go in Objects())
             foreach (Component c in EngineHost.Components(go))
                 if (c is Text text && text.enabled && !string.IsNullOrEmpty(text.text))
-                    Console.WriteLine(Path(go.transform) + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
+                    lines.Add(Path(go.transform) + ": " + text.text.Replace("\r", "").Replace("\n", " / "));
+        return lines;
     }
 
     static string Path(Transform tf)

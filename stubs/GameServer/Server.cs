@@ -49,6 +49,9 @@ namespace GameServer
             listener.Close();
         }
 
+        // the code a name answers with from now on, as a test's own call sets it (e.g. "NO REGISTRATION" for a new player)
+        public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
+
         private async Task Listen()
         {
             while (true)
@@ -67,7 +70,7 @@ namespace GameServer
             Console.WriteLine("[GameServer] " + name + " " + string.Join(" ", form.Select(f => f.Key + "=" + f.Value)));
 
             JObject data = samples[name] as JObject;
-            string code = "OK";
+            string code = Codes.TryGetValue(name, out string set) ? set : "OK";
             if (data == null)
             {
                 context.Response.StatusCode = 404;

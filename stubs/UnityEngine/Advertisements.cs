@@ -26,10 +26,9 @@ namespace UnityEngine.Advertisements
             // the result comes when the ad has ended: on the next frame
             if (runner == null)
             {
-                GameObject go = new GameObject();
-                go.name = "Advertisement";
+                GameObject go = new GameObject("Advertisement");
                 Object.DontDestroyOnLoad(go);
-                runner = (Runner)go.AddComponent(typeof(Runner));
+                runner = go.AddComponent<Runner>();
             }
             runner.pending.Add(showOptions.resultCallback);
         }

@@ -3,7 +3,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => enabled && gameObject.activeSelf;
+        public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
     }
 
     public class EventSystem : UIBehaviour { }

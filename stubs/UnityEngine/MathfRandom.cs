@@ -29,7 +29,7 @@ namespace UnityEngine
 
     public class Debug
     {
-        public static void Log(object message) => Console.Error.WriteLine(message);
+        public static void Log(object message) => Console.WriteLine(message);
     }
 
     public sealed class Screen

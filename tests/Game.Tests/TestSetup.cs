@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine, PlayerPrefs and the settings are process-wide: tests run one at a time.
@@ -17,5 +18,29 @@ public static class TestSetup
         EngineHost.Reset();
         SceneTransport.Initialize();
         return st_Path;
+    }
+
+    // the game as the host starts it (the game server stand-in, the Loading scene), run until it shows that scene
+    public static T BootTo<T>(string st_Scene, float fl_Seconds = 10f) where T : Component
+    {
+        FreshGame();
+        Program.Boot();
+        RunUntil(() => SceneManager.GetActiveScene().name == st_Scene, fl_Seconds);
+        EngineHost.Frame();
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    // runs the player loop until the condition holds (or the time is up)
+    public static void RunUntil(Func<bool> condition, float fl_Seconds = 10f)
+    {
+        for (float fl_Time = 0f; fl_Time < fl_Seconds && !condition(); fl_Time += 0.02f)
+            EngineHost.Frame();
+        Assert.True(condition());
+    }
+
+    // whether the screen shows this text (an active Text holds it), as the host's show prints it
+    public static bool Shows(string st_Text)
+    {
+        return Program.Screen().Exists(st_Line => st_Line.Contains(st_Text));
     }
 }

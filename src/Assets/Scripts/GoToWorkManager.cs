@@ -57,6 +57,145 @@ public partial class GoToWorkManager : MonoBehaviour {
 	private int it_GetItemOpenCount;//얻을 아이템 중 오픈한 아이템 count
 	private DialogControl dc_Quiz;//퀴즈 프리팹
 	private StageData stageData;
+	public Text tx_Time;//남은 시간 텍스트
+	public Text tx_Name;//캐릭터 이름 텍스트
+	public Text tx_Loading;//로딩 안내 텍스트
+	public Text tx_StageLevel;//스테이지 레벨 텍스트
+	public Text tx_AreaWarning;//구역 경고 텍스트
+	public Text tx_GameName;//결과 제목 텍스트
+	public Text tx_Result;//결과 텍스트
+	public Image im_LoadingGage;//로딩 게이지
+	public Image im_LoadingBackground;//로딩 배경
+	public Image im_WeatherIndicator;//날씨 표시
+	public Image im_ChrIcon;//캐릭터 아이콘
+	public Image im_MapIcon;//맵 위 캐릭터 아이콘
+	public Image im_PVEIcon;//경쟁전 맵 위 캐릭터 아이콘
+	public Image im_MapGage;//맵 진행 게이지
+	public Image im_FanArt;//로딩 팬아트
+	public Image im_BossHPImage;//보스 HP 아이콘
+	public Image im_BossHPGage;//보스 HP 게이지
+	public Image im_Result;//결과 틀
+	public Image im_ResultText;//결과 글자
+	public GameObject go_Loading;//로딩 화면
+	public GameObject go_LoadingInfo;//로딩 화면 내 정보
+	public GameObject go_LoadingVS;//경쟁전 로딩 VS
+	public GameObject go_FanArt;//로딩 팬아트
+	public GameObject go_PVEMap;//경쟁전 맵 (경쟁전에서만 Active)
+	public GameObject go_StageStart;//스테이지 시작 표시
+	public GameObject go_FeverFull;//피버 게이지 가득 참 표시
+	public GameObject go_BlockButton;//튜토리얼 차단 버튼
+	public GameObject go_LineIndicatorUser;//유저 라인 표시
+	public GameObject go_Result;//결과
+	public GameObject go_PVEResult;//경쟁전 결과
+	public GameObject go_ResultGage;//결과 게이지
+	public GameObject go_LevelUp;//회사 레벨업 팝업
+	public GameObject go_LevelUpFlower;//레벨업 꽃가루
+	public GameObject go_LevelupGage;//레벨업 게이지
+	public GameObject go_Coin;//코인 효과
+	public Transform tf_MoveUp;//위로 이동 버튼
+	public Transform tf_MoveDown;//아래로 이동 버튼
+	public Transform tf_Block;//튜토리얼 가림막
+	public Transform tf_FeverGage;//피버 게이지
+	public Transform tf_MyData;//로딩 화면 내 능력치
+	public Transform[] tf_YourDataList;//경쟁전 상대 능력치
+	public Transform tf_IconList;//천족의 회사 다음 캐릭터 아이콘들
+	public Transform tf_LineIndicator2;//유저 라인 표시 바닥
+	public Transform tf_NightLight;//밤 가로등 Prefab들이 속한 Transform
+	public Transform tf_Projectile;//보스 발사체가 속한 Transform
+	public Transform tf_ResultNew;//결과 화면
+	public Transform tf_PVEResult;//경쟁전 결과 화면
+	public RectTransform rt_Map;//맵 위 유저 위치
+	public RectTransform rt_MapEnermy;//맵 위 낙석 위치
+	public RectTransform rt_LevelupGageIcon;//레벨업 게이지 아이콘
+	public Animator am_MapHP;//맵이 보스 HP로 바뀌는 Animation
+	public ParticleSystem ps_CountDownStart;//시작 카운트 효과
+	public Light SunLight;//햇빛 (비 올 때 색 변경, 밤이면 비활성화)
+
+	private WWWHelper wwwHelper;
+	private ADsControl adsControl;//타임머신 광고
+	private EnermyControl[] EnermyControlList;//경쟁전 상대 캐릭터 컨트롤러
+	private DraculaControl draculaControl;//드라큘라 컨트롤러
+	private PeopleControl pc_Before;//마지막에 생성된 사람
+	private PeopleControl pc_Bulldozer;//마지막에 생성된 불도저
+	private PeopleControl pc_Bycircle;//마지막에 생성된 자전거
+	private PeopleControl pc_Animal;//마지막에 생성된 동물
+	private MonsterControl mc_Before;//마지막에 생성된 몬스터
+	private Transform tf_FirstBycircle;//처음 생성된 자전거 (튜토리얼)
+	private Transform tf_FirstCat;//처음 생성된 고양이 (튜토리얼)
+	private Transform tf_FirstConstructionObstacle;//처음 생성된 공사장 장애물 (튜토리얼)
+	private Object oj_BuffItem;//버프 아이템 프리팹
+	private Object oj_Manhole;//맨홀 프리팹
+	private Object oj_BonusManhole;//보너스 스테이지 맨홀 프리팹
+	private Object oj_FallingRock;//낙석 프리팹
+	private Object oj_Rock;//바위 프리팹
+	private Object oj_Tunnel;//터널 프리팹
+	private Object oj_TouchHit;//터치 효과 프리팹
+	private Object oj_Bycircle;//자전거 프리팹
+	private Object oj_Bulldozer;//불도저 프리팹
+	private Object oj_Construction;//공사장 건물 프리팹
+	private Object oj_ConstructionObstacle;//공사장 장애물 프리팹
+	private Object oj_CatObstacle;//고양이 장애물 프리팹
+	private Object oj_Column;//지하철 기둥 프리팹
+	private Object oj_TimeMachine;//시간 기계 프리팹
+	private Object oj_RandomBox;//랜덤 상자 프리팹
+	private Object oj_GetItem;//아이템 상자 프리팹
+	private Object oj_Bonus;//보너스 프리팹
+	private Object oj_Money;//돈 프리팹
+	private Object oj_Skill6Effect;//스킬 6 효과 프리팹
+	private Object oj_Skill7Effect;//스킬 7 효과 프리팹
+	private Object oj_SideWalk;//인도 프리팹
+	private Object oj_SideWalk2;//인도 2 프리팹
+	private Object oj_SideWalkNight;//밤 인도 프리팹
+	private Object oj_CrossWalk;//횡단보도 프리팹
+	private Object oj_CrossWalkNight;//밤 횡단보도 프리팹
+	private Object oj_SubwayWalk;//지하철 바닥 프리팹
+	private Object oj_SubwayIn;//지하철 입구 프리팹
+	private Object oj_SubwayOut;//지하철 출구 프리팹
+	private Object oj_BBCompanyIn;//회사 입구 프리팹
+	private Object oj_BBCompanyOut;//회사 출구 프리팹
+	private Object oj_TicketBarrier;//개찰구 프리팹
+	private Object oj_BossSideWalk;//보스 스테이지 인도 프리팹
+	private Object oj_MonsterGroup;//경쟁전 몬스터 무리 프리팹
+	private Object oj_SpotLight;//밤 가로등 프리팹
+	private Object[] oj_PeapleList;//사람 프리팹들
+	private Object[] oj_AnimalList;//동물 프리팹들
+	private Object[] oj_MonsterList;//몬스터 프리팹들
+	private Object[] oj_BuildingList;//건물 프리팹들
+	private Object[] oj_BossBuildingList;//보스 스테이지 건물 프리팹들
+	private Object[] oj_TreeList;//나무 프리팹들
+	private Object[] oj_CarList;//차 프리팹들
+	private Object[] oj_SmallCarList;//작은 차 프리팹들
+	private ArrayList al_DiffStageList;//나올 수 있는 스테이지
+	private ArrayList al_DiffAreaList;//나올 수 있는 구역
+	private ArrayList al_AngelObstacleList;//천족의 회사 장애물
+	private ArrayList al_BonusMoneyList;//보너스 스테이지 맨홀 라인
+	private ArrayList al_TimeMachineList;//시간 기계
+	private float[] fl_GetItemPosList;//아이템 상자 X 위치
+	private float fl_NextMonholeXPos;//다음 맨홀 X 위치
+	private float fl_NextMoneyXPos;//보너스 스테이지에서 다음 돈 X 위치
+	private float fl_TimeMachineXPos;//다음 시간 기계 X 위치
+	private float fl_TunnelXPos;//터널 X 위치
+	private float fl_BeforeRockPos;//마지막 낙석 X 위치
+	private float fl_BeforeRockTime;//마지막 낙석 시간
+	private float fl_CameraFinishXPos;//카메라가 멈추는 X 위치
+	private int it_UserTutorialSort;//튜토리얼 순서
+	private int it_TimeMachineCount;//얻은 시간 기계 수
+	private int it_TimeUpIndex;//시간 종료 경고 순서
+	private int it_TunnelMapPos;//터널이 나오는 스테이지
+	private int it_BonusManholeIndex;//보너스 스테이지 맨홀 순서
+	private int it_HitMonsterCount;//잡은 몬스터 수
+	private int it_CatchUserChrIdx;//잡은 캐릭터
+	private int it_BossHP;//보스 HP
+	private bool bl_Start;//첫 스테이지 시작 여부
+	private bool bl_Night;//밤 여부
+	private bool bl_Fever;//피버 버튼 사용 가능
+	private bool bl_TimeMachineUse;//타임머신 티켓 사용 여부
+	private bool bl_AddTimeMachine;//광고 타임머신 사용 여부
+	private bool bl_FinishCountDown;//끝나기 전 카운트 여부
+	private bool bl_Tutorial1Manhole;//맨홀 튜토리얼 여부
+	private bool bl_FirstBycircle = true;//자전거 튜토리얼 전
+	private bool bl_FirstCat = true;//고양이 튜토리얼 전
+	private bool bl_FirstConstructionObstacle = true;//공사장 장애물 튜토리얼 전
 
 	public static GoToWorkManager goToWorkManager;
 

@@ -38,6 +38,7 @@ public partial class DialogControl : MonoBehaviour
     private enum DialogAction                                   // 대화 동작 항목
     {
         Initial = 0,
+        None = Initial,                                         // 동작 없음
         Appear,                                                 // 나타남
         Disappear,                                              // 사라짐
         Change,                                                 // 변경

@@ -129,7 +129,7 @@ public partial class DialogControl : MonoBehaviour
             {
                 if (st_Url != null)
                     WWWHelper.Instance.post(st_Url, null, true, wwwForm);
-                nextWork = NextWork.None;
+                nextWork = null;
                 Finish();
             }
             else if (dialogSort == DialogSort.State15 && (it_Sort == 8 || it_Sort == 9))
@@ -138,7 +138,7 @@ public partial class DialogControl : MonoBehaviour
             {
                 if (st_Url != null)
                     WWWHelper.Instance.post(st_Url, null, true, wwwForm);
-                nextWork = NextWork.None;
+                nextWork = null;
                 Finish();
             }
             else if (dialogSort == DialogSort.AsmodeusQuiz && it_Sort < 2)

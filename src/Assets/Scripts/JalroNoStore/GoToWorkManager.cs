@@ -3,6 +3,81 @@ using UnityEngine.UI;
 using Newtonsoft.Json;
 
 public partial class GoToWorkManager : MonoBehaviour {
+	void Awake () {
+		goToWorkManager = this;
+		bl_Run = false;
+
+		//타임머신 광고
+		GameObject go_ADs = Instantiate (Resources.Load (Params.st_ADsControl), GameObject.Find ("UI").transform) as GameObject;
+		adsControl = go_ADs.GetComponent<ADsControl> ();
+		ADsControl.OnEmpty onADTimeMachine = delegate () {
+			audioControl.SubPlayEffectSound (Params.AudioClip.TimeMachineUse);
+			bl_AddTimeMachine = true;
+			fl_Time += 10;
+			go_Pause.SetActive (true);
+			bl_Run = true;
+			if (bossControl != null) {
+				bossControl.Run ();
+			}
+			setEnableMoveUp (true);
+			setEnableMoveDown (true);
+			go_PauseRun.SetActive (false);
+			userControl.SetInvincible (1f);
+		};
+		adsControl.Initialize (ADsControl.ADSort.TimeMachine, delegate () {
+		}, delegate () {
+		}, delegate (bool bl_Finish) {
+			onADTimeMachine ();
+		}, delegate () {
+			GameObject go_Popup = Instantiate (Resources.Load ("Prefabs/UIs/Popup")) as GameObject;
+			go_Popup.GetComponent<PopupControl> ().setData (PopupControl.Mode.NoClose, GameObject.Find ("UI").transform, "타임 머신", "대기 중인 광고가 모두 소진되었습니다\r\n타임머신을 바로 작동합니다", "확인");
+			go_Popup.GetComponent<PopupControl> ().setOnClickAction (delegate () {
+				onADTimeMachine ();
+			});
+		});
+	}
+
+	void Start () {
+		saveData = SaveData.Instance ();
+
+		//PrepareToWork, PrepareToPVE, Main 에서 넘겨준 스테이지 정보
+		object oj_StageData;
+		SceneTransport.getObject ("StageData", out oj_StageData);
+		stageData = (StageData)oj_StageData;
+		gameSort = (Params.GameSort)stageData.it_GameSort;
+		weatherSort = (Params.WeatherSort)stageData.it_WeatherSort;
+		fl_Time = stageData.fl_StartTime;
+		fl_TimeMachineXPos = stageData.fl_FirstTimeMachinePosX;
+		it_CatchUserChrIdx = stageData.it_CatchUserChrIdx;
+
+		en_StageList = new Params.Stage[3];
+		it_GetBonusList = new int[3];
+		al_ColleagueList = new System.Collections.ArrayList ();
+		al_AngelObstacleList = new System.Collections.ArrayList ();
+		al_BonusMoneyList = new System.Collections.ArrayList ();
+		al_TimeMachineList = new System.Collections.ArrayList ();
+		bl_TunnelTutorial = PlayerPrefs.HasKey ("TunnelTutorial");
+		bl_RandomBoxTutorial = PlayerPrefs.HasKey ("ItemBoxTutorial");
+		v2_ScreenSize = GameObject.Find ("UI").GetComponent<RectTransform> ().sizeDelta;
+
+		GameObject go_Audio = GameObject.Find ("Audio(Clone)");
+		if (go_Audio == null) {
+			go_Audio = Instantiate (Resources.Load ("Prefabs/UIs/Audio")) as GameObject;
+			audioControl = go_Audio.GetComponent<AudioControl> ();
+			audioControl.DontDestory ();
+		} else {
+			audioControl = go_Audio.GetComponent<AudioControl> ();
+		}
+
+		wwwHelper = WWWHelper.Instance;
+		wwwHelper.OnHttpRequest += new WWWHelper.HttpRequest (OnHttpRequest);
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+
+		//로딩 화면, 리소스 로딩 후 스테이지 생성
+		setLoadingData ();
+		StartCoroutine ("Loading");
+	}
+
 	public void setLoadingData () {
 		go_PVEMap.SetActive (gameSort == Params.GameSort.Versus);
 		go_Map.SetActive (gameSort != Params.GameSort.Versus);

@@ -712,7 +712,7 @@ public partial class DialogControl : MonoBehaviour
     /// <param name="dialogSort">대화 타입</param>
     /// <param name="bl_Block">전투 상황 여부</param>
     /// <param name="it_Sort">대화 설정 순번</param>
-    public void SetData(DialogSort dialogSort, bool bl_Block, int it_Sort, NextWork nextWork)
+    public void SetData(DialogSort dialogSort, bool bl_Block, int it_Sort, NextWork nextWork = null)
     {
         this.bl_Block = bl_Block;
         this.nextWork = nextWork;

@@ -929,6 +929,10 @@ public class SaveData
 
     void NoUserData()
     {
+        if (userData == null && SceneManager.GetActiveScene().name != "Loading")
+        {
+            SceneManager.LoadScene("Loading");
+        }
     }
 
     /// <summary>

@@ -323,6 +323,17 @@ public partial class GoToWorkManager : MonoBehaviour {
 		adsControl.Show ();
 	}
 
+	//달리기가 끝나면 버튼들을 끄고 일시정지, 연타 버튼을 닫는다
+	void FinishButtons()
+	{
+		setEnableMoveUp(false);
+		setEnableMoveDown(false);
+		setEnableSkill(false);
+		setEnableFever(false);
+		go_Pause.SetActive(false);
+		go_HitRepeat.SetActive(false);
+	}
+
 	void BonusTimeChange()
 	{
 		StringBuilder sb = new StringBuilder();

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GetItemControl : MonoBehaviour
+{
+    bool bl_Get = false;
+
+    //아이템 상자 위치 (스테이지 안의 X, 라인)
+    public void setData(float fl_XPos, int it_ZPos)
+    {
+        transform.localPosition = new Vector3(fl_XPos, 0, Params.fl_ZPosList[it_ZPos]);
+    }
+
+    public bool isGet()
+    {
+        return bl_Get;
+    }
+
+    public void GetItem()
+    {
+        bl_Get = true;
+        Destroy(gameObject);
+    }
+}
