@@ -1,0 +1,203 @@
+using System;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Dialogs (DialogControl on the Dialog prefab) open, advance with Next and finish by calling their NextWork.
+public class DialogTests : IDisposable
+{
+    private readonly GameServer.Server server = new GameServer.Server();
+
+    public DialogTests()
+    {
+        TestSetup.FreshGame();
+        server.Start(0);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+    }
+
+    // the sample user of Loading_v2, taken as LoadingManager takes it
+    private static void LoadSampleUser()
+    {
+        WWWHelper.HttpRequest loading = (st_Url, unityWebRequest) =>
+        {
+            if (st_Url == "Loading_v2")
+                SaveData.Instance().setAllUserData(JObject.Parse(unityWebRequest.downloadHandler.text)["Data"].ToString());
+        };
+        WWWHelper.Instance.OnHttpRequest += loading;
+        WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm());
+        EngineHost.Frame();
+        WWWHelper.Instance.OnHttpRequest -= loading;
+    }
+
+    // what the player does: the opening animation's event calls Next, then Next (or one of two choices) is touched
+    // as long as it shows; it ends when the dialog is gone or waits on something else (the quiz)
+    private static void Play(DialogControl dialogControl, bool bl_Open = true)
+    {
+        if (bl_Open) dialogControl.Next();
+        EngineHost.Run(1.5f);
+        for (int i = 0; i < 60 && dialogControl != null; i++)
+        {
+            bool bl_Choice = (dialogControl.tf_SelectLeft.gameObject.activeSelf && !dialogControl.tx_SpeachLeft.gameObject.activeSelf)
+                || (dialogControl.tf_SelectRight.gameObject.activeSelf && !dialogControl.tx_SpeachRight.gameObject.activeSelf);
+            if (!dialogControl.go_Next.activeSelf && !bl_Choice) break;
+            dialogControl.OnClickNext();
+            EngineHost.Run(1.5f);
+        }
+    }
+
+    [Fact]
+    public void IntroDialogsRunToTheirNextWorkThenMainLoads()
+    {
+        LoadSampleUser();
+        EngineHost.RegisterScene("Intro", typeof(IntroManager));
+        EngineHost.RegisterScene("Main", typeof(MainManager));
+        SceneManager.LoadScene("Intro");
+        EngineHost.Frame();
+        IntroManager introManager = UnityEngine.Object.FindObjectOfType<IntroManager>();
+
+        for (int i = 0; i < 3; i++)
+        {
+            introManager.ShowDialog(i); // the intro animation's event
+            DialogControl dialogControl = UnityEngine.Object.FindObjectOfType<DialogControl>();
+            Play(dialogControl);
+            Assert.True(dialogControl == null);
+            Assert.Equal("State" + (i + 1), introManager.am_Intro.triggers[introManager.am_Intro.triggers.Count - 1]);
+        }
+
+        introManager.ShowDialog(3); // the sample user has watched the tutorial
+        EngineHost.Frame();
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void MainTutorialDialogRunsToItsNextWork()
+    {
+        LoadSampleUser();
+        SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank = 0; // a new intern back from the intro
+        SaveData.Instance().getUserData().it_UserTutorialWatch = 1;
+        EngineHost.RegisterScene("Main", typeof(MainManager));
+        SceneManager.LoadScene("Main");
+        EngineHost.Frame();
+        MainManager mainManager = MainManager.mainManager;
+        Assert.False(mainManager.go_MainChr.activeSelf);
+
+        Play(UnityEngine.Object.FindObjectOfType<DialogControl>());
+
+        Assert.True(UnityEngine.Object.FindObjectOfType<DialogControl>() == null);
+        Assert.True(mainManager.go_MainChr.activeSelf);
+        Assert.True(mainManager.go_Block.activeSelf);
+        Assert.Equal(mainManager.go_Block.transform, mainManager.go_PrepareToWork.transform.parent);
+    }
+
+    // Main's story list (its prefab holds 67 rows, each with a StoryItemControl saying which dialog it replays)
+    private static DialogControl ShowStory(int it_Row, DialogControl.DialogSort dialogSort, int it_Sort)
+    {
+        LoadSampleUser();
+        EngineHost.RegisterScene("Main", typeof(MainManager));
+        SceneManager.LoadScene("Main");
+        EngineHost.Frame();
+        Transform tf_StoryList = MainManager.mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0);
+        tf_StoryList.GetChild(66);
+        StoryItemControl storyItemControl = tf_StoryList.GetChild(it_Row).GetComponent<StoryItemControl>();
+        storyItemControl.it_DialogSort = (int)dialogSort;
+        storyItemControl.it_Sort = it_Sort;
+
+        MainManager.mainManager.OnClickStory();
+        EngineHost.Frame();
+        Assert.True(tf_StoryList.GetChild(it_Row).GetChild(1).GetComponent<Button>().interactable);
+        storyItemControl.OnClickShow();
+        return UnityEngine.Object.FindObjectOfType<DialogControl>();
+    }
+
+    [Fact]
+    public void StoryReplayRunsToTheEnd()
+    {
+        DialogControl dialogControl = ShowStory(3, DialogControl.DialogSort.State2, 5);
+
+        Play(dialogControl);
+
+        Assert.True(dialogControl == null);
+    }
+
+    [Fact]
+    public void StoryReplayCanBeSkipped()
+    {
+        DialogControl dialogControl = ShowStory(40, DialogControl.DialogSort.State15, 15);
+        Assert.True(dialogControl.go_Skip.activeSelf);
+        dialogControl.Next();
+        EngineHost.Run(1f);
+
+        dialogControl.OnClickSkip();
+        EngineHost.Run(2f);
+
+        Assert.True(dialogControl == null);
+    }
+
+    // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
+    private DialogControl OpenQuiz(Action nextWork)
+    {
+        LoadSampleUser();
+        EngineHost.RegisterScene("GoToWork", null, "Projectiles");
+        SceneManager.LoadScene("GoToWork");
+        EngineHost.Frame();
+        UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Audio"));
+        GameObject go_Dialog = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+        DialogControl dialogControl = go_Dialog.GetComponent<DialogControl>();
+        dialogControl.tf_Quiz.gameObject.SetActive(false); // hidden in the prefab
+        dialogControl.setQuizIdx(0);
+        dialogControl.SetData(DialogControl.DialogSort.AsmodeusQuiz, false, 0, () => nextWork());
+        Play(dialogControl);
+        Assert.True(dialogControl.tf_Quiz.gameObject.activeSelf);
+        Assert.Equal(dialogControl.st_AsmodeusQuizList[0], dialogControl.tx_SpeachRight.text);
+        return dialogControl;
+    }
+
+    [Fact]
+    public void QuizAnswerIsPostedAndItsAnswerFinishesTheQuiz()
+    {
+        bool bl_NextWork = false;
+        DialogControl dialogControl = OpenQuiz(() => bl_NextWork = true);
+        JObject jo_Answer = null;
+        // as the run's own handler does: it takes the reward, then its popup's button finishes the quiz
+        WWWHelper.Instance.OnHttpRequest += (st_Url, unityWebRequest) =>
+        {
+            if (st_Url != "QuizAnswer") return;
+            jo_Answer = JObject.Parse(unityWebRequest.downloadHandler.text);
+            dialogControl.FinishQuiz();
+        };
+
+        dialogControl.OnClickQuizAnswer(2); // the answer to question 0
+        EngineHost.Run(2f);
+
+        Assert.Equal(WWWHelper.OK, jo_Answer["Header"]["Code"].ToString());
+        Assert.True(jo_Answer["Data"]["it_UserQuizCount"] != null);
+        Assert.True(bl_NextWork);
+        Assert.True(dialogControl == null);
+    }
+
+    [Fact]
+    public void WrongQuizAnswersAskAgainThenFinish()
+    {
+        bool bl_NextWork = false;
+        DialogControl dialogControl = OpenQuiz(() => bl_NextWork = true);
+        bool bl_Posted = false;
+        WWWHelper.Instance.OnHttpRequest += (st_Url, unityWebRequest) => bl_Posted |= st_Url == "QuizAnswer";
+
+        dialogControl.OnClickQuizAnswer(0);
+        Play(dialogControl, false);
+        Assert.True(dialogControl.tf_Quiz.gameObject.activeSelf); // asked again
+        dialogControl.OnClickQuizAnswer(1);
+        Play(dialogControl, false);
+
+        Assert.True(dialogControl == null);
+        Assert.True(bl_NextWork);
+        Assert.False(bl_Posted);
+    }
+}
