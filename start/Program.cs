@@ -18,6 +18,12 @@ public static class Program
         { "Ranking", "RankingManager" }, { "GoToWork", "GoToWorkManager" },
     };
 
+    // what scene objects hold besides the manager, where buttons and animation events reach it: manager, its field, component
+    static readonly string[,] held = {
+        { "MainManager", "go_Setup", "SetupControl" }, { "MainManager", "go_Attendance", "AttendanceControl" },
+        { "MainManager", "go_DailyMission", "DailyMissionControl" },
+    };
+
     public static readonly GameServer.Server Server = new GameServer.Server();
 
     public static void Main()
@@ -46,10 +52,22 @@ public static class Program
         {
             Server.Start(0);
             EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
+            EngineHost.SceneLoaded += Hold;
         }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         SceneManager.LoadScene("Loading");
         EngineHost.Frame();
+    }
+
+    // the loaded scene's objects get the components they hold
+    static void Hold(string st_Scene)
+    {
+        for (int i = 0; i < held.GetLength(0); i++)
+        {
+            Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(held[i, 0] + ", Assembly-CSharp")) as Component;
+            if (manager != null)
+                ((GameObject)manager.GetType().GetField(held[i, 1]).GetValue(manager)).AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
+        }
     }
 
     // one typed command; false ends the program

@@ -1,0 +1,353 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The Main hub's jobs: the boot to Main, then the methods that its buttons and animation events call.
+public class MainJobsTests
+{
+    // the popup with that title that opened last
+    private static PopupControl Popup(string st_Title)
+    {
+        PopupControl popup = null;
+        Transform tf_UI = GameObject.Find("UI").transform;
+        for (int i = 0; i < tf_UI.childCount; i++)
+            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
+                if (c is PopupControl p && p.tx_Title.text == st_Title) popup = p;
+        Assert.NotNull(popup);
+        return popup;
+    }
+
+    // its button, then the event of its closing animation
+    private static void Confirm(string st_Title)
+    {
+        PopupControl popup = Popup(st_Title);
+        popup.OnClickAction();
+        popup.Close();
+    }
+
+    private static string Now(double db_Minutes = 0) => DateTime.UtcNow.AddMinutes(db_Minutes).ToString("yyyy-MM-dd HH:mm:ss");
+
+    [Fact]
+    public void TheHudShowsTheUserWithItsBadgesAndTheVersionNotices()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+
+        Assert.True(TestSetup.Shows("상위 12위"));
+        Assert.True(TestSetup.Shows("x 350"));
+        Assert.True(mainManager.go_NotifFatigueRecovery.activeSelf);
+        Assert.True(mainManager.go_NotifCard.activeSelf); // 6시간이 지나 새 럭키카드
+        Assert.False(mainManager.go_NotifShop.activeSelf);
+        TestSetup.RunUntil(() => SaveData.Instance().getNotifData().it_NotifFatigueRecoveryCount == 0); // NotifMain
+
+        foreach (string st_Title in new[] { "마왕군", "마왕군", "회사 관리", "업데이트" })
+            Confirm(st_Title);
+        Assert.Equal(65, PlayerPrefs.GetInt("Info"));
+    }
+
+    [Fact]
+    public void TheMonthlyAttendanceShowsTheDaysTakenAndCloses()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+
+        Assert.True(TestSetup.Shows("12월 출석보상"));
+        Assert.True(TestSetup.Shows("경쟁전 티켓 / 2 개"));
+        Assert.Contains("Finish", mainManager.tf_AttendanceList.GetChild(2).GetChild(1).GetComponent<Animator>().triggers);
+        Assert.Contains("Initial", mainManager.tf_AttendanceList.GetChild(3).GetChild(1).GetComponent<Animator>().triggers);
+        Assert.False(SceneTransport.hasKey("it_UserAttendanceIdx"));
+
+        mainManager.OnClickAttendanceClose();
+        Object.FindObjectOfType<AttendanceControl>().Close();
+        EngineHost.Frame();
+        Assert.True(mainManager.go_Attendance == null);
+    }
+
+    [Fact]
+    public void ADoneDailyMissionIsRewarded()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickDailyMission();
+        Assert.True(TestSetup.Shows("0 / 30")); // a new day: the counts start again
+        Assert.False(mainManager.bt_DailyMissionGet.interactable);
+
+        SaveData.Instance().getUserData().it_UserDailyMissionRun = 10;
+        mainManager.setDailyMission();
+        Assert.True(mainManager.bt_DailyMissionGet.interactable);
+        mainManager.OnClickDailyMissionGet();
+        TestSetup.RunUntil(() => TestSetup.Shows("미션 아이템을 모두 받았습니다!"));
+        Assert.Equal("127,000만", mainManager.tx_Money.text);
+
+        mainManager.OnClickDailyMissionClose();
+        Object.FindObjectOfType<DailyMissionControl>().Close();
+        Assert.False(mainManager.go_DailyMission.activeSelf);
+    }
+
+    [Fact]
+    public void TheEventsAreRefreshedAndTheirItemsReceived()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        Assert.True(TestSetup.Shows("[아이템] 출근 선물"));
+        Assert.True(mainManager.bt_EventItemReceive.interactable);
+
+        PlayerPrefs.SetString("st_PushData", "{}"); // a notice came by push
+        mainManager.OnClickEvent();
+        mainManager.OnClickEventRefesh();
+        TestSetup.RunUntil(() => !PlayerPrefs.HasKey("st_PushData"));
+        Assert.False(mainManager.go_NotifEeventRefresh.activeSelf);
+
+        mainManager.OnClickEventItemReceive();
+        TestSetup.RunUntil(() => TestSetup.Shows("이벤트 아이템을 모두 받았습니다!"));
+        EngineHost.Frame();
+        Assert.Equal("126,000만", mainManager.tx_Money.text);
+        Assert.Equal("x 360", mainManager.tx_DevilGold.text);
+        Assert.False(TestSetup.Shows("출근 선물"));
+        Assert.False(mainManager.bt_EventItemReceive.interactable);
+    }
+
+    [Fact]
+    public void ALuckyCardIsPickedUpToThreeAndTheCardsAreRefreshed()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickDailyCard();
+        CardControl card = mainManager.go_DailyCard.transform.GetChild(1).GetComponent<CardControl>();
+        Assert.True(card.GetComponent<Button>().interactable); // 6시간이 지나 모두 새 카드
+
+        mainManager.OnClickCardSelect(1);
+        TestSetup.RunUntil(() => card.userCardData != null);
+        card.setCard(); // the Select animation's event
+        Assert.True(TestSetup.Shows("마계석 / <size=35>5개</size>"));
+        Assert.Equal("125,100만", mainManager.tx_Money.text);
+
+        SaveData.Instance().getUserData().dt_UserCardTime = Now(); // the server stamps the pick with its time
+        mainManager.OnClickCardSelect(4);
+        Assert.True(TestSetup.Shows("이미 3장의 카드를 / 열어보셨어요!"));
+
+        mainManager.OnClickCardRefresh();
+        Confirm("즉시 초기화");
+        TestSetup.RunUntil(() => mainManager.tx_DevilGold.text == "x 340");
+        Assert.Empty(SaveData.Instance().getUserData().ja_UserCardList);
+    }
+
+    [Fact]
+    public void AFatigueRecoveryItemLowersTheFatigue()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickFatigueRecovery();
+        Assert.True(TestSetup.Shows("마왕의 피로도가 0 입니다"));
+
+        SaveData.Instance().getUserData().it_UserFatigue = 50; // 6분마다 10씩 풀린다
+        SaveData.Instance().getUserData().dt_UserFatigueTime = Now(-7);
+        EngineHost.Run(1f);
+        Assert.True(TestSetup.Shows("피로도 40/100"));
+
+        mainManager.OnClickFatigueRecovery();
+        Confirm("피로 회복제 사용");
+        TestSetup.RunUntil(() => mainManager.tx_FatigueRecovery.text == "x 2");
+        Assert.True(TestSetup.Shows("피로도 0/100"));
+    }
+
+    [Fact]
+    public void LastWeeksConquerorGivesEveryoneTheBuff()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        Assert.False(mainManager.go_RuleTheWorldBuff.activeSelf); // 지난주 12위
+
+        SaveData.Instance().getUserData().it_PreUserRank = 1;
+        EngineHost.Run(1f);
+        Assert.True(mainManager.go_RuleTheWorldBuff.activeSelf);
+        mainManager.OnClickRuleTheWorldBoost();
+        Confirm("정복자 버프");
+        TestSetup.RunUntil(() => TestSetup.Shows("정복자 버프가 적용됩니다!"));
+        Assert.Equal("2020-01-01 01:00:00", SaveData.Instance().getUserData().dt_RuleTheWorldBuffTime);
+    }
+
+    [Fact]
+    public void TheAssetListAndTheMainCharactersSpeech()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickMaterialList();
+        Assert.True(TestSetup.Shows("125,000만원"));
+        Assert.True(TestSetup.Shows("40개"));
+
+        Text tx_Speach = mainManager.speachControl.transform.GetChild(0).GetComponent<Text>();
+        string st_Before = tx_Speach.text;
+        Assert.False(mainManager.go_MainChr.GetComponent<Button>().interactable);
+        EngineHost.Run(2f);
+        Assert.True(mainManager.go_MainChr.GetComponent<Button>().interactable);
+        mainManager.OnClickMainChr();
+        Assert.NotEqual(st_Before, tx_Speach.text); // never the same line twice
+    }
+
+    [Fact]
+    public void ThePlayerSignsOutWithTheNameAndAReason()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickSignOut();
+        mainManager.OnClickSignOutConfirm();
+        Assert.True(TestSetup.Shows("마왕 이름을 입력해주세요!"));
+        mainManager.tx_UserDevilkingName.text = "데빌킹";
+        mainManager.OnClickSignOutConfirm();
+        Assert.True(TestSetup.Shows("탈퇴 사유를 입력해주세요!"));
+
+        mainManager.tx_SignOutReason.text = "시간이 없어요";
+        mainManager.OnClickSignOutConfirm();
+        Confirm("게임 탈퇴");
+        TestSetup.RunUntil(() => TestSetup.Shows("게임을 즐겨주셔서 감사합니다!"));
+        Confirm("게임 탈퇴");
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void TheSettingsAreToggledAndFriendRequestsRefused()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickSetup();
+        SetupControl setupControl = Object.FindObjectOfType<SetupControl>();
+        Assert.True(setupControl.tf_BGM.GetChild(0).gameObject.activeSelf);
+
+        setupControl.OnClickBGM();
+        setupControl.OnClickEffectSound();
+        setupControl.OnClickAlarm();
+        setupControl.OnClickMoveRight();
+        setupControl.OnClickQuality();
+        Assert.False(setupControl.tf_BGM.GetChild(0).gameObject.activeSelf);
+        Assert.False(GameObject.Find("Audio(Clone)").GetComponent<AudioControl>().isBasePlaying());
+        Assert.Equal("0 0 0 1 1", string.Join(" ", new[] { "BGM", "EffectSound", "Alarm", "MoveRight", "LowQuality" }.Select(st_Key => PlayerPrefs.GetInt(st_Key))));
+
+        setupControl.OnClickFriendReject();
+        TestSetup.RunUntil(() => SaveData.Instance().getUserData().it_UserFriendReceive == 0);
+        Assert.True(setupControl.tf_FriendReceive.GetChild(1).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheCreditsQaAndTermsOpen()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        StringWriter sw_Out = new StringWriter();
+        TextWriter tw_Before = Console.Out;
+        Console.SetOut(sw_Out);
+        try
+        {
+            mainManager.OnClickTerms();
+            mainManager.OnClickInfo();
+            mainManager.OnClickFacebook();
+        }
+        finally { Console.SetOut(tw_Before); }
+        Assert.Contains("OpenURL: https://docs.google.com/document/d/TERMS_DOCUMENT_ID", sw_Out.ToString());
+        Assert.Contains("OpenURL: https://www.facebook.com/", sw_Out.ToString());
+
+        mainManager.go_Credit.SetActive(false); // closed, as the scene has them
+        mainManager.go_QA.SetActive(false);
+        mainManager.OnClickCredit();
+        mainManager.OnClickQA();
+        Assert.True(mainManager.go_Credit.activeSelf && mainManager.go_QA.activeSelf);
+    }
+
+    [Fact]
+    public void TheShopSellsFromOneToTwentyForMoneyOrDevilGold()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickShop();
+        EngineHost.Frame();
+        ShopControl shop = Object.FindObjectOfType<ShopControl>();
+
+        shop.OnClickShopItem(0);
+        Assert.Equal("450 만원", shop.tx_ShopCountMoney.text); // 10% 할인
+        shop.OnClickShopCountDown();
+        Assert.Equal("1", shop.tx_ShopCount.text);
+        for (int i = 0; i < 25; i++) shop.OnClickShopCountUp();
+        Assert.Equal("20", shop.tx_ShopCount.text);
+        shop.OnClickShopCountDown();
+        shop.OnClickBuyMoney();
+        TestSetup.RunUntil(() => !shop.go_ShopCount.activeSelf);
+        Assert.Equal("124,500 만원", shop.tx_Money.text);
+        Assert.Equal("x 22", mainManager.tx_FatigueRecovery.text);
+
+        shop.OnClickShopItem(1);
+        shop.OnClickBuyDevilGold();
+        TestSetup.RunUntil(() => !shop.go_ShopCount.activeSelf);
+        Assert.Equal(3, SaveData.Instance().getUserShopCount((Params.ShopSort)1));
+    }
+
+    [Fact]
+    public void TheDevilkingsNameIsChangedInTheShop()
+    {
+        TestSetup.BootTo<MainManager>("Main").OnClickShop();
+        EngineHost.Frame();
+        ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        shop.OnClickShopItem(10);
+        Assert.True(shop.go_NameChange.activeSelf);
+
+        shop.OnClickDuplicateCheck();
+        Assert.True(TestSetup.Shows("이름을 입력해주세요"));
+        shop.tx_DevilkingName.text = "일곱글자의이름";
+        shop.OnClickDuplicateCheck();
+        Assert.True(TestSetup.Shows("6글자 이하의 이름을"));
+
+        shop.tx_DevilkingName.text = "마왕";
+        shop.OnClickDuplicateCheck();
+        TestSetup.RunUntil(() => shop.bt_NameSet.interactable);
+        shop.OnClickDevilkingNameSet();
+        TestSetup.RunUntil(() => TestSetup.Shows("마왕 이름 변경 완료!"));
+        Assert.Equal("마왕", SaveData.Instance().getUserDevilkingData().st_UserDevilkingName);
+        Assert.Equal("250 개", shop.tx_DevilGold.text);
+    }
+
+    [Fact]
+    public void APaidDevilGoldPackIsCheckedByTheServerAndCredited()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickShop();
+        EngineHost.Frame();
+        ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        shop.OnClickChange();
+        Assert.Equal("상점으로 이동", shop.tx_Change.text);
+
+        shop.purchaser.Paid(); // the store answers unpaid unless a test says otherwise
+        Assert.True(shop.go_LoadingShop.activeSelf);
+        TestSetup.RunUntil(() => TestSetup.Shows("마계석 충전이"));
+        Assert.False(shop.go_LoadingShop.activeSelf);
+        Assert.False(PlayerPrefs.HasKey("it_DevilGoldBuying"));
+        Assert.Equal("x 650", mainManager.tx_DevilGold.text);
+    }
+
+    [Fact]
+    public void AScreenshotIsTakenAndTheSharesEndInTheirFailurePaths()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        mainManager.OnClickCapture();
+        Assert.False(mainManager.go_CaptureOn.activeSelf);
+        EngineHost.Frame();
+        CaptureControl capture = Object.FindObjectOfType<CaptureControl>();
+        Assert.NotNull(capture.im_Capture.sprite);
+        Assert.True(capture.go_Popup.activeSelf);
+
+        capture.OnClickFacebookUpload();
+        Assert.True(TestSetup.Shows("페이스북 정책 변경으로"));
+        capture.OnClickTwitterUpload();
+        Confirm("자랑하기");
+        TestSetup.RunUntil(() => TestSetup.Shows("로그인에 실패하였습니다"));
+
+        capture.OnClickClose();
+        Assert.True(mainManager.go_CaptureOn.activeSelf);
+    }
+
+    [Fact]
+    public void ARewardedAdIsWatchedToTheEnd()
+    {
+        TestSetup.BootTo<MainManager>("Main");
+        // as ChrManager and ComEditManager open it
+        GameObject go_ADs = Object.Instantiate(Resources.Load<GameObject>(Params.st_ADsControl), GameObject.Find("UI").transform);
+        ADsControl adsControl = go_ADs.GetComponent<ADsControl>();
+        bool bl_Closed = false, bl_Rewarded = false;
+        adsControl.Initialize(ADsControl.ADSort.Incentive, () => { }, () => bl_Closed = true, bl_Finish => bl_Rewarded = bl_Finish, () => { });
+
+        Assert.Equal(1, adsControl.Show());
+        TestSetup.RunUntil(() => bl_Closed);
+        Assert.True(bl_Rewarded);
+        Assert.False(adsControl.isShowing());
+    }
+}
