@@ -17,7 +17,8 @@ namespace GameServer
     public class Server
     {
         private HttpListener listener;
-        private JObject samples;
+        // the samples of data.json, one per request name (a test's own call may change one)
+        public readonly JObject Samples = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "data.json")));
 
         // the port it listens on
         public int Port { get; private set; }
@@ -28,7 +29,6 @@ namespace GameServer
         // port 0 takes a free one
         public void Start(int port)
         {
-            samples = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "data.json")));
             if (port == 0)
             {
                 TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -69,7 +69,7 @@ namespace GameServer
             List<KeyValuePair<string, string>> form = ReadForm(context.Request);
             Console.WriteLine("[GameServer] " + name + " " + string.Join(" ", form.Select(f => f.Key + "=" + f.Value)));
 
-            JObject data = samples[name] as JObject;
+            JObject data = Samples[name] as JObject;
             string code = Codes.TryGetValue(name, out string set) ? set : "OK";
             if (data == null)
             {

@@ -19,6 +19,25 @@ public class BootTests
     }
 
     [Fact]
+    public void AnUnwatchedTutorialTakesTheBootToTheIntro()
+    {
+        TestSetup.FreshGame();
+        Newtonsoft.Json.Linq.JToken watched = Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"];
+        Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = 0;
+        try
+        {
+            Program.Boot();
+            TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
+            EngineHost.Frame();
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<IntroManager>());
+        }
+        finally
+        {
+            Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = watched;
+        }
+    }
+
+    [Fact]
     public void ANewPlayerSignsUpWithADevilkingNameThatPassesTheLengthCheck()
     {
         TestSetup.FreshGame();
