@@ -1,0 +1,330 @@
+using System;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The characters (Chr2: ChrManager) and the devil king's profile (Profile: ProfileManager, ProfileAchieveControl),
+// reached from Main as a player does, with the sample user of the game server stand-in.
+public class ChrProfileTests
+{
+    // boots to Main and touches the button that loads the scene
+    private static T Open<T>(string st_Scene) where T : Component
+    {
+        TestSetup.BootTo<MainManager>("Main").OnClickSceneLoad(st_Scene);
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == st_Scene);
+        EngineHost.Frame();
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    // does what the player touches and runs until the server's answer to that request is in; returns its Data
+    private static JObject Reply(string st_Name, Action touch)
+    {
+        JObject jo_Reply = null;
+        WWWHelper.HttpRequest onReply = (st_Url, unityWebRequest) =>
+        {
+            if (st_Url == st_Name) jo_Reply = JObject.Parse(unityWebRequest.downloadHandler.text);
+        };
+        WWWHelper.Instance.OnHttpRequest += onReply;
+        touch();
+        TestSetup.RunUntil(() => jo_Reply != null);
+        WWWHelper.Instance.OnHttpRequest -= onReply;
+        return (JObject)jo_Reply["Data"];
+    }
+
+    // the newest popup with that title (popups open under "UI")
+    private static PopupControl Popup(string st_Title)
+    {
+        PopupControl found = null;
+        Transform tf_UI = GameObject.Find("UI").transform;
+        for (int i = 0; i < tf_UI.childCount; i++)
+            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
+                if (c is PopupControl popup && popup.tx_Title.text == st_Title) found = popup;
+        Assert.NotNull(found);
+        return found;
+    }
+
+    // the row of the k-th weapon in the weapon list, as the list shows after the frame
+    private static WeaponItemControl Row(ChrManager chrManager, int k)
+    {
+        EngineHost.Frame();
+        return chrManager.tf_WeaponList.GetChild(k).GetComponent<WeaponItemControl>();
+    }
+
+    private static SaveData.UserChrData Chr(Params.ChrSort chrSort) => SaveData.Instance().getUserChrDataByChrIdx(chrSort);
+
+    [Fact]
+    public void CharactersAreBrowsedWithTheirStatsAndOneIsMadeTheMainCharacter()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        Assert.True(TestSetup.Shows("ChrManager/tx_Name: 데빌킹"));
+        Assert.True(TestSetup.Shows("남은 횟수 : 5"));
+
+        Chr(Params.ChrSort.Dracula).dt_UserChrRefreshTime = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss"); // back from work an hour ago
+        chrManager.OnClickRight();
+        Assert.Equal("Right", chrManager.GetComponent<Animator>().triggers[^1]);
+        chrManager.OnClickRight(); // the change is still running
+        chrManager.FinishChange(); // the change animation's event
+        EngineHost.Run(1f); // ChrTimer
+        Assert.True(TestSetup.Shows("ChrManager/tx_Name: 드라큘라"));
+        Assert.True(TestSetup.Shows("ChrManager/tx_Level: 경력 10"));
+        Assert.Contains(" 후 경험치 2.5% 감소", chrManager.tx_Exe.text); // 100 EXP of 400 x level every 3 hours
+        Assert.True(TestSetup.Shows("ChrManager/tx_Weapon: 일반 무기 +2강"));
+        Assert.False(chrManager.bt_UserChrMain.interactable); // already the main character
+
+        chrManager.OnClickRight();
+        chrManager.FinishChange();
+        Assert.True(TestSetup.Shows("ChrManager/tx_Name: 양동기"));
+        Reply("ChrMainSelect", chrManager.OnClickUserChrMain);
+        Assert.Equal(1, SaveData.Instance().getUserData().it_UserChrMain);
+        Assert.False(chrManager.bt_UserChrMain.interactable);
+
+        chrManager.OnClickLeft();
+        chrManager.FinishChange();
+        chrManager.OnClickLeft();
+        chrManager.FinishChange();
+        chrManager.OnClickLeft(); // from the devil king round to the last one, not yet recruited
+        chrManager.FinishChange();
+        Assert.True(TestSetup.Shows("ChrManager/tx_Name: 아스마다"));
+        Assert.True(TestSetup.Shows("ChrManager/tx_Level: --"));
+    }
+
+    [Fact]
+    public void AMetRecruitMissionIsReportedAndMarkedDone()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickLeft();
+        chrManager.FinishChange();
+        Assert.True(TestSetup.Shows("tf_Mission/Child0/Child0: 마왕 명성 17 달성"));
+        Assert.True(TestSetup.Shows("tf_Mission/Child0/Child1/Child0: 달성!")); // fame 850
+        Assert.True(TestSetup.Shows("tf_Mission/Child1/Child1/Child0: 17/30"));
+
+        JObject jo_Data = Reply("ChrActive_v2", () => chrManager.OnClickChrActive(0));
+        Assert.Equal(6, (int)jo_Data["it_ChrIdx"]);
+        Assert.Equal(1, Chr(Params.ChrSort.Asmodeus).it_UserChrActive1);
+        Assert.True(TestSetup.Shows("tf_Mission/Child0/Child1/Child0: 달성 완료!"));
+
+        UnityEngine.Object.FindObjectOfType<DialogControl>().OnClickSkip(); // Asmodeus speaks
+        EngineHost.Run(2f);
+        Assert.Equal("영입 미션 달성!", Popup("달성 완료").tx_Content.text);
+    }
+
+    [Fact]
+    public void TheDevilKingIsReinforcedAndACharacterInitialized()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickReinforceActive();
+        chrManager.OnClickReinforceSortSelect(1);
+        chrManager.OnClickShopReinforceUse();
+        chrManager.OnClickReinforce();
+        Reply("ChrReinforce_v2", Popup("강화").OnClickAction);
+        EngineHost.Run(3f); // ReinforceFinish: the animation, then the new stats
+        Assert.Equal("Success", chrManager.am_Reinforce.triggers[^1]);
+        Assert.True(TestSetup.Shows("ChrManager/tx_ReinforceCount: 남은 횟수 : 4"));
+        Assert.True(TestSetup.Shows("ChrManager/tx_AddMaxSpeed: +3"));
+        Assert.True(TestSetup.Shows("ChrManager/tx_Reinforce: 1")); // one reinforce item used
+
+        chrManager.OnClickReinforceActive(); // back
+        chrManager.OnClickRight();
+        chrManager.FinishChange();
+        chrManager.OnClickReinforceActive();
+        chrManager.OnClickInitialize();
+        Reply("ChrInitialize_v2", Popup("초기화").OnClickAction);
+        Assert.Equal(10, Chr(Params.ChrSort.Dracula).it_UserChrReinforceCount);
+        Assert.Equal(0, Chr(Params.ChrSort.Dracula).it_UserChrAddMaxSpeed);
+        Assert.True(TestSetup.Shows("ChrManager/tx_Initialize: 0"));
+    }
+
+    [Fact]
+    public void ReinforceCostTriplesWithEachCountUsedAndTheItemRaisesTheOdds()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickReinforceActive(); // the devil king: 5 of 5 left
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child0/Child0: 비용 200 만원"));
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child1/Child0: 비용 400 만원"));
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child2/Child0: 비용 800 만원"));
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child2/Child1: 확률 20%"));
+        chrManager.OnClickReinforceSortSelect(2);
+        Assert.True(TestSetup.Shows("go_ReinforceDetail/Child0/Child0/Child3/Child0: 20%"));
+        chrManager.OnClickShopReinforceUse();
+        Assert.True(TestSetup.Shows("go_ReinforceDetail/Child0/Child0/Child3/Child0: 40%"));
+
+        chrManager.OnClickReinforceActive();
+        chrManager.OnClickRight();
+        chrManager.FinishChange();
+        chrManager.OnClickReinforceActive(); // Dracula: 3 of 10 left, 200 x 3^7
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child0/Child0: 비용 437,400 만원"));
+        Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child2/Child0: 비용 1,749,600 만원"));
+    }
+
+    [Fact]
+    public void TheSpecialBuffComesThroughAnAdATicketOrTheAdFreePass()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickRight();
+        chrManager.FinishChange(); // Dracula, his buff ready
+
+        chrManager.OnClickBuff();
+        JObject jo_Data = Reply("ChrBuffReceive", Popup("버프 받기").OnClickAction); // the ad, watched to the end
+        Assert.Equal(0, (int)jo_Data["it_TimeMachineUse"]);
+        Assert.Equal("버프를 1개 받아서\r\n쌓아두었습니다!", Popup("특수 버프").tx_Content.text);
+        Assert.True(TestSetup.Shows("ChrManager/tx_BuffCount: 2"));
+
+        chrManager.OnClickBuff();
+        jo_Data = Reply("ChrBuffReceive", Popup("버프 받기").OnClickAction2); // a time machine ticket
+        Assert.Equal(1, (int)jo_Data["it_TimeMachineUse"]);
+
+        // the ad-free pass, bought in the shop, runs until tomorrow
+        SaveData.Instance().getUserData().dt_UserADFreeFinishTime = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+        jo_Data = Reply("ChrBuffReceive", chrManager.OnClickBuff);
+        Assert.Equal(2, (int)jo_Data["it_TimeMachineUse"]);
+    }
+
+    [Fact]
+    public void ASkinIsBoughtWithSkinPiecesAndPutOn()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickSkinActive(); // the devil king's skins, from the one he wears
+        Assert.True(TestSetup.Shows("ChrManager/tx_SkinName: 마왕 기본"));
+        chrManager.OnClickRight();
+        Assert.True(chrManager.bt_SkinPieceBuy.interactable);
+        Assert.True(TestSetup.Shows("bt_SkinPieceBuy/Child0: -5 구매"));
+
+        chrManager.OnClickSkinPieceBuy();
+        Reply("SkinBuy", Popup("스킨 구매").OnClickAction);
+        Assert.True(SaveData.Instance().isExistSkin(-1, 1));
+        Assert.True(TestSetup.Shows("go_DevilGold/Child3: x 35"));
+        Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 스킨 선택"));
+
+        Reply("SkinSelect", chrManager.OnClickSkinSelect);
+        Assert.Equal(1, SaveData.Instance().getUserDevilkingData().it_UserDevilkingSkinIdx);
+        Assert.Equal("SkinFinish", chrManager.am_Chr.triggers[^1]);
+        Assert.True(TestSetup.Shows("ChrManager/tx_SkinCount: 2/14"));
+    }
+
+    [Fact]
+    public void ASkinDearerThanTheDevilGoldHeldIsNotBought()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr"); // the scene's other name
+        chrManager.OnClickSkinActive();
+        chrManager.OnClickRight();
+        chrManager.OnClickRight(); // 500 devil gold, 350 held
+        chrManager.OnClickDevilGoldBuy();
+        Assert.Equal("스킨을 구매할 마계석이 부족합니다\r\n마계석을 구입하러 이동하시겠어요?", Popup("마계석 부족").tx_Content.text);
+        EngineHost.Run(1f);
+        Assert.False(SaveData.Instance().isExistSkin(-1, 2));
+        Assert.Equal(350, SaveData.Instance().getUserData().it_UserDevilGold);
+    }
+
+    [Fact]
+    public void AWeaponIsReinforcedSelectedDecomposedAndThreeComposedIntoOne()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2"); // the devil king; weapons 11, 12, 13, 15, 16, 17
+        chrManager.OnClickWeapon();
+        chrManager.OnClickWeaponReinforceActive();
+        Row(chrManager, 2).OnClickSelect(); // 13, rank 0 +0
+        Assert.Equal("80%", chrManager.tx_WaeponReinforceRatio.text);
+        Assert.Equal("강화하기 - 비용 200만원", chrManager.tx_WeaponReinfroce.text);
+        chrManager.OnClickWeaponReinforce();
+        Reply("WeaponReinforce", Popup("무기 강화").OnClickAction);
+        EngineHost.Run(1.5f);
+        Assert.Equal("Success", chrManager.am_Reinforce.triggers[^1]);
+        Assert.Equal(1, SaveData.Instance().getWeaponData(13).it_WeaponLevel);
+
+        chrManager.OnClickWeapon();
+        Row(chrManager, 2).OnClickSelect();
+        Reply("WeaponSelect", Popup("무기 선택").OnClickAction); // his old weapon 11 goes
+        Assert.Equal(13, SaveData.Instance().getUserDevilkingData().it_UserDevilkingWeaponIdx);
+        Assert.True(TestSetup.Shows("ChrManager/tx_Weapon: 일반 무기 +1강"));
+
+        chrManager.OnClickWeaponDecomposeActive(); // 12, 13, 15, 16, 17
+        Row(chrManager, 1).OnClickSelect();
+        Popup("무기 선택").OnClickAction(); // it is in use
+        chrManager.OnClickWeaponDecompose();
+        Reply("WeaponDecompose", Popup("무기 분해").OnClickAction);
+        Assert.Null(SaveData.Instance().getWeaponData(13));
+        Assert.True(TestSetup.Shows("ChrManager/tx_Weapon: 무기 선택 전"));
+
+        chrManager.OnClickWeaponComposeActive(); // 12, 15, 16, 17
+        for (int k = 1; k < 4; k++) Row(chrManager, k).OnClickSelect();
+        Assert.True(chrManager.bt_WeaponComposeStart.interactable);
+        Assert.Equal("합성하기 - 비용 400만원", chrManager.tx_WeaponCompose.text);
+        chrManager.OnClickWeaponCompose();
+        Reply("WeaponCompose", Popup("무기 합성").OnClickAction);
+        EngineHost.Run(1.5f);
+        Assert.Equal("Compose", chrManager.am_Reinforce.triggers[^1]);
+        Assert.Equal(1, SaveData.Instance().getWeaponData(14).it_WeaponRank);
+        Assert.Equal("2/20", chrManager.tx_WeaponCount.text);
+    }
+
+    [Fact]
+    public void OnlyThreeOfOneRankAtPlusThreeAreTakenForCompose()
+    {
+        ChrManager chrManager = Open<ChrManager>("Chr2");
+        chrManager.OnClickWeapon();
+        chrManager.OnClickWeaponComposeActive();
+        Assert.False(Row(chrManager, 0).bt_Select.interactable); // rank 1
+        Assert.False(Row(chrManager, 1).bt_Select.interactable); // +2
+        Assert.True(Row(chrManager, 3).bt_Select.interactable);
+        for (int k = 3; k < 6; k++) Row(chrManager, k).OnClickSelect();
+        for (int k = 0; k < 6; k++) Assert.False(Row(chrManager, k).bt_Select.interactable); // no fourth
+    }
+
+    // the achievement row that shows this title
+    private static Transform AchieveRow(ProfileManager profileManager, string st_Title)
+    {
+        Transform tf_Content = profileManager.go_Achieve.GetComponent<ProfileAchieveControl>().tf_Content;
+        for (int i = 0; i < tf_Content.childCount; i++)
+            if (tf_Content.GetChild(i).GetChild(1).GetComponent<Text>().text == st_Title) return tf_Content.GetChild(i);
+        return null;
+    }
+
+    [Fact]
+    public void TheProfileShowsRankAndFameChangesTheSkillAndPaysAnAchievement()
+    {
+        ProfileManager profileManager = Open<ProfileManager>("Profile");
+        Assert.True(TestSetup.Shows("ProfileManager/tx_UserDevilkingRank: 대표"));
+        Assert.True(TestSetup.Shows("ProfileManager/tx_UserDevilkingFame: 850"));
+        Assert.True(TestSetup.Shows("go_UserDevilkingFameExe/Child1: 40.00%"));
+        Assert.True(TestSetup.Shows("ProfileManager/tx_SkillContent: 빙의"));
+
+        Reply("DevilkingSkillSelect", () => profileManager.OnClickDevilkingSkill(2));
+        Assert.True(TestSetup.Shows("ProfileManager/tx_SkillContent: 블러드 케인 업"));
+        Reply("ChrMainSelect", profileManager.OnClickUserChrMain); // the devil king runs himself
+        Assert.Equal(-1, SaveData.Instance().getUserData().it_UserChrMain);
+
+        profileManager.OnClickAchieve();
+        Transform tf_Row = AchieveRow(profileManager, "마왕의 홀로 서기! 회사 첫 설립");
+        Assert.Equal("2 / 1", tf_Row.GetChild(2).GetChild(1).GetComponent<Text>().text);
+        Assert.Equal("보상 받기", tf_Row.GetChild(3).GetChild(0).GetComponent<Text>().text);
+        Reply("AchieveReward", tf_Row.GetChild(3).GetComponent<Button>().onClick.Invoke);
+        Assert.Contains("1,000 만원", Popup("업적 보상").tx_Content.text);
+        Assert.Equal(126000, SaveData.Instance().getUserData().lg_UserMoney);
+        tf_Row = AchieveRow(profileManager, "마왕의 홀로 서기! 회사 첫 설립"); // the list is laid out again
+        Assert.Equal("보상 완료", tf_Row.GetChild(3).GetChild(0).GetComponent<Text>().text);
+
+        profileManager.OnClickRank();
+        Assert.True(profileManager.go_Rank.activeSelf);
+        profileManager.OnClickFame();
+        Assert.NotNull(Popup("명성 설명"));
+    }
+
+    [Fact]
+    public void TheDevilKingBuysASkinWithDevilGoldAndPutsItOn()
+    {
+        ProfileManager profileManager = Open<ProfileManager>("Profile");
+        profileManager.OnClickSkinActive();
+        profileManager.OnClickRight();
+        Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 구매 마계석 100개"));
+
+        profileManager.OnClickSkinSelect();
+        Reply("SkinBuy", Popup("스킨 구매").OnClickAction);
+        Assert.Equal(250, SaveData.Instance().getUserData().it_UserDevilGold);
+        Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 스킨 선택"));
+
+        Reply("SkinSelect", profileManager.OnClickSkinSelect);
+        Assert.Equal(1, SaveData.Instance().getUserDevilkingData().it_UserDevilkingSkinIdx);
+        Assert.Equal("Finish", profileManager.am_Profile.triggers[^1]);
+    }
+}
