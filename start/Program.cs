@@ -26,6 +26,8 @@ public static class Program
 
     public static readonly GameServer.Server Server = new GameServer.Server();
 
+    static bool bl_Booted;
+
     public static void Main()
     {
         Boot();
@@ -48,12 +50,14 @@ public static class Program
     {
         for (int i = 0; i < scenes.GetLength(0); i++)
             EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
-        if (Server.Port == 0)
+        if (!bl_Booted)
         {
-            Server.Start(0);
+            bl_Booted = true;
             EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
             EngineHost.SceneLoaded += Hold;
         }
+        if (Server.Port == 0)
+            Server.Start(0);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         SceneManager.LoadScene("Loading");
         EngineHost.Frame();

@@ -9,42 +9,6 @@ using Xunit;
 // reached from Main as a player does, with the sample user of the game server stand-in.
 public class ChrProfileTests
 {
-    // boots to Main and touches the button that loads the scene
-    private static T Open<T>(string st_Scene) where T : Component
-    {
-        TestSetup.BootTo<MainManager>("Main").OnClickSceneLoad(st_Scene);
-        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == st_Scene);
-        EngineHost.Frame();
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    // does what the player touches and runs until the server's answer to that request is in; returns its Data
-    private static JObject Reply(string st_Name, Action touch)
-    {
-        JObject jo_Reply = null;
-        WWWHelper.HttpRequest onReply = (st_Url, unityWebRequest) =>
-        {
-            if (st_Url == st_Name) jo_Reply = JObject.Parse(unityWebRequest.downloadHandler.text);
-        };
-        WWWHelper.Instance.OnHttpRequest += onReply;
-        touch();
-        TestSetup.RunUntil(() => jo_Reply != null);
-        WWWHelper.Instance.OnHttpRequest -= onReply;
-        return (JObject)jo_Reply["Data"];
-    }
-
-    // the newest popup with that title (popups open under "UI")
-    private static PopupControl Popup(string st_Title)
-    {
-        PopupControl found = null;
-        Transform tf_UI = GameObject.Find("UI").transform;
-        for (int i = 0; i < tf_UI.childCount; i++)
-            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
-                if (c is PopupControl popup && popup.tx_Title.text == st_Title) found = popup;
-        Assert.NotNull(found);
-        return found;
-    }
-
     // the row of the k-th weapon in the weapon list, as the list shows after the frame
     private static WeaponItemControl Row(ChrManager chrManager, int k)
     {
@@ -57,7 +21,7 @@ public class ChrProfileTests
     [Fact]
     public void CharactersAreBrowsedWithTheirStatsAndOneIsMadeTheMainCharacter()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         Assert.True(TestSetup.Shows("ChrManager/tx_Name: 데빌킹"));
         Assert.True(TestSetup.Shows("남은 횟수 : 5"));
 
@@ -76,7 +40,7 @@ public class ChrProfileTests
         chrManager.OnClickRight();
         chrManager.FinishChange();
         Assert.True(TestSetup.Shows("ChrManager/tx_Name: 양동기"));
-        Reply("ChrMainSelect", chrManager.OnClickUserChrMain);
+        TestSetup.Reply("ChrMainSelect", chrManager.OnClickUserChrMain);
         Assert.Equal(1, SaveData.Instance().getUserData().it_UserChrMain);
         Assert.False(chrManager.bt_UserChrMain.interactable);
 
@@ -93,32 +57,32 @@ public class ChrProfileTests
     [Fact]
     public void AMetRecruitMissionIsReportedAndMarkedDone()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickLeft();
         chrManager.FinishChange();
         Assert.True(TestSetup.Shows("tf_Mission/Child0/Child0: 마왕 명성 17 달성"));
         Assert.True(TestSetup.Shows("tf_Mission/Child0/Child1/Child0: 달성!")); // fame 850
         Assert.True(TestSetup.Shows("tf_Mission/Child1/Child1/Child0: 17/30"));
 
-        JObject jo_Data = Reply("ChrActive_v2", () => chrManager.OnClickChrActive(0));
+        JObject jo_Data = TestSetup.Reply("ChrActive_v2", () => chrManager.OnClickChrActive(0));
         Assert.Equal(6, (int)jo_Data["it_ChrIdx"]);
         Assert.Equal(1, Chr(Params.ChrSort.Asmodeus).it_UserChrActive1);
         Assert.True(TestSetup.Shows("tf_Mission/Child0/Child1/Child0: 달성 완료!"));
 
         UnityEngine.Object.FindObjectOfType<DialogControl>().OnClickSkip(); // Asmodeus speaks
         EngineHost.Run(2f);
-        Assert.Equal("영입 미션 달성!", Popup("달성 완료").tx_Content.text);
+        Assert.Equal("영입 미션 달성!", TestSetup.Popup("달성 완료").tx_Content.text);
     }
 
     [Fact]
     public void TheDevilKingIsReinforcedAndACharacterInitialized()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickReinforceActive();
         chrManager.OnClickReinforceSortSelect(1);
         chrManager.OnClickShopReinforceUse();
         chrManager.OnClickReinforce();
-        Reply("ChrReinforce_v2", Popup("강화").OnClickAction);
+        TestSetup.Reply("ChrReinforce_v2", TestSetup.Popup("강화").OnClickAction);
         EngineHost.Run(3f); // ReinforceFinish: the animation, then the new stats
         Assert.Equal("Success", chrManager.am_Reinforce.triggers[^1]);
         Assert.True(TestSetup.Shows("ChrManager/tx_ReinforceCount: 남은 횟수 : 4"));
@@ -130,7 +94,7 @@ public class ChrProfileTests
         chrManager.FinishChange();
         chrManager.OnClickReinforceActive();
         chrManager.OnClickInitialize();
-        Reply("ChrInitialize_v2", Popup("초기화").OnClickAction);
+        TestSetup.Reply("ChrInitialize_v2", TestSetup.Popup("초기화").OnClickAction);
         Assert.Equal(10, Chr(Params.ChrSort.Dracula).it_UserChrReinforceCount);
         Assert.Equal(0, Chr(Params.ChrSort.Dracula).it_UserChrAddMaxSpeed);
         Assert.True(TestSetup.Shows("ChrManager/tx_Initialize: 0"));
@@ -139,7 +103,7 @@ public class ChrProfileTests
     [Fact]
     public void ReinforceCostTriplesWithEachCountUsedAndTheItemRaisesTheOdds()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickReinforceActive(); // the devil king: 5 of 5 left
         Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child0/Child0: 비용 200 만원"));
         Assert.True(TestSetup.Shows("tf_ReinforceSelect/Child1/Child0: 비용 400 만원"));
@@ -161,30 +125,30 @@ public class ChrProfileTests
     [Fact]
     public void TheSpecialBuffComesThroughAnAdATicketOrTheAdFreePass()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickRight();
         chrManager.FinishChange(); // Dracula, his buff ready
 
         chrManager.OnClickBuff();
-        JObject jo_Data = Reply("ChrBuffReceive", Popup("버프 받기").OnClickAction); // the ad, watched to the end
+        JObject jo_Data = TestSetup.Reply("ChrBuffReceive", TestSetup.Popup("버프 받기").OnClickAction); // the ad, watched to the end
         Assert.Equal(0, (int)jo_Data["it_TimeMachineUse"]);
-        Assert.Equal("버프를 1개 받아서\r\n쌓아두었습니다!", Popup("특수 버프").tx_Content.text);
+        Assert.Equal("버프를 1개 받아서\r\n쌓아두었습니다!", TestSetup.Popup("특수 버프").tx_Content.text);
         Assert.True(TestSetup.Shows("ChrManager/tx_BuffCount: 2"));
 
         chrManager.OnClickBuff();
-        jo_Data = Reply("ChrBuffReceive", Popup("버프 받기").OnClickAction2); // a time machine ticket
+        jo_Data = TestSetup.Reply("ChrBuffReceive", TestSetup.Popup("버프 받기").OnClickAction2); // a time machine ticket
         Assert.Equal(1, (int)jo_Data["it_TimeMachineUse"]);
 
         // the ad-free pass, bought in the shop, runs until tomorrow
         SaveData.Instance().getUserData().dt_UserADFreeFinishTime = DateTime.UtcNow.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
-        jo_Data = Reply("ChrBuffReceive", chrManager.OnClickBuff);
+        jo_Data = TestSetup.Reply("ChrBuffReceive", chrManager.OnClickBuff);
         Assert.Equal(2, (int)jo_Data["it_TimeMachineUse"]);
     }
 
     [Fact]
     public void ASkinIsBoughtWithSkinPiecesAndPutOn()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickSkinActive(); // the devil king's skins, from the one he wears
         Assert.True(TestSetup.Shows("ChrManager/tx_SkinName: 마왕 기본"));
         chrManager.OnClickRight();
@@ -192,12 +156,12 @@ public class ChrProfileTests
         Assert.True(TestSetup.Shows("bt_SkinPieceBuy/Child0: -5 구매"));
 
         chrManager.OnClickSkinPieceBuy();
-        Reply("SkinBuy", Popup("스킨 구매").OnClickAction);
+        TestSetup.Reply("SkinBuy", TestSetup.Popup("스킨 구매").OnClickAction);
         Assert.True(SaveData.Instance().isExistSkin(-1, 1));
         Assert.True(TestSetup.Shows("go_DevilGold/Child3: x 35"));
         Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 스킨 선택"));
 
-        Reply("SkinSelect", chrManager.OnClickSkinSelect);
+        TestSetup.Reply("SkinSelect", chrManager.OnClickSkinSelect);
         Assert.Equal(1, SaveData.Instance().getUserDevilkingData().it_UserDevilkingSkinIdx);
         Assert.Equal("SkinFinish", chrManager.am_Chr.triggers[^1]);
         Assert.True(TestSetup.Shows("ChrManager/tx_SkinCount: 2/14"));
@@ -206,12 +170,12 @@ public class ChrProfileTests
     [Fact]
     public void ASkinDearerThanTheDevilGoldHeldIsNotBought()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr"); // the scene's other name
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr"); // the scene's other name
         chrManager.OnClickSkinActive();
         chrManager.OnClickRight();
         chrManager.OnClickRight(); // 500 devil gold, 350 held
         chrManager.OnClickDevilGoldBuy();
-        Assert.Equal("스킨을 구매할 마계석이 부족합니다\r\n마계석을 구입하러 이동하시겠어요?", Popup("마계석 부족").tx_Content.text);
+        Assert.Equal("스킨을 구매할 마계석이 부족합니다\r\n마계석을 구입하러 이동하시겠어요?", TestSetup.Popup("마계석 부족").tx_Content.text);
         EngineHost.Run(1f);
         Assert.False(SaveData.Instance().isExistSkin(-1, 2));
         Assert.Equal(350, SaveData.Instance().getUserData().it_UserDevilGold);
@@ -220,29 +184,29 @@ public class ChrProfileTests
     [Fact]
     public void AWeaponIsReinforcedSelectedDecomposedAndThreeComposedIntoOne()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2"); // the devil king; weapons 11, 12, 13, 15, 16, 17
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2"); // the devil king; weapons 11, 12, 13, 15, 16, 17
         chrManager.OnClickWeapon();
         chrManager.OnClickWeaponReinforceActive();
         Row(chrManager, 2).OnClickSelect(); // 13, rank 0 +0
         Assert.Equal("80%", chrManager.tx_WaeponReinforceRatio.text);
         Assert.Equal("강화하기 - 비용 200만원", chrManager.tx_WeaponReinfroce.text);
         chrManager.OnClickWeaponReinforce();
-        Reply("WeaponReinforce", Popup("무기 강화").OnClickAction);
+        TestSetup.Reply("WeaponReinforce", TestSetup.Popup("무기 강화").OnClickAction);
         EngineHost.Run(1.5f);
         Assert.Equal("Success", chrManager.am_Reinforce.triggers[^1]);
         Assert.Equal(1, SaveData.Instance().getWeaponData(13).it_WeaponLevel);
 
         chrManager.OnClickWeapon();
         Row(chrManager, 2).OnClickSelect();
-        Reply("WeaponSelect", Popup("무기 선택").OnClickAction); // his old weapon 11 goes
+        TestSetup.Reply("WeaponSelect", TestSetup.Popup("무기 선택").OnClickAction); // his old weapon 11 goes
         Assert.Equal(13, SaveData.Instance().getUserDevilkingData().it_UserDevilkingWeaponIdx);
         Assert.True(TestSetup.Shows("ChrManager/tx_Weapon: 일반 무기 +1강"));
 
         chrManager.OnClickWeaponDecomposeActive(); // 12, 13, 15, 16, 17
         Row(chrManager, 1).OnClickSelect();
-        Popup("무기 선택").OnClickAction(); // it is in use
+        TestSetup.Popup("무기 선택").OnClickAction(); // it is in use
         chrManager.OnClickWeaponDecompose();
-        Reply("WeaponDecompose", Popup("무기 분해").OnClickAction);
+        TestSetup.Reply("WeaponDecompose", TestSetup.Popup("무기 분해").OnClickAction);
         Assert.Null(SaveData.Instance().getWeaponData(13));
         Assert.True(TestSetup.Shows("ChrManager/tx_Weapon: 무기 선택 전"));
 
@@ -251,7 +215,7 @@ public class ChrProfileTests
         Assert.True(chrManager.bt_WeaponComposeStart.interactable);
         Assert.Equal("합성하기 - 비용 400만원", chrManager.tx_WeaponCompose.text);
         chrManager.OnClickWeaponCompose();
-        Reply("WeaponCompose", Popup("무기 합성").OnClickAction);
+        TestSetup.Reply("WeaponCompose", TestSetup.Popup("무기 합성").OnClickAction);
         EngineHost.Run(1.5f);
         Assert.Equal("Compose", chrManager.am_Reinforce.triggers[^1]);
         Assert.Equal(1, SaveData.Instance().getWeaponData(14).it_WeaponRank);
@@ -261,7 +225,7 @@ public class ChrProfileTests
     [Fact]
     public void OnlyThreeOfOneRankAtPlusThreeAreTakenForCompose()
     {
-        ChrManager chrManager = Open<ChrManager>("Chr2");
+        ChrManager chrManager = TestSetup.Open<ChrManager>("Chr2");
         chrManager.OnClickWeapon();
         chrManager.OnClickWeaponComposeActive();
         Assert.False(Row(chrManager, 0).bt_Select.interactable); // rank 1
@@ -283,23 +247,23 @@ public class ChrProfileTests
     [Fact]
     public void TheProfileShowsRankAndFameChangesTheSkillAndPaysAnAchievement()
     {
-        ProfileManager profileManager = Open<ProfileManager>("Profile");
+        ProfileManager profileManager = TestSetup.Open<ProfileManager>("Profile");
         Assert.True(TestSetup.Shows("ProfileManager/tx_UserDevilkingRank: 대표"));
         Assert.True(TestSetup.Shows("ProfileManager/tx_UserDevilkingFame: 850"));
         Assert.True(TestSetup.Shows("go_UserDevilkingFameExe/Child1: 40.00%"));
         Assert.True(TestSetup.Shows("ProfileManager/tx_SkillContent: 빙의"));
 
-        Reply("DevilkingSkillSelect", () => profileManager.OnClickDevilkingSkill(2));
+        TestSetup.Reply("DevilkingSkillSelect", () => profileManager.OnClickDevilkingSkill(2));
         Assert.True(TestSetup.Shows("ProfileManager/tx_SkillContent: 블러드 케인 업"));
-        Reply("ChrMainSelect", profileManager.OnClickUserChrMain); // the devil king runs himself
+        TestSetup.Reply("ChrMainSelect", profileManager.OnClickUserChrMain); // the devil king runs himself
         Assert.Equal(-1, SaveData.Instance().getUserData().it_UserChrMain);
 
         profileManager.OnClickAchieve();
         Transform tf_Row = AchieveRow(profileManager, "마왕의 홀로 서기! 회사 첫 설립");
         Assert.Equal("2 / 1", tf_Row.GetChild(2).GetChild(1).GetComponent<Text>().text);
         Assert.Equal("보상 받기", tf_Row.GetChild(3).GetChild(0).GetComponent<Text>().text);
-        Reply("AchieveReward", tf_Row.GetChild(3).GetComponent<Button>().onClick.Invoke);
-        Assert.Contains("1,000 만원", Popup("업적 보상").tx_Content.text);
+        TestSetup.Reply("AchieveReward", tf_Row.GetChild(3).GetComponent<Button>().onClick.Invoke);
+        Assert.Contains("1,000 만원", TestSetup.Popup("업적 보상").tx_Content.text);
         Assert.Equal(126000, SaveData.Instance().getUserData().lg_UserMoney);
         tf_Row = AchieveRow(profileManager, "마왕의 홀로 서기! 회사 첫 설립"); // the list is laid out again
         Assert.Equal("보상 완료", tf_Row.GetChild(3).GetChild(0).GetComponent<Text>().text);
@@ -307,23 +271,23 @@ public class ChrProfileTests
         profileManager.OnClickRank();
         Assert.True(profileManager.go_Rank.activeSelf);
         profileManager.OnClickFame();
-        Assert.NotNull(Popup("명성 설명"));
+        Assert.NotNull(TestSetup.Popup("명성 설명"));
     }
 
     [Fact]
     public void TheDevilKingBuysASkinWithDevilGoldAndPutsItOn()
     {
-        ProfileManager profileManager = Open<ProfileManager>("Profile");
+        ProfileManager profileManager = TestSetup.Open<ProfileManager>("Profile");
         profileManager.OnClickSkinActive();
         profileManager.OnClickRight();
         Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 구매 마계석 100개"));
 
         profileManager.OnClickSkinSelect();
-        Reply("SkinBuy", Popup("스킨 구매").OnClickAction);
+        TestSetup.Reply("SkinBuy", TestSetup.Popup("스킨 구매").OnClickAction);
         Assert.Equal(250, SaveData.Instance().getUserData().it_UserDevilGold);
         Assert.True(TestSetup.Shows("bt_SkinSelect/Child0: 스킨 선택"));
 
-        Reply("SkinSelect", profileManager.OnClickSkinSelect);
+        TestSetup.Reply("SkinSelect", profileManager.OnClickSkinSelect);
         Assert.Equal(1, SaveData.Instance().getUserDevilkingData().it_UserDevilkingSkinIdx);
         Assert.Equal("Finish", profileManager.am_Profile.triggers[^1]);
     }

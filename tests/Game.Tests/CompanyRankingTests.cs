@@ -11,53 +11,6 @@ using Xunit;
 // Ranking screen and a ranker's popups, reached from Main as a player does, with the sample user of the game server stand-in.
 public class CompanyRankingTests
 {
-    // boots to Main and touches the button that loads the scene
-    private static T Open<T>(string st_Scene, Action beforeLoad = null) where T : Component
-    {
-        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
-        beforeLoad?.Invoke();
-        mainManager.OnClickSceneLoad(st_Scene);
-        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == st_Scene);
-        EngineHost.Frame();
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    // does what the player touches and runs until the server's answer to that request is in; returns its Data
-    private static JObject Reply(string st_Name, Action touch)
-    {
-        JObject jo_Reply = null;
-        WWWHelper.HttpRequest onReply = (st_Url, unityWebRequest) =>
-        {
-            if (st_Url == st_Name) jo_Reply = JObject.Parse(unityWebRequest.downloadHandler.text);
-        };
-        WWWHelper.Instance.OnHttpRequest += onReply;
-        touch();
-        TestSetup.RunUntil(() => jo_Reply != null);
-        WWWHelper.Instance.OnHttpRequest -= onReply;
-        EngineHost.Frame();
-        return (JObject)jo_Reply["Data"];
-    }
-
-    // the newest popup with that title (popups open under "UI")
-    private static PopupControl Popup(string st_Title)
-    {
-        PopupControl found = null;
-        Transform tf_UI = GameObject.Find("UI").transform;
-        for (int i = 0; i < tf_UI.childCount; i++)
-            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
-                if (c is PopupControl popup && popup.tx_Title.text == st_Title) found = popup;
-        Assert.NotNull(found);
-        return found;
-    }
-
-    // the popup's action button; its closing animation ends by calling Close
-    private static void Confirm(string st_Title)
-    {
-        PopupControl popup = Popup(st_Title);
-        popup.OnClickAction();
-        popup.Close();
-    }
-
     // the devil king has just run: that much fatigue, as of now
     private static void Tire(int it_Fatigue)
     {
@@ -75,7 +28,7 @@ public class CompanyRankingTests
     [Fact]
     public void ACompanyIsFoundedAfterTheNameCheckAndTheRankUpIsConfirmed()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit");
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         for (int i = 0; i < 2; i++)
         {
             comEditManager.OnClickRight();
@@ -87,12 +40,12 @@ public class CompanyRankingTests
         comEditManager.if_ComName.text = "아홉글자의회사이름";
         comEditManager.OnClickComMake();
         Assert.True(TestSetup.Shows("최대 8글자까지 가능합니다"));
-        Confirm("회사 이름");
+        TestSetup.Confirm("회사 이름");
 
         comEditManager.if_ComName.text = "마왕전자";
         comEditManager.OnClickAreaRight();
         Assert.Equal("유럽", comEditManager.tx_Area.text);
-        Reply("ComMake", comEditManager.OnClickComMake);
+        TestSetup.Reply("ComMake", comEditManager.OnClickComMake);
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child5: 회사 레벨 1"));
         Assert.True(TestSetup.Shows("go_LevelUp/Child0/Child0/Child0: 마계석 50개"));
         Assert.Equal(3, SaveData.Instance().getComList().Length);
@@ -105,21 +58,21 @@ public class CompanyRankingTests
     [Fact]
     public void TheFullCompanyIsUpgradedMovedAndBoosted()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit");
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         Assert.True(comEditManager.bt_Function.interactable); // at full size the upgrade is offered
         comEditManager.OnClickFunction();
-        Reply("ComUpgrade", () => Confirm("업그레이드"));
+        TestSetup.Reply("ComUpgrade", () => TestSetup.Confirm("업그레이드"));
         Assert.True(TestSetup.Shows("업그레이드 완료! / 회사 레벨 13"));
         Assert.Equal(117000, SaveData.Instance().getUserData().lg_UserMoney);
 
         comEditManager.OnClickUseComMove();
         comEditManager.OnClickAreaRight();
-        Reply("ComMove", comEditManager.OnClickComMove);
+        TestSetup.Reply("ComMove", comEditManager.OnClickComMove);
         Assert.True(TestSetup.Shows("[<color=#FEB030FF>유럽</color>] 마왕물산"));
         Assert.Equal("0", comEditManager.tx_ComMoveCount.text);
 
         comEditManager.OnClickUseComBoost();
-        Reply("ComBoost", () => Confirm("부스터 적용"));
+        TestSetup.Reply("ComBoost", () => TestSetup.Confirm("부스터 적용"));
         Assert.Equal("2020-01-01 01:00:00", SaveData.Instance().getComDataByComIdx(21).dt_ComBoostTime);
         Assert.Equal("1", comEditManager.tx_ComBoostCount.text);
     }
@@ -127,11 +80,11 @@ public class CompanyRankingTests
     [Fact]
     public void ACompanyIsSoldButTheLastOneIsRefused()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit");
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         comEditManager.OnClickRight();
         comEditManager.FinishChange();
         comEditManager.OnClickComSell();
-        Reply("ComSell", () => Confirm("회사 매각"));
+        TestSetup.Reply("ComSell", () => TestSetup.Confirm("회사 매각"));
         Assert.False(SaveData.Instance().hasComDataByComPos(1));
         Assert.Equal(140000, SaveData.Instance().getUserData().lg_UserMoney);
 
@@ -145,41 +98,41 @@ public class CompanyRankingTests
     [Fact]
     public void AColleagueJoinsTheCompanyAndLeavesWithSeverancePay()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit");
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         comEditManager.ChrSelect(2);
         Assert.True(comEditManager.go_ChrSelect.activeSelf);
-        Reply("ComChrSet", () => comEditManager.ComChrSet((int)Params.ChrSort.Zombie));
+        TestSetup.Reply("ComChrSet", () => comEditManager.ComChrSet((int)Params.ChrSort.Zombie));
         Assert.Equal(103, SaveData.Instance().getComDataByComIdx(21).it_ComChr2);
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child3/Child2: " + Params.getChrName(Params.ChrSort.Zombie)));
 
         comEditManager.ChrSelect(2);
         comEditManager.ComChrSet((int)Params.ChrSort.Zombie);
         Assert.True(TestSetup.Shows("퇴직금 1,500만원"));
-        Reply("ComChrSet", () => Confirm("퇴직금"));
+        TestSetup.Reply("ComChrSet", () => TestSetup.Confirm("퇴직금"));
         Assert.Equal(-1, SaveData.Instance().getComDataByComIdx(21).it_ComChr2);
     }
 
     [Fact]
     public void TheIncentiveIsPaidAfterAnAdOrForATicket()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit");
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         comEditManager.OnClickInsentive();
-        JObject jo_Data = Reply("ComInsentive_v3", () => Confirm("인센티브")); // the ad, watched to the end
+        JObject jo_Data = TestSetup.Reply("ComInsentive_v3", () => TestSetup.Confirm("인센티브")); // the ad, watched to the end
         Assert.Equal(0, (int)jo_Data["it_TimeMachineUse"]);
         Assert.True(TestSetup.Shows("인센티브 5,000 만원"));
         Assert.Equal(4, SaveData.Instance().getUserData().it_UserTaxiTicket);
-        Confirm("인센티브");
+        TestSetup.Confirm("인센티브");
 
         comEditManager.OnClickInsentive();
-        PopupControl popup = Popup("인센티브");
-        jo_Data = Reply("ComInsentive_v3", () => { popup.OnClickAction2(); popup.Close(); });
+        PopupControl popup = TestSetup.Popup("인센티브");
+        jo_Data = TestSetup.Reply("ComInsentive_v3", () => { popup.OnClickAction2(); popup.Close(); });
         Assert.Equal(1, (int)jo_Data["it_TimeMachineUse"]);
     }
 
     [Fact]
     public void AnAcceptedCooperationRefreshesTheListAndTheFriendSceneOpensWithItsRoots()
     {
-        ComEditManager comEditManager = Open<ComEditManager>("ComEdit", () =>
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit", () =>
         {
             FirebaseMessage message = new FirebaseMessage();
             message.Data = new Dictionary<string, string> { { "it_PushSort", "-1" }, { "st_Sort", "CooperationAccept" } };
@@ -193,7 +146,7 @@ public class CompanyRankingTests
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child7/Child1: 아스타로트"));
 
         comEditManager.OnClickCooperation();
-        Confirm("협력 친구");
+        TestSetup.Confirm("협력 친구");
         TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Friend");
         Assert.NotNull(GameObject.Find("UI"));
         Assert.NotNull(GameObject.Find("Main Camera"));
@@ -202,7 +155,7 @@ public class CompanyRankingTests
     [Fact]
     public void AfterTheFatigueBlockAndTheRecoveryItemTheChosenWorkerGoesToWorkWithTheServersStageData()
     {
-        PrepareToWorkManager prepareToWorkManager = Open<PrepareToWorkManager>("PrepareToWork", () => Tire(95));
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () => Tire(95));
         Assert.True(TestSetup.Shows("피로도 95/100"));
         prepareToWorkManager.OnClickModeChange(); // hard: 1.5 times the pay
         Assert.True(TestSetup.Shows("tf_ComList0/Child5/Child0: 1,800 만원"));
@@ -212,17 +165,17 @@ public class CompanyRankingTests
 
         prepareToWorkManager.OnClickGoToWork(0);
         Assert.True(TestSetup.Shows("마왕의 피로도가 최대치에요"));
-        Confirm("피로 최대치");
+        TestSetup.Confirm("피로 최대치");
         prepareToWorkManager.OnClickFatigueRecovery();
-        Reply("FatigueRecovery", () => Confirm("피로 회복제 사용"));
+        TestSetup.Reply("FatigueRecovery", () => TestSetup.Confirm("피로 회복제 사용"));
         Assert.True(TestSetup.Shows("피로도 0/100"));
 
         prepareToWorkManager.OnClickGoToWork(0);
         Assert.True(TestSetup.Shows("출근 할 마왕군을 / 선택하세요!")); // the chief picks on the company card
-        Confirm("출근자 선택");
+        TestSetup.Confirm("출근자 선택");
         prepareToWorkManager.OnClickCom();
         Assert.True(prepareToWorkManager.go_ChrSelect.activeSelf);
-        Reply("GoToWork", () => prepareToWorkManager.OnClickChrSelect(1));
+        TestSetup.Reply("GoToWork", () => prepareToWorkManager.OnClickChrSelect(1));
         StageData stageData = HandedStageData();
         Assert.Equal(21, stageData.it_ComIdx);
         Assert.Equal("sample-secret-key", stageData.st_SecretKey);
@@ -232,7 +185,7 @@ public class CompanyRankingTests
     [Fact]
     public void AnEmployeeGoesToWorkAtDomperignonsCompanyForHisRanksPay()
     {
-        PrepareToWorkManager prepareToWorkManager = Open<PrepareToWorkManager>("PrepareToWork", () =>
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () =>
         {
             SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank = 2;
             SaveData.Instance().getComDataByComPos(0).it_ComSort = -1;
@@ -240,7 +193,7 @@ public class CompanyRankingTests
         Assert.Equal("돔페리뇽의 회사", prepareToWorkManager.tx_StageLevel.text);
         Assert.True(TestSetup.Shows("tf_ComList0/Child5/Child0: " + Util.getUnitNumber(Params.it_NPCMoneyList[2]) + " 만원"));
 
-        Reply("GoToWorkNPC", () => prepareToWorkManager.OnClickGoToWork(0));
+        TestSetup.Reply("GoToWorkNPC", () => prepareToWorkManager.OnClickGoToWork(0));
         StageData stageData = HandedStageData();
         Assert.Equal("sample-secret-key", stageData.st_SecretKey);
         Assert.Equal(-1, stageData.it_ComIdx);
@@ -249,14 +202,14 @@ public class CompanyRankingTests
     [Fact]
     public void TheTaxiTakesTheChiefToWorkAfterItsTwoMinuteWait()
     {
-        PrepareToWorkManager prepareToWorkManager = Open<PrepareToWorkManager>("PrepareToWork");
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork");
         prepareToWorkManager.OnClickCom();
         Assert.True(prepareToWorkManager.bt_Taxi.interactable);
-        Reply("GoToWorkTaxi", prepareToWorkManager.OnClickTaxi);
+        TestSetup.Reply("GoToWorkTaxi", prepareToWorkManager.OnClickTaxi);
         Assert.True(TestSetup.Shows("마왕물산 / 회사 출근 중"));
         Assert.True(TestSetup.Shows("남은 택시 이용권 2개"));
 
-        Reply("GoToWorkResultTaxi", () => EngineHost.Run(120f));
+        TestSetup.Reply("GoToWorkResultTaxi", () => EngineHost.Run(120f));
         Assert.True(TestSetup.Shows("마왕물산 출근 완료!"));
         Assert.True(TestSetup.Shows("재산 +800만원 / 스킨 조각 획득!"));
         Assert.Equal(126000, SaveData.Instance().getUserData().lg_UserMoney);
@@ -265,7 +218,7 @@ public class CompanyRankingTests
     [Fact]
     public void DraculaRacesForAThreePercentStakeAndTheRaceStartsInVersus()
     {
-        PrepareToPVEManager prepareToPVEManager = Open<PrepareToPVEManager>("PrepareToPVE");
+        PrepareToPVEManager prepareToPVEManager = TestSetup.Open<PrepareToPVEManager>("PrepareToPVE");
         Assert.True(TestSetup.Shows("tx_Name: 마왕"));
         prepareToPVEManager.OnClickRight();
         prepareToPVEManager.FinishChange(); // the slide animation's event
@@ -275,7 +228,7 @@ public class CompanyRankingTests
         prepareToPVEManager.OnClickRewardList();
         Assert.True(TestSetup.Shows("tx_RewardList: 6,800 만원 / 5,100 만원 / 3,400 만원 / 1,700 만원 / 0 만원"));
 
-        JObject jo_Data = Reply("GoToPVE", prepareToPVEManager.OnClickGoToPVE);
+        JObject jo_Data = TestSetup.Reply("GoToPVE", prepareToPVEManager.OnClickGoToPVE);
         Assert.Equal(101, (int)jo_Data["it_UserChrIdx"]);
         StageData stageData = HandedStageData();
         Assert.Equal((int)Params.GameSort.Versus, stageData.it_GameSort);
@@ -286,7 +239,7 @@ public class CompanyRankingTests
     [Fact]
     public void FatigueAboveEightyBlocksARace()
     {
-        PrepareToPVEManager prepareToPVEManager = Open<PrepareToPVEManager>("PrepareToPVE", () => Tire(85));
+        PrepareToPVEManager prepareToPVEManager = TestSetup.Open<PrepareToPVEManager>("PrepareToPVE", () => Tire(85));
         prepareToPVEManager.OnClickGoToPVE();
         Assert.True(TestSetup.Shows("마왕의 피로도가 최대치에요"));
         EngineHost.Run(1f);
@@ -296,7 +249,7 @@ public class CompanyRankingTests
     [Fact]
     public void TheChiefInvestsInAsiaAndSeesTheResult()
     {
-        RuleTheWorldManager ruleTheWorldManager = Open<RuleTheWorldManager>("RuleTheWorld");
+        RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
         TestSetup.RunUntil(() => TestSetup.Shows("세계정복률 <size=60>12위</size>")); // RankingInitial
         Assert.StartsWith("남은 시간 ", ruleTheWorldManager.tx_LeftTime.text);
         RuleTheWorldSpeachControl speachControl = ruleTheWorldManager.GetComponent<RuleTheWorldSpeachControl>();
@@ -308,7 +261,7 @@ public class CompanyRankingTests
         ruleTheWorldManager.OnClickApprovalChange(); // 30 %
         ruleTheWorldManager.OnClickApproval();
         Assert.Contains("37,500 만원", ruleTheWorldManager.tx_ApprovalAddFinish.text);
-        JObject jo_Data = Reply("RankingApprovalAdd", ruleTheWorldManager.OnClickApprovalAdd);
+        JObject jo_Data = TestSetup.Reply("RankingApprovalAdd", ruleTheWorldManager.OnClickApprovalAdd);
         Assert.Equal(1, (int)jo_Data["it_ApprovalSort"]);
         Assert.Equal(112500, SaveData.Instance().getUserData().lg_UserMoney);
 
@@ -335,15 +288,15 @@ public class CompanyRankingTests
     [Fact]
     public void TheRankingListsAndLastWeeksRewardAreShown()
     {
-        RuleTheWorldManager ruleTheWorldManager = Open<RuleTheWorldManager>("RuleTheWorld");
+        RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
         TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 13 등을 하셨습니다"));
-        Reply("RankingAll", ruleTheWorldManager.OnClickRanking);
+        TestSetup.Reply("RankingAll", ruleTheWorldManager.OnClickRanking);
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         Assert.True(TestSetup.Shows("RankItem(Clone)/tx_Fame: 마왕 명성 1900"));
         ruleTheWorldManager.OnClickChange();
         Assert.Equal("친구 전체 순위", ruleTheWorldManager.tx_Label.text);
 
-        Reply("RankingReward", ruleTheWorldManager.OnClickGetReward);
+        TestSetup.Reply("RankingReward", ruleTheWorldManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 100개"));
         Assert.Equal(450, SaveData.Instance().getUserData().it_UserDevilGold);
     }
@@ -351,28 +304,28 @@ public class CompanyRankingTests
     [Fact]
     public void TheOlderRankingScreenListsTheRankersAndInvestsAShare()
     {
-        RankingManager rankingManager = Open<RankingManager>("Ranking");
+        RankingManager rankingManager = TestSetup.Open<RankingManager>("Ranking");
         TestSetup.RunUntil(() => TestSetup.Shows("RankItem(Clone)/tx_Name: 마몬"));
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         rankingManager.OnClickApprovalChange();
         rankingManager.OnClickApprovalAdd();
-        Reply("RankingApprovalAdd", () => Confirm("투자 확인"));
+        TestSetup.Reply("RankingApprovalAdd", () => TestSetup.Confirm("투자 확인"));
         Assert.True(TestSetup.Shows("재산의 30 % 투자 완료! / 투자금 - 12,500만원 / 남은 재산 - 112,500만원"));
 
-        Reply("RankingReward", rankingManager.OnClickGetReward);
+        TestSetup.Reply("RankingReward", rankingManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 +100"));
     }
 
     [Fact]
     public void ARankersPopupsShowTheProfileCharactersAndCompanyAndTakeAFriendRequest()
     {
-        Open<RankingManager>("Ranking");
+        TestSetup.Open<RankingManager>("Ranking");
         TestSetup.RunUntil(() => UnityEngine.Object.FindObjectOfType<RankItemControl>() != null);
         EngineHost.Frame();
-        Reply("FriendData", UnityEngine.Object.FindObjectOfType<RankItemControl>().OnClickShowing);
+        TestSetup.Reply("FriendData", UnityEngine.Object.FindObjectOfType<RankItemControl>().OnClickShowing);
         FriendMainControl friendMainControl = UnityEngine.Object.FindObjectOfType<FriendMainControl>();
         Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_UserDevilkingName: 벨제붑"));
-        Reply("FriendRequest", friendMainControl.OnClickFriendRequest);
+        TestSetup.Reply("FriendRequest", friendMainControl.OnClickFriendRequest);
         Assert.Equal("친구 요청 중", friendMainControl.bt_FriendRequest.transform.GetChild(0).GetComponent<Text>().text);
 
         friendMainControl.OnClickFriendProfile();

@@ -6,34 +6,12 @@ using UnityEngine.UI;
 using Xunit;
 
 // Dialogs (DialogControl on the Dialog prefab) open, advance with Next and finish by calling their NextWork.
-public class DialogTests : IDisposable
+public class DialogTests
 {
-    private readonly GameServer.Server server = new GameServer.Server();
-
     public DialogTests()
     {
         TestSetup.FreshGame();
-        server.Start(0);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
-    }
-
-    // the sample user of Loading_v2, taken as LoadingManager takes it
-    private static void LoadSampleUser()
-    {
-        WWWHelper.HttpRequest loading = (st_Url, unityWebRequest) =>
-        {
-            if (st_Url == "Loading_v2")
-                SaveData.Instance().setAllUserData(JObject.Parse(unityWebRequest.downloadHandler.text)["Data"].ToString());
-        };
-        WWWHelper.Instance.OnHttpRequest += loading;
-        WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm());
-        EngineHost.Frame();
-        WWWHelper.Instance.OnHttpRequest -= loading;
+        TestSetup.Server();
     }
 
     // what the player does: the opening animation's event calls Next, then Next (or one of two choices) is touched
@@ -55,7 +33,7 @@ public class DialogTests : IDisposable
     [Fact]
     public void IntroDialogsRunToTheirNextWorkThenMainLoads()
     {
-        LoadSampleUser();
+        TestSetup.SampleUser();
         EngineHost.RegisterScene("Intro", typeof(IntroManager));
         EngineHost.RegisterScene("Main", typeof(MainManager));
         SceneManager.LoadScene("Intro");
@@ -79,7 +57,7 @@ public class DialogTests : IDisposable
     [Fact]
     public void MainTutorialDialogRunsToItsNextWork()
     {
-        LoadSampleUser();
+        TestSetup.SampleUser();
         SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank = 0; // a new intern back from the intro
         SaveData.Instance().getUserData().it_UserTutorialWatch = 1;
         EngineHost.RegisterScene("Main", typeof(MainManager));
@@ -99,7 +77,7 @@ public class DialogTests : IDisposable
     // Main's story list (its prefab holds 67 rows, each with a StoryItemControl saying which dialog it replays)
     private static DialogControl ShowStory(int it_Row, DialogControl.DialogSort dialogSort, int it_Sort)
     {
-        LoadSampleUser();
+        TestSetup.SampleUser();
         EngineHost.RegisterScene("Main", typeof(MainManager));
         SceneManager.LoadScene("Main");
         EngineHost.Frame();
@@ -143,7 +121,7 @@ public class DialogTests : IDisposable
     // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
     private DialogControl OpenQuiz(Action nextWork)
     {
-        LoadSampleUser();
+        TestSetup.SampleUser();
         EngineHost.RegisterScene("GoToWork", null, "Projectiles");
         SceneManager.LoadScene("GoToWork");
         EngineHost.Frame();

@@ -9,26 +9,6 @@ using Object = UnityEngine.Object;
 // The Main hub's jobs: the boot to Main, then the methods that its buttons and animation events call.
 public class MainJobsTests
 {
-    // the popup with that title that opened last
-    private static PopupControl Popup(string st_Title)
-    {
-        PopupControl popup = null;
-        Transform tf_UI = GameObject.Find("UI").transform;
-        for (int i = 0; i < tf_UI.childCount; i++)
-            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
-                if (c is PopupControl p && p.tx_Title.text == st_Title) popup = p;
-        Assert.NotNull(popup);
-        return popup;
-    }
-
-    // its button, then the event of its closing animation
-    private static void Confirm(string st_Title)
-    {
-        PopupControl popup = Popup(st_Title);
-        popup.OnClickAction();
-        popup.Close();
-    }
-
     private static string Now(double db_Minutes = 0) => DateTime.UtcNow.AddMinutes(db_Minutes).ToString("yyyy-MM-dd HH:mm:ss");
 
     [Fact]
@@ -44,7 +24,7 @@ public class MainJobsTests
         TestSetup.RunUntil(() => SaveData.Instance().getNotifData().it_NotifFatigueRecoveryCount == 0); // NotifMain
 
         foreach (string st_Title in new[] { "마왕군", "마왕군", "회사 관리", "업데이트" })
-            Confirm(st_Title);
+            TestSetup.Confirm(st_Title);
         Assert.Equal(65, PlayerPrefs.GetInt("Info"));
     }
 
@@ -126,7 +106,7 @@ public class MainJobsTests
         Assert.True(TestSetup.Shows("이미 3장의 카드를 / 열어보셨어요!"));
 
         mainManager.OnClickCardRefresh();
-        Confirm("즉시 초기화");
+        TestSetup.Confirm("즉시 초기화");
         TestSetup.RunUntil(() => mainManager.tx_DevilGold.text == "x 340");
         Assert.Empty(SaveData.Instance().getUserData().ja_UserCardList);
     }
@@ -144,7 +124,7 @@ public class MainJobsTests
         Assert.True(TestSetup.Shows("피로도 40/100"));
 
         mainManager.OnClickFatigueRecovery();
-        Confirm("피로 회복제 사용");
+        TestSetup.Confirm("피로 회복제 사용");
         TestSetup.RunUntil(() => mainManager.tx_FatigueRecovery.text == "x 2");
         Assert.True(TestSetup.Shows("피로도 0/100"));
     }
@@ -159,7 +139,7 @@ public class MainJobsTests
         EngineHost.Run(1f);
         Assert.True(mainManager.go_RuleTheWorldBuff.activeSelf);
         mainManager.OnClickRuleTheWorldBoost();
-        Confirm("정복자 버프");
+        TestSetup.Confirm("정복자 버프");
         TestSetup.RunUntil(() => TestSetup.Shows("정복자 버프가 적용됩니다!"));
         Assert.Equal("2020-01-01 01:00:00", SaveData.Instance().getUserData().dt_RuleTheWorldBuffTime);
     }
@@ -194,9 +174,9 @@ public class MainJobsTests
 
         mainManager.tx_SignOutReason.text = "시간이 없어요";
         mainManager.OnClickSignOutConfirm();
-        Confirm("게임 탈퇴");
+        TestSetup.Confirm("게임 탈퇴");
         TestSetup.RunUntil(() => TestSetup.Shows("게임을 즐겨주셔서 감사합니다!"));
-        Confirm("게임 탈퇴");
+        TestSetup.Confirm("게임 탈퇴");
         Assert.True(EngineHost.QuitRequested);
     }
 
@@ -328,7 +308,7 @@ public class MainJobsTests
         capture.OnClickFacebookUpload();
         Assert.True(TestSetup.Shows("페이스북 정책 변경으로"));
         capture.OnClickTwitterUpload();
-        Confirm("자랑하기");
+        TestSetup.Confirm("자랑하기");
         TestSetup.RunUntil(() => TestSetup.Shows("로그인에 실패하였습니다"));
 
         capture.OnClickClose();

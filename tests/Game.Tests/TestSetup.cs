@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -42,5 +43,66 @@ public static class TestSetup
     public static bool Shows(string st_Text)
     {
         return Program.Screen().Exists(st_Line => st_Line.Contains(st_Text));
+    }
+
+    // boots to Main and touches the button that loads the scene
+    public static T Open<T>(string st_Scene, Action beforeLoad = null) where T : Component
+    {
+        MainManager mainManager = BootTo<MainManager>("Main");
+        beforeLoad?.Invoke();
+        mainManager.OnClickSceneLoad(st_Scene);
+        RunUntil(() => SceneManager.GetActiveScene().name == st_Scene);
+        EngineHost.Frame();
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    // does what the player touches and runs until the server's answer to that request is in; returns its Data
+    public static JObject Reply(string st_Name, Action touch)
+    {
+        JObject jo_Reply = null;
+        WWWHelper.HttpRequest onReply = (st_Url, unityWebRequest) =>
+        {
+            if (st_Url == st_Name) jo_Reply = JObject.Parse(unityWebRequest.downloadHandler.text);
+        };
+        WWWHelper.Instance.OnHttpRequest += onReply;
+        touch();
+        RunUntil(() => jo_Reply != null);
+        WWWHelper.Instance.OnHttpRequest -= onReply;
+        EngineHost.Frame();
+        return (JObject)jo_Reply["Data"];
+    }
+
+    // the host's game server stand-in, GAME_SERVER_URL pointed at it (without the boot)
+    public static void Server()
+    {
+        if (Program.Server.Port == 0) Program.Server.Start(0);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Program.Server.Url);
+    }
+
+    // the sample user of the game server stand-in, taken as LoadingManager takes it (without the boot)
+    public static void SampleUser()
+    {
+        Server();
+        SaveData.Instance().setAllUserData(Reply("Loading_v2", () => WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm())).ToString());
+    }
+
+    // the newest popup with that title (popups open under "UI")
+    public static PopupControl Popup(string st_Title)
+    {
+        PopupControl found = null;
+        Transform tf_UI = GameObject.Find("UI").transform;
+        for (int i = 0; i < tf_UI.childCount; i++)
+            foreach (Component c in EngineHost.Components(tf_UI.GetChild(i).gameObject))
+                if (c is PopupControl popup && popup.tx_Title.text == st_Title) found = popup;
+        Assert.NotNull(found);
+        return found;
+    }
+
+    // the popup's action button; its closing animation ends by calling Close
+    public static void Confirm(string st_Title)
+    {
+        PopupControl popup = Popup(st_Title);
+        popup.OnClickAction();
+        popup.Close();
     }
 }

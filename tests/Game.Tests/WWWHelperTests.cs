@@ -4,40 +4,18 @@ using UnityEngine;
 using Xunit;
 
 // A request posted through WWWHelper reaches the game server stand-in, and its answer reaches the job's own handler.
-public class WWWHelperTests : IDisposable
+public class WWWHelperTests
 {
-    private readonly GameServer.Server server = new GameServer.Server();
-
     public WWWHelperTests()
     {
         TestSetup.FreshGame();
-        server.Start(0);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
-    }
-
-    // the sample user of Loading_v2, taken as LoadingManager takes it
-    private static void LoadSampleUser()
-    {
-        WWWHelper.HttpRequest loading = (st_Url, unityWebRequest) =>
-        {
-            if (st_Url == "Loading_v2")
-                SaveData.Instance().setAllUserData(JObject.Parse(unityWebRequest.downloadHandler.text)["Data"].ToString());
-        };
-        WWWHelper.Instance.OnHttpRequest += loading;
-        WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm());
-        EngineHost.Frame();
-        WWWHelper.Instance.OnHttpRequest -= loading;
+        TestSetup.Server();
     }
 
     [Fact]
     public void FriendReceiveSetAnswerReachesSetupControl()
     {
-        LoadSampleUser();
+        TestSetup.SampleUser();
         Assert.Equal(1, SaveData.Instance().getUserData().it_UserFriendReceive);
 
         UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Audio"));
