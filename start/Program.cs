@@ -18,10 +18,12 @@ public static class Program
         { "Ranking", "RankingManager" }, { "GoToWork", "GoToWorkManager" },
     };
 
-    // what scene objects hold besides the manager, where buttons and animation events reach it: manager, its field, component
+    // what scene objects hold besides the manager, where buttons and animation events reach it: manager, its field (or ""
+    // for the manager's own object), component
     static readonly string[,] held = {
         { "MainManager", "go_Setup", "SetupControl" }, { "MainManager", "go_Attendance", "AttendanceControl" },
         { "MainManager", "go_DailyMission", "DailyMissionControl" },
+        { "RuleTheWorldManager", "am_RuleTheWorldUI", "RuleTheWorldUIControl" }, { "RuleTheWorldManager", "", "RuleTheWorldSpeachControl" },
     };
 
     public static readonly GameServer.Server Server = new GameServer.Server();
@@ -69,8 +71,9 @@ public static class Program
         for (int i = 0; i < held.GetLength(0); i++)
         {
             Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(held[i, 0] + ", Assembly-CSharp")) as Component;
-            if (manager != null)
-                ((GameObject)manager.GetType().GetField(held[i, 1]).GetValue(manager)).AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
+            if (manager == null) continue;
+            object holder = held[i, 1] == "" ? manager : manager.GetType().GetField(held[i, 1]).GetValue(manager);
+            (holder as GameObject ?? ((Component)holder).gameObject).AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
         }
     }
 
