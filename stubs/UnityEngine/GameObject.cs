@@ -97,19 +97,29 @@ namespace UnityEngine
         }
 
         static bool Addable(Type t) =>
-            typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Transform).IsAssignableFrom(t);
+            typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t);
 
         public T GetComponent<T>()
         {
             Component c = Find(typeof(T));
-            if (c == null && placeholder && Addable(typeof(T))) c = Add(typeof(T));
+            if (c == null && placeholder && Addable(typeof(T)) && Concrete(typeof(T)) is Type type) c = Add(type);
             return c is T t ? t : default;
+        }
+
+        // what a prefab holds for an abstract type: its subclass named after the prefab (Beelzebub: BeelzebubControl), else the first
+        Type Concrete(Type type)
+        {
+            if (!type.IsAbstract) return type;
+            string prefab = name.Replace("(Clone)", "");
+            var subclasses = new List<Type>(Array.FindAll(type.Assembly.GetTypes(), t => !t.IsAbstract && type.IsAssignableFrom(t)));
+            subclasses.Sort((a, b) => string.CompareOrdinal(a.Name, b.Name));
+            return subclasses.Find(t => t.Name.StartsWith(prefab)) ?? (subclasses.Count > 0 ? subclasses[0] : null);
         }
 
         public T GetComponentInChildren<T>()
         {
             Component c = FindInChildren(typeof(T));
-            if (c == null && placeholder && Addable(typeof(T))) c = Add(typeof(T));
+            if (c == null && placeholder && Addable(typeof(T)) && Concrete(typeof(T)) is Type type) c = Add(type);
             return c is T t ? t : default;
         }
 

@@ -97,7 +97,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 	public Transform tf_Block;//튜토리얼 가림막
 	public Transform tf_FeverGage;//피버 게이지
 	public Transform tf_MyData;//로딩 화면 내 능력치
-	public Transform[] tf_YourDataList;//경쟁전 상대 능력치
+	public Transform[] tf_YourDataList = new Transform[4];//경쟁전 상대 네 명의 능력치
 	public Transform tf_IconList;//천족의 회사 다음 캐릭터 아이콘들
 	public Transform tf_LineIndicator2;//유저 라인 표시 바닥
 	public Transform tf_NightLight;//밤 가로등 Prefab들이 속한 Transform

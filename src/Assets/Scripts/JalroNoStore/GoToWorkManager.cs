@@ -6,6 +6,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 	void Awake () {
 		goToWorkManager = this;
 		bl_Run = false;
+		fl_WindSpeed = 0;
 
 		//타임머신 광고
 		GameObject go_ADs = Instantiate (Resources.Load (Params.st_ADsControl), GameObject.Find ("UI").transform) as GameObject;
@@ -47,8 +48,10 @@ public partial class GoToWorkManager : MonoBehaviour {
 		gameSort = (Params.GameSort)stageData.it_GameSort;
 		weatherSort = (Params.WeatherSort)stageData.it_WeatherSort;
 		fl_Time = stageData.fl_StartTime;
+		fl_BonusTime = stageData.it_BonusTime;
 		fl_TimeMachineXPos = stageData.fl_FirstTimeMachinePosX;
 		it_CatchUserChrIdx = stageData.it_CatchUserChrIdx;
+		it_BossHP = stageData.it_BossHP;
 
 		en_StageList = new Params.Stage[3];
 		it_GetBonusList = new int[3];
@@ -72,6 +75,13 @@ public partial class GoToWorkManager : MonoBehaviour {
 		wwwHelper = WWWHelper.Instance;
 		wwwHelper.OnHttpRequest += new WWWHelper.HttpRequest (OnHttpRequest);
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+
+		//바람 (보너스, 보스 스테이지에서 멈추고 돌아오면 다시 분다)
+		if (weatherSort == Params.WeatherSort.Wind) {
+			go_Wind.SetActive (true);
+			rt_Wind.gameObject.SetActive (true);
+			StartCoroutine ("WindControl");
+		}
 
 		//로딩 화면, 리소스 로딩 후 스테이지 생성
 		setLoadingData ();
