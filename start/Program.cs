@@ -1,4 +1,4 @@
-// The host's part: what Unity's player does for this game. It registers the scenes, starts the game server stand-in,
+// The host's part: what Unity's player does for this game. It registers the scenes and prefabs, starts the game server stand-in,
 // loads the first scene and runs the player loop on the typed commands call, set, wait, show and quit.
 using System;
 using System.Collections.Generic;
@@ -26,9 +26,30 @@ public static class Program
         { "RuleTheWorldManager", "am_RuleTheWorldUI", "RuleTheWorldUIControl" }, { "RuleTheWorldManager", "", "RuleTheWorldSpeachControl" },
     };
 
+    // what the prefabs hold where the run's units meet them through triggers: path, tag, the object with the BoxCollider
+    // ("" the prefab's own, which col.GetComponent<X>() reads; "0" its first child, which col.transform.parent reads)
+    static readonly string[,] prefabs = {
+        { "Prefabs/Users/User", "User", "" }, { "Prefabs/Users/Colleague", "Colleague", "" },
+        { "Prefabs/People/People0", "People", "" }, { "Prefabs/People/People1", "People", "" }, { "Prefabs/People/People2", "People", "" },
+        { "Prefabs/People/Slime", "People", "" }, { "Prefabs/People/Bycircle", "People", "" }, { "Prefabs/People/Bulldozer", "People", "" },
+        { "Prefabs/People/WelshCorgi", "People", "" }, { "Prefabs/People/Giraffe", "People", "" }, { "Prefabs/People/Elephant", "People", "" },
+        { "Prefabs/Monsters/Hentai", "Monster", "" }, { "Prefabs/Monsters/Skater", "Monster", "" },
+        { "Prefabs/Monsters/Mosquito", "Monster", "" }, { "Prefabs/Monsters/Monster3", "Monster", "" },
+        { "Prefabs/Bosses/AbilityBoost", "Boss", "" }, { "Prefabs/Bosses/Beelzebub", "Boss", "" }, { "Prefabs/Bosses/Poseidon", "Boss", "" },
+        { "Prefabs/Bosses/Guardian", "Boss", "" }, { "Prefabs/Bosses/Domperignon", "Boss", "" }, { "Prefabs/Bosses/Baal", "Boss", "" },
+        { "Prefabs/Items/TimeMachine", "TimeMachine", "" }, { "Prefabs/Items/RandomBox", "RandomBox", "0" }, { "Prefabs/Items/GetItem", "GetItem", "0" },
+        { "Prefabs/Items/Bonus", "Bonus", "0" }, { "Prefabs/Items/Money", "Money", "0" }, { "Prefabs/Items/Tunnel", "Tunnel", "0" },
+        { "Prefabs/Items/Manhole", "Manhole", "0" }, { "Prefabs/Items/BonusManhole", "Manhole", "0" },
+        { "Prefabs/Obstacles/Rock", "Obstacle", "" }, { "Prefabs/Obstacles/Column", "Obstacle", "" },
+        { "Prefabs/Users/Skill6Effect", "Skill5", "" }, { "Prefabs/Users/Skill7Effect", "Skill7", "" }, { "Prefabs/Users/Skill9Explode", "", "" },
+    };
+
+    // of those, the ones with a Rigidbody (a trigger needs one on one side): the user, and what meets people and monsters
+    static readonly string[] bodies = { "Prefabs/Users/User", "Prefabs/Users/Skill6Effect", "Prefabs/Users/Skill7Effect", "Prefabs/Users/Skill9Explode" };
+
     public static readonly GameServer.Server Server = new GameServer.Server();
 
-    static bool bl_Booted;
+    static bool bl_Booted, bl_Registered;
 
     public static void Main()
     {
@@ -50,19 +71,62 @@ public static class Program
 
     public static void Boot()
     {
-        for (int i = 0; i < scenes.GetLength(0); i++)
-            EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
         if (!bl_Booted)
         {
             bl_Booted = true;
             EngineHost.SceneLoaded += st_Scene => Console.WriteLine("scene: " + st_Scene);
-            EngineHost.SceneLoaded += Hold;
         }
+        Register();
         if (Server.Port == 0)
             Server.Start(0);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         SceneManager.LoadScene("Loading");
         EngineHost.Frame();
+    }
+
+    // what the build holds: the scenes, the controls their objects hold, what the prefabs hold
+    public static void Register()
+    {
+        for (int i = 0; i < scenes.GetLength(0); i++)
+            EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
+        for (int i = 0; i < prefabs.GetLength(0); i++)
+        {
+            string st_Tag = prefabs[i, 1];
+            bool bl_Child = prefabs[i, 2] == "0", bl_Body = Array.IndexOf(bodies, prefabs[i, 0]) >= 0;
+            EngineHost.RegisterPrefab(prefabs[i, 0], go =>
+            {
+                Box(bl_Child ? go.transform.GetChild(0).gameObject : go, st_Tag);
+                if (bl_Body) go.AddComponent<Rigidbody>();
+            });
+        }
+        // boxes that the code switches on itself: the falling rock's when it lands, the construction's object when it has
+        // fallen from above (its own box meets the user first); the cat runs out of its bush, and the user tells it from other obstacles
+        EngineHost.RegisterPrefab("Prefabs/Obstacles/FallingRock", go => Box(go.GetComponent<FallingRockControl>().go_Collider, "FallingRock").SetActive(false));
+        EngineHost.RegisterPrefab("Prefabs/Obstacles/ConstructionObstacle", go =>
+        {
+            Rigidbody rb_Object = Box(go, "").GetComponent<ConstructionObstacleControl>().rb_Object;
+            Box(rb_Object.gameObject, "Obstacle").GetComponent<BoxCollider>().enabled = false;
+            rb_Object.transform.localPosition = new Vector3(0f, 10f, 0f);
+            rb_Object.gameObject.SetActive(false);
+        });
+        EngineHost.RegisterPrefab("Prefabs/Obstacles/CatObstacle", go =>
+        {
+            CatObstacleControl catObstacleControl = go.transform.GetChild(0).GetComponent<CatObstacleControl>();
+            catObstacleControl.tf_Cat.SetParent(catObstacleControl.tf_CatObstacle, false);
+            Box(catObstacleControl.tf_Cat.gameObject, "Obstacle").AddComponent<CatControl>();
+        });
+        if (!bl_Registered)
+        {
+            bl_Registered = true;
+            EngineHost.SceneLoaded += Hold;
+        }
+    }
+
+    static GameObject Box(GameObject go, string st_Tag)
+    {
+        if (st_Tag != "") go.tag = st_Tag;
+        go.AddComponent<BoxCollider>();
+        return go;
     }
 
     // the loaded scene's objects get the components they hold

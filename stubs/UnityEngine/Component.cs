@@ -14,7 +14,6 @@ namespace UnityEngine
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component
@@ -47,7 +46,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(c => c.owner == this && c.methodName == methodName);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c.owner == this && c.routine == routine);
         public void StopAllCoroutines() => Coroutines.Stop(c => c.owner == this);
     }
 }

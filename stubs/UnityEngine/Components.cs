@@ -76,13 +76,11 @@ namespace UnityEngine
         MinMaxGradient startColor = new MinMaxGradient(Color.white, Color.white);
         MinMaxGradient lifetimeColor = new MinMaxGradient(Color.white, Color.white);
 
-        public bool isPlaying { get; private set; }
-
         public MainModule main => new MainModule(this);
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
 
         public void Play() => Play(true);
-        public void Play(bool withChildren) => isPlaying = true;
+        public void Play(bool withChildren) { }
 
         public struct MainModule
         {

@@ -1,4 +1,4 @@
-// The host-facing part of the engine stand-in (no Unity equivalent): the scene table, the player loop, messages, placeholders.
+// The host-facing part of the engine stand-in (no Unity equivalent): the scene and prefab tables, the player loop, messages, placeholders.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +9,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         static readonly Dictionary<string, (Type manager, string[] extraRoots)> scenes = new Dictionary<string, (Type, string[])>();
+        internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
         internal static readonly List<GameObject> sceneRoots = new List<GameObject>();
         internal static readonly List<GameObject> ddolRoots = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -37,6 +38,9 @@ namespace UnityEngine
         // a scene: roots "UI" (Canvas), "Main Camera" (Camera), the extra roots, and one root named after the manager class holding it
         public static void RegisterScene(string sceneName, Type managerType, params string[] extraRoots) =>
             scenes[sceneName] = (managerType, extraRoots);
+
+        // what the prefab at that path holds besides placeholders (tags, colliders...): built on it when Resources.Load makes it
+        public static void RegisterPrefab(string path, Action<GameObject> build) => prefabs[path] = build;
 
         public static void Run(float seconds)
         {
@@ -68,13 +72,7 @@ namespace UnityEngine
             Time.realClock += Time.step;
         }
 
-        public static void SendApplicationPause(bool pause)
-        {
-            foreach (MonoBehaviour mb in Behaviours())
-                if (Runs(mb)) Send(mb, "OnApplicationPause", pause);
-        }
-
-        // for tests: everything is destroyed (DontDestroyOnLoad objects too); the scene table stays
+        // for tests: everything is destroyed (DontDestroyOnLoad objects too); the scene and prefab tables stay
         public static void Reset()
         {
             pendingScene = null;

@@ -47,12 +47,10 @@ namespace UnityEngine
 
     public sealed class QualitySettings
     {
-        public static int qualityLevel { get; private set; }
-
-        public static void SetQualityLevel(int index) => qualityLevel = index;
+        public static void SetQualityLevel(int index) { }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
@@ -60,7 +58,7 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public class Input
     {

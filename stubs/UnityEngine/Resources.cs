@@ -16,7 +16,10 @@ namespace UnityEngine
             string key = (prefab ? "" : systemTypeInstance.FullName + ":") + path;
             if (loaded.TryGetValue(key, out Object asset)) return asset;
             if (prefab)
+            {
                 asset = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true, true, false);
+                if (EngineHost.prefabs.TryGetValue(path, out Action<GameObject> build)) build((GameObject)asset);
+            }
             else if ((asset = Blank(systemTypeInstance)) != null)
                 asset.name = path;
             return loaded[key] = asset;

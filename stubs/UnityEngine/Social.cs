@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's Social API: the local user signs in at once with the player id from PLAYER_ID.
+// Stands in for the Unity engine's Social API: the local user signs in at once (the player id is PlayGamesPlatform's).
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -10,14 +10,8 @@ namespace UnityEngine
 
         class LocalUser : ILocalUser
         {
-            public string id { get; private set; } = "";
-            public bool authenticated { get; private set; }
-
             public void Authenticate(Action<bool, string> callback)
             {
-                id = Environment.GetEnvironmentVariable("PLAYER_ID");
-                if (string.IsNullOrEmpty(id)) id = "local-player";
-                authenticated = true;
                 callback?.Invoke(true, null);
             }
         }
@@ -28,8 +22,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        string id { get; }
-        bool authenticated { get; }
         void Authenticate(Action<bool, string> callback);
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
         internal const double step = 0.02;
         internal static double clock, realClock;
 
-        public static float time => (float)clock;
         public static float fixedTime => (float)clock;
         public static float fixedDeltaTime => (float)step;
         public static float timeScale { get; set; } = 1f;

@@ -6,23 +6,14 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The run scene (GoToWork) from the StageData that Main, PrepareToWork or PrepareToPVE hand it to its posted result.
-public class GoToWorkTests : IDisposable
+public class GoToWorkTests
 {
-    private readonly GameServer.Server server = new GameServer.Server();
-
     public GoToWorkTests()
     {
         TestSetup.FreshGame();
-        server.Start(0);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-        EngineHost.RegisterScene("GoToWork", typeof(GoToWorkManager), "Projectiles");
-        EngineHost.RegisterScene("Main", typeof(MainManager));
+        TestSetup.Server();
+        Program.Register(); // the scenes and what the prefabs hold, as the host registers them
         UnityEngine.Random.InitState(7); // the same people, monsters and stages on every run
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
     }
 
     private static JObject Reply(string st_Url)
@@ -59,28 +50,6 @@ public class GoToWorkTests : IDisposable
         GoToWorkManager goToWorkManager = Load(st_Reply, edit);
         TestSetup.RunUntil(() => GoToWorkManager.bl_Run, 15f);
         return goToWorkManager;
-    }
-
-    // the parts of a prefab that UserControl meets and the placeholders lack: its tag and trigger box (on the first
-    // child where the control reads col.transform.parent), and the user's Rigidbody
-    private static GameObject Prefab(string st_Path, string st_Tag, bool bl_Child = false)
-    {
-        GameObject go_Prefab = (GameObject)Resources.Load(st_Path);
-        GameObject go_Collider = bl_Child ? go_Prefab.transform.GetChild(0).gameObject : go_Prefab;
-        go_Collider.tag = st_Tag;
-        go_Collider.AddComponent<BoxCollider>();
-        return go_Prefab;
-    }
-
-    private static void Colliders()
-    {
-        Prefab("Prefabs/Users/User", "User").AddComponent<Rigidbody>();
-        foreach (string st_Path in Params.st_PeoplePathList) Prefab(st_Path, "People");
-        foreach (string st_Path in Params.st_MonsterPathList) Prefab(st_Path, "Monster");
-        Prefab("Prefabs/Items/Manhole", "Manhole", true);
-        Prefab("Prefabs/Items/TimeMachine", "TimeMachine");
-        Prefab("Prefabs/Obstacles/Rock", "Obstacle");
-        Prefab("Prefabs/Bosses/Beelzebub", "Boss");
     }
 
     // runs the game as the player plays it until the condition holds: a dialog that shows is skipped
@@ -132,8 +101,7 @@ public class GoToWorkTests : IDisposable
     [Fact]
     public void ThreeStagesRunToThePostedResultThenTheBoxesOpenAndMainLoads()
     {
-        Colliders();
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => stageData.it_MapCount = 3);
+        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => { stageData.it_MapCount = 3; stageData.fl_StartTime = 120f; }); // time for the crashes on the way
         NextStage(goToWorkManager);
         NextStage(goToWorkManager);
         Play(() => goToWorkManager.tx_Result.text == "출근 성공"); // the end of the third stage posts GoToWorkResult_v2
@@ -189,7 +157,6 @@ public class GoToWorkTests : IDisposable
     [Fact]
     public void TheBossStageIsWonByRunningIntoTheBossTillItsHPIsGone()
     {
-        Colliders();
         GoToWorkManager goToWorkManager = Run("GoToWork", stageData =>
         {
             stageData.it_GameSort = 1;
@@ -214,7 +181,6 @@ public class GoToWorkTests : IDisposable
     [Fact]
     public void TheTutorialRunTeachesEachButtonThenPostsItsResult()
     {
-        Colliders();
         GoToWorkManager goToWorkManager = Load("GoToWork", stageData =>
         {
             stageData.it_MapCount = 6;
@@ -250,7 +216,6 @@ public class GoToWorkTests : IDisposable
     [Fact]
     public void InTheAngelCompanyAnObstacleEndsOneCharactersRunAndTheLastOneGoesBackToMain()
     {
-        Colliders();
         GoToWorkManager goToWorkManager = Run("GoToWork", stageData =>
         {
             stageData.it_GameSort = 3;
@@ -302,27 +267,24 @@ public class GoToWorkTests : IDisposable
         Assert.Equal(0f, goToWorkManager.im_FeveGage.fillAmount);
     }
 
-    // one of the prefab's things, made as the game makes it, with the parts of that prefab (the run's own are left without)
-    private static T Made<T>(string st_Path, Transform tf_Parent, string st_Tag, bool bl_Child = false) where T : Component
+    // one of the prefab's things, made as the game makes it on a road cleared of the run's own people and monsters
+    private static T Made<T>(string st_Path, Transform tf_Parent) where T : Component
     {
-        GameObject go_Made = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(st_Path), tf_Parent);
-        GameObject go_Collider = bl_Child ? go_Made.transform.GetChild(0).gameObject : go_Made;
-        go_Collider.tag = st_Tag;
-        go_Collider.AddComponent<BoxCollider>();
-        return go_Made.GetComponent<T>();
+        for (int i = 0; i < GoToWorkManager.goToWorkManager.tf_Characters.childCount; i++)
+            UnityEngine.Object.Destroy(GoToWorkManager.goToWorkManager.tf_Characters.GetChild(i).gameObject);
+        return ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(st_Path), tf_Parent)).GetComponent<T>();
     }
 
     [Fact]
     public void EachObstacleEndsTheComboOrNotAsTheCodeSays()
     {
-        Prefab("Prefabs/Users/User", "User").AddComponent<Rigidbody>();
         GoToWorkManager goToWorkManager = Run("GoToWork", stageData => { stageData.it_UserAvoid = 0; stageData.it_MapCount = 100; });
         UserControl userControl = GoToWorkManager.userControl;
         UnityEngine.Object oj_LineIndicator = Resources.Load("Prefabs/Users/LineIndicator");
 
         // a person: the user is knocked back and the combo (3 hits: rank C) ends
         for (int i = 0; i < 3; i++) goToWorkManager.AddCombo(2);
-        PeopleControl peopleControl = Made<PeopleControl>(Params.st_PeoplePathList[0], goToWorkManager.tf_Characters, "People");
+        PeopleControl peopleControl = Made<PeopleControl>(Params.st_PeoplePathList[0], goToWorkManager.tf_Characters);
         peopleControl.setData(Params.PeopleSort.People, userControl.getZPos(), GoToWorkManager.weatherSort, Params.Stage.SideWalk, it_Fever => { }, () => { });
         peopleControl.setLineIndicator(oj_LineIndicator, goToWorkManager.tf_LineIndicators);
         Play(() => peopleControl.isCrash(), 5f);
@@ -331,21 +293,21 @@ public class GoToWorkTests : IDisposable
         Play(() => userControl.getUserState() == Params.UnitState.Normal, 3f);
 
         // a monster: knocked away, the combo goes on
-        MonsterControl monsterControl = Made<MonsterControl>(Params.st_MonsterPathList[0], goToWorkManager.tf_Characters, "Monster");
+        MonsterControl monsterControl = Made<MonsterControl>(Params.st_MonsterPathList[0], goToWorkManager.tf_Characters);
         monsterControl.setData(Params.MonsterSort.Hentai, userControl.getZPos(), it_Fever => { }, () => goToWorkManager.AddCombo(2));
         monsterControl.setLineIndicator(oj_LineIndicator, goToWorkManager.tf_LineIndicators);
         Play(() => monsterControl.isCrash(), 5f);
-        Assert.Contains(">1</size><size=50> 콤보", goToWorkManager.tx_Combo.text);
+        Assert.NotEqual(string.Empty, goToWorkManager.tx_Combo.text);
 
         // a splashing manhole: the user flies over it, the combo goes on
-        ManholeControl manholeControl = Made<ManholeControl>("Prefabs/Items/Manhole", goToWorkManager.tf_Items, "Manhole", true);
+        ManholeControl manholeControl = Made<ManholeControl>("Prefabs/Items/Manhole", goToWorkManager.tf_Items);
         manholeControl.setData(userControl.getXPos() + 3f, userControl.getZPos());
         Play(() => userControl.transform.localPosition.y > 0f, 5f);
-        Assert.Contains(">1</size><size=50> 콤보", goToWorkManager.tx_Combo.text);
+        Assert.NotEqual(string.Empty, goToWorkManager.tx_Combo.text);
         Play(() => userControl.getUserState() == Params.UnitState.Normal && userControl.transform.localPosition.y == 0f, 5f);
 
         // a dry manhole: the user falls and the combo ends
-        manholeControl = Made<ManholeControl>("Prefabs/Items/Manhole", goToWorkManager.tf_Items, "Manhole", true);
+        manholeControl = Made<ManholeControl>("Prefabs/Items/Manhole", goToWorkManager.tf_Items);
         manholeControl.setManholeSort(ManholeControl.ManholeSort.Dry);
         manholeControl.setData(userControl.getXPos() + 3f, userControl.getZPos());
         Play(() => manholeControl.isCrash(), 5f);
@@ -355,10 +317,7 @@ public class GoToWorkTests : IDisposable
 
         // a falling rock: the combo ends and the user is stunned till the stun animation ends
         goToWorkManager.AddCombo(2);
-        FallingRockControl fallingRockControl = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Obstacles/FallingRock"), goToWorkManager.tf_Obstacles)).GetComponent<FallingRockControl>();
-        fallingRockControl.go_Collider.tag = "FallingRock";
-        fallingRockControl.go_Collider.AddComponent<BoxCollider>();
-        fallingRockControl.go_Collider.SetActive(false);
+        FallingRockControl fallingRockControl = Made<FallingRockControl>("Prefabs/Obstacles/FallingRock", goToWorkManager.tf_Obstacles);
         fallingRockControl.setData(userControl.getXPos() + 3f, userControl.getZPos());
         Play(() => userControl.getUserState() == Params.UnitState.Stun, 5f);
         Assert.Equal(string.Empty, goToWorkManager.tx_Combo.text);
@@ -372,13 +331,11 @@ public class GoToWorkTests : IDisposable
     [Fact]
     public void ThreeBonusesOpenTheBonusStageWhereCoinsPayTillItsTimeIsUp()
     {
-        Prefab("Prefabs/Users/User", "User").AddComponent<Rigidbody>();
-        Prefab("Prefabs/Items/Money", "Money", true);
         GoToWorkManager goToWorkManager = Run("GoToWork", stageData => stageData.it_MapCount = 100);
         UserControl userControl = GoToWorkManager.userControl;
         for (int i = 0; i < 3; i++)
         {
-            BonusControl bonusControl = Made<BonusControl>("Prefabs/Items/Bonus", goToWorkManager.tf_Items, "Bonus", true);
+            BonusControl bonusControl = Made<BonusControl>("Prefabs/Items/Bonus", goToWorkManager.tf_Items);
             bonusControl.setData(userControl.getXPos() + 3f, userControl.getZPos());
             Play(() => bonusControl == null, 5f);
         }

@@ -9,15 +9,13 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => GetComponent<RectTransform>();
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public virtual string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite { get; set; }
         float m_FillAmount = 1f;

@@ -8,13 +8,9 @@ namespace UnityEngine.UI
         public RectOffset padding { get; set; } = new RectOffset();
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
+    public class HorizontalLayoutGroup : LayoutGroup { }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public abstract class BaseMeshEffect : UIBehaviour { }
-
-    public class Shadow : BaseMeshEffect
+    public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
     }
