@@ -26,6 +26,9 @@ public static class Program
         { "RuleTheWorldManager", "am_RuleTheWorldUI", "RuleTheWorldUIControl" }, { "RuleTheWorldManager", "", "RuleTheWorldSpeachControl" },
     };
 
+    // scene objects that the scene holds hidden until the game shows them: manager, its field
+    static readonly string[,] hidden = { { "GoToWorkManager", "go_HitRepeat" } };
+
     // what the prefabs hold where the run's units meet them through triggers: path, tag, the object with the BoxCollider
     // ("" the prefab's own, which col.GetComponent<X>() reads; "0" its first child, which col.transform.parent reads)
     static readonly string[,] prefabs = {
@@ -129,7 +132,7 @@ public static class Program
         return go;
     }
 
-    // the loaded scene's objects get the components they hold
+    // the loaded scene's objects get the components they hold, and those it holds hidden are hidden
     static void Hold(string st_Scene)
     {
         for (int i = 0; i < held.GetLength(0); i++)
@@ -138,6 +141,12 @@ public static class Program
             if (manager == null) continue;
             object holder = held[i, 1] == "" ? manager : manager.GetType().GetField(held[i, 1]).GetValue(manager);
             (holder as GameObject ?? ((Component)holder).gameObject).AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
+        }
+        for (int i = 0; i < hidden.GetLength(0); i++)
+        {
+            Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(hidden[i, 0] + ", Assembly-CSharp")) as Component;
+            if (manager != null)
+                ((GameObject)manager.GetType().GetField(hidden[i, 1]).GetValue(manager)).SetActive(false);
         }
     }
 
