@@ -175,30 +175,40 @@ public static class Program
         return !EngineHost.QuitRequested;
     }
 
-    // what a button's onClick or an animation event does
+    // what a button's onClick or an animation event does: <Class>[<index or object name>].<Method> [args]; an animation event
+    // reaches private methods too, and starts a method that returns IEnumerator as a coroutine
     static void Call(string st_Rest)
     {
         string[] st_Words = st_Rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int it_Dot = st_Words[0].LastIndexOf('.');
-        string st_Class = st_Words[0].Substring(0, it_Dot), st_Method = st_Words[0].Substring(it_Dot + 1);
+        string st_Class = st_Words[0].Substring(0, it_Dot), st_Method = st_Words[0].Substring(it_Dot + 1), st_Which = null;
+        if (st_Class.EndsWith("]"))
+        {
+            st_Which = st_Class.Substring(st_Class.IndexOf('[') + 1).TrimEnd(']');
+            st_Class = st_Class.Substring(0, st_Class.IndexOf('['));
+        }
         Component target = null;
+        int it_Index = 0;
         foreach (GameObject go in Objects())
             foreach (Component c in EngineHost.Components(go))
-                if (target == null && c.GetType().Name == st_Class) target = c;
-        if (target == null) { Console.WriteLine("no " + st_Class + " in the scene"); return; }
-        foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
-        {
-            ParameterInfo[] parameters = method.GetParameters();
-            if (method.Name != st_Method || parameters.Length != st_Words.Length - 1) continue;
-            object[] args = new object[parameters.Length];
-            for (int i = 0; i < args.Length; i++)
+                if (target == null && c.GetType().Name == st_Class && (st_Which == null || st_Which == go.name || st_Which == (it_Index++).ToString()))
+                    target = c;
+        if (target == null) { Console.WriteLine("no " + st_Class + (st_Which == null ? "" : "[" + st_Which + "]") + " in the scene"); return; }
+        for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                Type type = parameters[i].ParameterType;
-                args[i] = type.IsEnum ? Enum.Parse(type, st_Words[i + 1]) : Convert.ChangeType(st_Words[i + 1], type, System.Globalization.CultureInfo.InvariantCulture);
+                ParameterInfo[] parameters = method.GetParameters();
+                if (method.Name != st_Method || parameters.Length != st_Words.Length - 1) continue;
+                object[] args = new object[parameters.Length];
+                for (int i = 0; i < args.Length; i++)
+                {
+                    Type t = parameters[i].ParameterType;
+                    args[i] = t.IsEnum ? Enum.Parse(t, st_Words[i + 1]) : Convert.ChangeType(st_Words[i + 1], t, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                if (method.Invoke(target, args) is System.Collections.IEnumerator routine)
+                    ((MonoBehaviour)target).StartCoroutine(routine);
+                return;
             }
-            method.Invoke(target, args);
-            return;
-        }
         Console.WriteLine("no " + st_Class + "." + st_Method + " with " + (st_Words.Length - 1) + " arguments");
     }
 
