@@ -1,13 +1,22 @@
 // Stand-in for the game's server: an HTTP listener on a loopback port. A request's path is its name; the answer is
 // Header.Code "OK" and, as Data, that name's sample from data.json with the posted form fields written over same-named keys.
+// It applies no game rule, but keeps each player's user (Loading_v2's sample at first) so that an answer agrees with the
+// request, the clock and the user. A sample's strings may name values: {now}, {now+3600} (UTC, seconds later), {form.x}
+// (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer, data.json);
+// {!ref} is true where ref names nothing; a string that starts with "=" is computed (+ - * /, IIF, as DataTable.Compute).
+// Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
+// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath -> value); and, unless
+// "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -49,7 +58,7 @@ namespace GameServer
             listener.Close();
         }
 
-        // the code a name answers with from now on, as a test's own call sets it (e.g. "NO REGISTRATION" for a new player)
+        // the code a name answers with from now on, as a test's own call sets it
         public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
 
         private async Task Listen()
@@ -63,14 +72,33 @@ namespace GameServer
             }
         }
 
+        // each player's user by token ("token-" + player id); the sample player's is made from Loading_v2's sample
+        private readonly Dictionary<string, JObject> users = new Dictionary<string, JObject>();
+
+        // the sample player alone is registered, as the stand-in starts (a test's own call starts each test so)
+        public void Reset()
+        {
+            users.Clear();
+            users["token-" + Samples["Loading_v2"]["st_UserId"]] = (JObject)Evaluate(Samples["Loading_v2"], new JObject(), null, null);
+        }
+
         private void Answer(HttpListenerContext context)
         {
             string name = context.Request.Url.AbsolutePath.Trim('/');
-            List<KeyValuePair<string, string>> form = ReadForm(context.Request);
-            Console.WriteLine("[GameServer] " + name + " " + string.Join(" ", form.Select(f => f.Key + "=" + f.Value)));
+            List<KeyValuePair<string, string>> fields = ReadForm(context.Request);
+            Console.WriteLine("[GameServer] " + name + " " + string.Join(" ", fields.Select(f => f.Key + "=" + f.Value)));
+
+            JObject form = new JObject();
+            foreach (KeyValuePair<string, string> field in fields)
+                form[field.Key] = long.TryParse(field.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l) ? new JValue(l) : new JValue(field.Value);
+            if (users.Count == 0) Reset();
+            string token = form["st_UserPlayerId"] != null ? "token-" + form["st_UserPlayerId"] : (string)form["st_UserToken"] ?? "";
+            users.TryGetValue(token, out JObject user);
+            if (user == null && form["st_UserPlayerId"] == null)
+                user = users["token-" + Samples["Loading_v2"]["st_UserId"]]; // a token the stand-in never gave: the sample player
 
             JObject data = Samples[name] as JObject;
-            string code = Codes.TryGetValue(name, out string set) ? set : "OK";
+            string code = "OK";
             if (data == null)
             {
                 context.Response.StatusCode = 404;
@@ -79,13 +107,32 @@ namespace GameServer
             }
             else
             {
-                data = (JObject)data.DeepClone();
-                foreach (KeyValuePair<string, string> field in form)
+                JObject sample = (JObject)data.DeepClone();
+                if (sample["_by"] != null && sample["_cases"]?[Text(Evaluate(sample["_by"], form, user, null))] is JObject chosen)
+                    sample.Merge(chosen, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+                foreach (KeyValuePair<string, string> field in fields)
                 {
-                    if (data.TryGetValue(field.Key, out JToken sample))
-                        data[field.Key] = Typed(sample, field.Value);
+                    if (sample.TryGetValue(field.Key, out JToken value) && !field.Key.StartsWith("_"))
+                        sample[field.Key] = Typed(value, field.Value);
+                }
+                if (sample["_new"] != null)
+                    users[token] = user = (JObject)Evaluate(sample["_new"], form, null, null);
+                data = name == "Loading_v2" && user != null ? (JObject)user.DeepClone() : (JObject)Evaluate(sample, form, user, null);
+                foreach (JProperty rule in (sample["_code"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                    if (code == "OK" && Holds(Evaluate(rule.Value, form, user, data))) code = rule.Name;
+                if (code == "OK" && user != null)
+                {
+                    foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                    {
+                        JToken value = Evaluate(rule.Value, form, user, data);
+                        foreach (JToken target in user.SelectTokens(rule.Name).ToList()) target.Replace(value.DeepClone());
+                    }
+                    if (sample["_save"]?.Type != JTokenType.Boolean || (bool)sample["_save"])
+                        foreach (JProperty field in data.Properties())
+                            if (user.ContainsKey(field.Name)) user[field.Name] = field.Value.DeepClone();
                 }
             }
+            if (Codes.TryGetValue(name, out string set)) code = set;
 
             JObject answer = new JObject
             {
@@ -97,6 +144,78 @@ namespace GameServer
             context.Response.ContentLength64 = body.Length;
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
+        }
+
+        // a sample with the values its strings name (directives, the fields that start with "_", are left out)
+        private JToken Evaluate(JToken sample, JObject form, JObject user, JObject data)
+        {
+            switch (sample)
+            {
+                case JObject jo:
+                    JObject result = new JObject();
+                    foreach (JProperty p in jo.Properties())
+                        if (!p.Name.StartsWith("_")) result[p.Name] = Evaluate(p.Value, form, user, data);
+                    return result;
+                case JArray ja:
+                    JArray list = new JArray();
+                    foreach (JToken item in ja)
+                    {
+                        // "{*path}" in a list stands for every value that the path names
+                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*([^{}]*)\}$");
+                        if (all.Success) foreach (JToken t in Select(all.Groups[1].Value, form, user, data)) list.Add(t.DeepClone());
+                        else list.Add(Evaluate(item, form, user, data));
+                    }
+                    return list;
+                case JValue jv when jv.Type == JTokenType.String:
+                    string st = (string)jv;
+                    bool compute = st.StartsWith("=");
+                    for (Match m = Regex.Match(st, @"\{([^{}]*)\}"); m.Success; m = Regex.Match(st, @"\{([^{}]*)\}"))
+                    {
+                        JToken value = Ref(m.Groups[1].Value, form, user, data);
+                        if (!compute && m.Value == st) return value == null ? JValue.CreateNull() : value.DeepClone();
+                        st = st.Remove(m.Index, m.Length).Insert(m.Index, Text(value));
+                    }
+                    if (!compute) return st;
+                    object computed = new DataTable().Compute(st.Substring(1), null);
+                    if (computed is string || computed is bool || computed is DBNull) return computed is DBNull ? JValue.CreateNull() : new JValue(computed);
+                    decimal d = Convert.ToDecimal(computed, CultureInfo.InvariantCulture);
+                    return d == decimal.Truncate(d) ? new JValue((long)d) : new JValue((double)d);
+                default:
+                    return sample.DeepClone();
+            }
+        }
+
+        private JToken Ref(string st_Ref, JObject form, JObject user, JObject data)
+        {
+            if (st_Ref.StartsWith("!"))
+                return new JValue(!Holds(Ref(st_Ref.Substring(1), form, user, data)));
+            if (st_Ref.StartsWith("now"))
+                return DateTime.UtcNow.AddSeconds(st_Ref.Length > 3 ? double.Parse(st_Ref.Substring(3), CultureInfo.InvariantCulture) : 0).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            return Select(st_Ref, form, user, data).FirstOrDefault();
+        }
+
+        private IEnumerable<JToken> Select(string st_Path, JObject form, JObject user, JObject data)
+        {
+            int it_End = st_Path.IndexOfAny(new[] { '.', '[' });
+            string st_Root = it_End < 0 ? st_Path : st_Path.Substring(0, it_End);
+            JToken root = st_Root == "form" ? form : st_Root == "user" ? user : st_Root == "data" ? data : st_Root == "samples" ? Samples : null;
+            if (root == null) return Enumerable.Empty<JToken>();
+            IEnumerable<JToken> tokens = root.SelectTokens("$" + (it_End < 0 ? "" : st_Path.Substring(it_End)));
+            return root == Samples ? tokens.Select(t => Evaluate(t, form, user, data)) : tokens; // a sample's own names too
+        }
+
+        // what a value names holds: it exists and is not null, false, 0 or empty
+        private static bool Holds(JToken value)
+        {
+            return value != null && value.Type != JTokenType.Null && !(value.Type == JTokenType.Boolean && !(bool)value)
+                && !(value.Type == JTokenType.Integer && (long)value == 0) && !(value.Type == JTokenType.String && (string)value == "")
+                && !(value is JContainer container && container.Count == 0);
+        }
+
+        private static string Text(JToken value)
+        {
+            if (value == null || value.Type == JTokenType.Null) return "";
+            return value is JValue jv ? Convert.ToString(jv.Value, CultureInfo.InvariantCulture) : value.ToString(Formatting.None);
         }
 
         // application/x-www-form-urlencoded, as WWWForm posts text fields

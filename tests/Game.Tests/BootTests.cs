@@ -13,7 +13,7 @@ public class BootTests
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
 
         Assert.NotNull(mainManager);
-        Assert.Equal("sample-user-token", SaveData.Instance().getUserToken());
+        Assert.Equal("token-local-player", SaveData.Instance().getUserToken());
         Assert.True(TestSetup.Shows("125,000만"));
         Assert.True(TestSetup.Shows("피로도 0/100"));
     }
@@ -24,6 +24,7 @@ public class BootTests
         TestSetup.FreshGame();
         Newtonsoft.Json.Linq.JToken watched = Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"];
         Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = 0;
+        Program.Server.Reset();
         try
         {
             Program.Boot();

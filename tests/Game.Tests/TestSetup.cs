@@ -18,6 +18,7 @@ public static class TestSetup
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", st_Path);
         EngineHost.Reset();
         SceneTransport.Initialize();
+        Program.Server.Reset();
         return st_Path;
     }
 
