@@ -286,7 +286,8 @@ public class MainJobsTests
         shop.OnClickChange();
         Assert.Equal("상점으로 이동", shop.tx_Change.text);
 
-        shop.purchaser.Paid(); // the store answers unpaid unless a test says otherwise
+        CompleteProject.Purchaser.bl_Paid = true; // the store answers unpaid unless a test says otherwise
+        shop.purchaser.BuyConsumable(1); // 마계석 300 개
         Assert.True(shop.go_LoadingShop.activeSelf);
         TestSetup.RunUntil(() => TestSetup.Shows("마계석 충전이"));
         Assert.False(shop.go_LoadingShop.activeSelf);
