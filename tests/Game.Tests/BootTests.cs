@@ -8,7 +8,7 @@ using Xunit;
 public class BootTests
 {
     [Fact]
-    public void TheGameBootsFromLoadingToMainShowingTheSampleUser()
+    public void TheGameBootsFromLoadingToMainShowingTheSampleUserItsBadgesAndTheVersionNotices()
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
 
@@ -16,6 +16,16 @@ public class BootTests
         Assert.Equal("token-local-player", SaveData.Instance().getUserToken());
         Assert.True(TestSetup.Shows("125,000만"));
         Assert.True(TestSetup.Shows("피로도 0/100"));
+        Assert.True(TestSetup.Shows("상위 12위"));
+        Assert.True(TestSetup.Shows("x 350"));
+        Assert.True(mainManager.go_NotifFatigueRecovery.activeSelf);
+        Assert.True(mainManager.go_NotifCard.activeSelf); // 6시간이 지나 새 럭키카드
+        Assert.False(mainManager.go_NotifShop.activeSelf);
+        TestSetup.RunUntil(() => SaveData.Instance().getNotifData().it_NotifFatigueRecoveryCount == 0); // NotifMain
+
+        foreach (string st_Title in new[] { "마왕군", "마왕군", "회사 관리", "업데이트" })
+            TestSetup.Confirm(st_Title);
+        Assert.Equal(65, PlayerPrefs.GetInt("Info"));
     }
 
     [Fact]

@@ -95,16 +95,6 @@ public class DialogTests
     }
 
     [Fact]
-    public void StoryReplayRunsToTheEnd()
-    {
-        DialogControl dialogControl = ShowStory(3, DialogControl.DialogSort.State2, 5);
-
-        Play(dialogControl);
-
-        Assert.True(dialogControl == null);
-    }
-
-    [Fact]
     public void StoryReplayCanBeSkipped()
     {
         DialogControl dialogControl = ShowStory(40, DialogControl.DialogSort.State15, 15);

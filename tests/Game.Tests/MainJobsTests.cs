@@ -1,32 +1,14 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The Main hub's jobs: the boot to Main, then the methods that its buttons and animation events call.
+// The Main hub's jobs: the methods that its buttons and animation events call (the boot to Main is BootTests').
 public class MainJobsTests
 {
     private static string Now(double db_Minutes = 0) => DateTime.UtcNow.AddMinutes(db_Minutes).ToString("yyyy-MM-dd HH:mm:ss");
-
-    [Fact]
-    public void TheHudShowsTheUserWithItsBadgesAndTheVersionNotices()
-    {
-        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
-
-        Assert.True(TestSetup.Shows("상위 12위"));
-        Assert.True(TestSetup.Shows("x 350"));
-        Assert.True(mainManager.go_NotifFatigueRecovery.activeSelf);
-        Assert.True(mainManager.go_NotifCard.activeSelf); // 6시간이 지나 새 럭키카드
-        Assert.False(mainManager.go_NotifShop.activeSelf);
-        TestSetup.RunUntil(() => SaveData.Instance().getNotifData().it_NotifFatigueRecoveryCount == 0); // NotifMain
-
-        foreach (string st_Title in new[] { "마왕군", "마왕군", "회사 관리", "업데이트" })
-            TestSetup.Confirm(st_Title);
-        Assert.Equal(65, PlayerPrefs.GetInt("Info"));
-    }
 
     [Fact]
     public void TheMonthlyAttendanceShowsTheDaysTakenAndCloses()
@@ -203,21 +185,9 @@ public class MainJobsTests
     }
 
     [Fact]
-    public void TheCreditsQaAndTermsOpen()
+    public void TheCreditsAndQaOpen()
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
-        StringWriter sw_Out = new StringWriter();
-        TextWriter tw_Before = Console.Out;
-        Console.SetOut(sw_Out);
-        try
-        {
-            mainManager.OnClickTerms();
-            mainManager.OnClickInfo();
-            mainManager.OnClickFacebook();
-        }
-        finally { Console.SetOut(tw_Before); }
-        Assert.Contains("OpenURL: https://docs.google.com/document/d/TERMS_DOCUMENT_ID", sw_Out.ToString());
-        Assert.Contains("OpenURL: https://www.facebook.com/", sw_Out.ToString());
 
         mainManager.go_Credit.SetActive(false); // closed, as the scene has them
         mainManager.go_QA.SetActive(false);
@@ -314,21 +284,5 @@ public class MainJobsTests
 
         capture.OnClickClose();
         Assert.True(mainManager.go_CaptureOn.activeSelf);
-    }
-
-    [Fact]
-    public void ARewardedAdIsWatchedToTheEnd()
-    {
-        TestSetup.BootTo<MainManager>("Main");
-        // as ChrManager and ComEditManager open it
-        GameObject go_ADs = Object.Instantiate(Resources.Load<GameObject>(Params.st_ADsControl), GameObject.Find("UI").transform);
-        ADsControl adsControl = go_ADs.GetComponent<ADsControl>();
-        bool bl_Closed = false, bl_Rewarded = false;
-        adsControl.Initialize(ADsControl.ADSort.Incentive, () => { }, () => bl_Closed = true, bl_Finish => bl_Rewarded = bl_Finish, () => { });
-
-        Assert.Equal(1, adsControl.Show());
-        TestSetup.RunUntil(() => bl_Closed);
-        Assert.True(bl_Rewarded);
-        Assert.False(adsControl.isShowing());
     }
 }

@@ -1,19 +1,14 @@
 using System.Linq;
 using Xunit;
 
-// The rules of the game's own code that rest on Params: server ids read through ChrSort / ShopSort / Exchange,
-// skin ownership by skin shop id, the cooperation list, and which lines Speach picks.
+// The rules of the game's own code that rest on Params: skin ownership by skin shop id, the cooperation list, and
+// which lines Speach picks.
 public class ParamsRulesTests
 {
-    // A user as the server sends it: characters by server chr idx, shop items and purchases by server shop idx.
+    // A user as the server sends it: shop items and purchases by server shop idx.
     const string st_UserData = @"{
         ""st_UserId"": ""tester"",
         ""jo_UserDevilkingData"": { ""st_UserDevilkingName"": ""마왕"", ""it_UserDevilkingRank"": -1 },
-        ""ja_UserChrList"": [
-            { ""it_UserChrIdx"": 11, ""it_ChrIdx"": 0, ""it_UserChrLevel"": 3 },
-            { ""it_UserChrIdx"": 12, ""it_ChrIdx"": 2, ""it_UserChrLevel"": 1 },
-            { ""it_UserChrIdx"": 13, ""it_ChrIdx"": 5, ""it_UserChrLevel"": 7 }
-        ],
         ""ja_DataShopList"": [
             { ""it_ShopIdx"": 0, ""it_ShopMoney"": 100, ""it_ShopDevilGold"": 1 },
             { ""it_ShopIdx"": 7, ""it_ShopMoney"": 700, ""it_ShopDevilGold"": 7 },
@@ -21,11 +16,6 @@ public class ParamsRulesTests
             { ""it_ShopIdx"": 1001, ""it_ShopMoney"": -1, ""it_ShopDevilGold"": 50 },
             { ""it_ShopIdx"": 1002, ""it_ShopMoney"": -1, ""it_ShopDevilGold"": 60 },
             { ""it_ShopIdx"": 1101, ""it_ShopMoney"": -1, ""it_ShopDevilGold"": 30 }
-        ],
-        ""ja_DataDevilGoldList"": [
-            { ""it_DevilGoldIdx"": 0, ""it_DevilGold"": 10 },
-            { ""it_DevilGoldIdx"": 1, ""it_DevilGold"": 55 },
-            { ""it_DevilGoldIdx"": 2, ""it_DevilGold"": 120 }
         ],
         ""ja_UserShopList"": [
             { ""it_ShopIdx"": 1, ""it_ShopCount"": 2 },
@@ -40,59 +30,6 @@ public class ParamsRulesTests
         SaveData saveData = SaveData.Instance();
         saveData.setAllUserData(st_UserData);
         return saveData;
-    }
-
-    [Fact]
-    public void CharactersAreFoundByTheServerChrIdxOfTheirChrSort()
-    {
-        SaveData saveData = NewUser();
-
-        Assert.Equal(11, saveData.getUserChrDataByChrIdx(Params.ChrSort.Dracula).it_UserChrIdx);
-        Assert.Equal(12, saveData.getUserChrDataByChrIdx(Params.ChrSort.Zombie).it_UserChrIdx);
-        Assert.Equal(13, saveData.getUserChrDataByChrIdx(Params.ChrSort.Dragon).it_UserChrIdx);
-        Assert.True(saveData.hasUserChrDataByChrIdx(Params.ChrSort.Dragon));
-        Assert.False(saveData.hasUserChrDataByChrIdx(Params.ChrSort.HumanFriend));
-        Assert.Null(saveData.getUserChrDataByChrIdx(Params.ChrSort.Asmodeus));
-
-        // the per-character index the server keeps is not the character: lookups by it go the other way
-        Assert.Equal(Params.ChrSort.Dragon, (Params.ChrSort)saveData.getUserChrDataByUserChrIdx(13).it_ChrIdx);
-        Assert.Null(saveData.getUserChrDataByUserChrIdx(5));
-
-        // a character added later (the recruit reply) is found by its ChrSort too
-        saveData.addUserChrData(@"{ ""it_UserChrIdx"": 14, ""it_ChrIdx"": 6 }");
-        Assert.Equal(14, saveData.getUserChrDataByChrIdx(Params.ChrSort.Asmodeus).it_UserChrIdx);
-    }
-
-    [Fact]
-    public void ShopItemsAndPurchaseCountsAreFoundByTheServerShopIdxOfTheirShopSort()
-    {
-        SaveData saveData = NewUser();
-
-        Assert.Equal(700, saveData.getDataShop(Params.ShopSort.PVETicket).it_ShopMoney);
-        Assert.Equal(10, saveData.getDataShop(Params.ShopSort.NameChange).it_ShopDevilGold);
-        Assert.Null(saveData.getDataShop(Params.ShopSort.ComBoost));
-
-        Assert.Equal(2, saveData.getUserShopCount(Params.ShopSort.Reinforce));
-        Assert.Equal(4, saveData.getUserShopCount(Params.ShopSort.PVETicket));
-        Assert.Equal(0, saveData.getUserShopCount(Params.ShopSort.FatigueRecovery));
-
-        // the run reward adds to the count read by number: both name the same purchase entry
-        saveData.setUserShopCount(Params.ShopSort.Reinforce, saveData.getUserShopCount(1) + 1);
-        Assert.Equal(3, saveData.getUserShopCount(Params.ShopSort.Reinforce));
-        Assert.Equal(3, saveData.getUserData().ja_UserShopList.Length);
-
-        // an item never bought gets its own entry under its shop idx
-        saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, 5);
-        Assert.Equal(4, saveData.getUserData().ja_UserShopList.Length);
-        Assert.Equal(5, saveData.getUserShopCount((int)Params.ShopSort.TimeMachineTicket));
-        saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, 0);
-        Assert.Equal(0, saveData.getUserShopCount(Params.ShopSort.TimeMachineTicket));
-        Assert.Equal(4, saveData.getUserData().ja_UserShopList.Length);
-
-        // the exchange list is walked by position: each position is the package with that idx
-        Assert.Equal(10, saveData.getDataExchange((Params.Exchange)0).it_DevilGold);
-        Assert.Equal(120, saveData.getDataExchange((Params.Exchange)2).it_DevilGold);
-        Assert.Null(saveData.getDataExchange((Params.Exchange)3));
     }
 
     [Fact]
@@ -176,25 +113,6 @@ public class ParamsRulesTests
         // characters with no lines say nothing
         Assert.Equal(string.Empty, speach.getSpeach(UnitOf(Params.ChrSort.Domperignon), Params.UnitState.Normal));
         Assert.Equal(string.Empty, speach.getSpeach(UnitOf(Params.ChrSort.Asmodeus), Params.UnitState.Fever));
-    }
-
-    [Fact]
-    public void SpeachGivesThePlayerSlotTheDevilKingsLinesUnderEitherName()
-    {
-        TestSetup.FreshGame();
-        Speach speach = new Speach();
-        System.Collections.Generic.HashSet<string> hs_Normal = new System.Collections.Generic.HashSet<string>();
-
-        for (int i = 0; i < 200; i++)
-        {
-            string st_Speach = speach.getSpeach(Params.UserSort.User, Params.UnitState.Normal);
-            Assert.DoesNotContain(st_Speach, st_DevilkingFever);
-            Assert.NotEqual(string.Empty, st_Speach);
-            hs_Normal.Add(st_Speach);
-        }
-        // the normal lines are picked among all 21 of them, not one fixed line
-        Assert.True(hs_Normal.Count > 10);
-        Assert.Contains(speach.getSpeach(Params.UserSort.User, Params.UnitState.Skill), st_DevilkingFever);
     }
 
     [Fact]

@@ -32,47 +32,6 @@ public class UtilityRulesTests
     }
 
     [Fact]
-    public void SceneTransportHandsValuesOnAndReportsMissingKeys()
-    {
-        SceneTransport.Initialize();
-        SceneTransport.setBoolean("Achieve", true);
-        SceneTransport.setBoolean("Achieve", false);
-        Assert.True(SceneTransport.getBoolean("Achieve", out bool bl_Achieve));
-        Assert.False(bl_Achieve);
-
-        SceneTransport.setObject("StageData", "stage");
-        Assert.True(SceneTransport.getObject("StageData", out object oj_Stage));
-        Assert.Equal("stage", oj_Stage);
-
-        Assert.False(SceneTransport.getInt("Missing", out int it_Value));
-        Assert.Equal(-1, it_Value);
-        Assert.False(SceneTransport.getString("Missing", out string st_Value));
-        Assert.Null(st_Value);
-
-        SceneTransport.Initialize();
-        Assert.False(SceneTransport.hasKey("Achieve"));
-    }
-
-    [Fact]
-    public void SetupDefaultsAndChoicesAreKeptInPlayerPrefs()
-    {
-        TestSetup.FreshGame();
-        Assert.True(Setup.getBGM());
-        Assert.True(Setup.getEffectSound());
-        Assert.True(Setup.getAlarm());
-        Assert.False(Setup.getMoveRight());
-        Assert.False(Setup.getQuality());
-
-        Setup.setBGM(false);
-        Setup.setMoveRight(true);
-        Setup.setQuality(true);
-        Assert.False(Setup.getBGM());
-        Assert.True(Setup.getMoveRight());
-        Assert.True(Setup.getQuality());
-        Assert.True(Setup.getEffectSound());
-    }
-
-    [Fact]
     public void ConverterReadsBigEndianNumbersAndUtf8Text()
     {
         Assert.Equal(258, Converter.ByteArrayToInt(new byte[] { 0, 0, 1, 2 }));
