@@ -37,10 +37,9 @@ namespace UnityEngine
 
     public struct GradientAlphaKey
     {
-        public float alpha;
         public float time;
 
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+        public GradientAlphaKey(float alpha, float time) { this.time = time; }
     }
 
     public sealed class Gradient

@@ -6,13 +6,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly List<string> triggers = new List<string>();
-        public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
 
         public void SetTrigger(string name) => triggers.Add(name);
-        public void SetInteger(string name, int value) => integers[name] = value;
+        public void SetInteger(string name, int value) { }
     }
 
     public sealed class AudioSource : Behaviour
