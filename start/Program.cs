@@ -26,8 +26,44 @@ public static class Program
         { "RuleTheWorldManager", "am_RuleTheWorldUI", "RuleTheWorldUIControl" }, { "RuleTheWorldManager", "", "RuleTheWorldSpeachControl" },
     };
 
-    // scene objects that the scene holds hidden until the game shows them: manager, its field
-    static readonly string[,] hidden = { { "GoToWorkManager", "go_HitRepeat" } };
+    // objects that the scene (or a UI prefab) holds hidden until the game shows them: manager (or the prefab's control), its field
+    static readonly string[,] hidden = {
+        { "GoToWorkManager", "go_HitRepeat" }, { "PrepareToWorkManager", "go_ChrSelect" }, { "MainManager", "go_Credit" }, { "MainManager", "go_QA" },
+        { "ShopControl", "go_ExchangeList" }, { "DialogControl", "tf_Quiz" }, { "DialogControl", "tf_Mission" },
+    };
+
+    // arrays of the scene that the code counts: manager, its field, entries (the 7 ranks; the devil king and the 7 characters)
+    static readonly string[,] arrays = { { "PrepareToPVEManager", "tf_RankList", "7" }, { "PrepareToPVEManager", "tf_UserChrRankList", "8" } };
+
+    // lists that the code fills as many rows as they hold: manager (or a UI prefab's control), its field and the child indexes
+    // down to the list, rows
+    static readonly string[,] rows = {
+        { "ComEditManager", "go_ChrSelect/0/2/0/0", "7" }, // a colleague of each character
+        { "ShopControl", "go_ShopList/0/0", "11" }, { "ShopControl", "go_ExchangeList", "4" }, // the items 0 to 10; the 4 devil gold packs
+        { "DialogControl", "tf_Quiz", "4" }, { "DialogControl", "tf_Mission", "4" }, // the answers
+    };
+
+    // objects that the scene (or a UI prefab) holds inside another: manager (or the prefab's control), its field, the path of the parent
+    static readonly string[,] inside = {
+        { "RankingManager", "rt_FriendDivider", "rt_SurroundRankList" }, { "RankingManager", "rt_FacebookFriendDivider", "rt_SurroundRankList" },
+        { "RankingManager", "rt_TwitterFriendDivider", "rt_SurroundRankList" }, { "RuleTheWorldManager", "rt_FriendDivider", "rt_SurroundRankList" },
+        { "RuleTheWorldManager", "rt_FacebookFriendDivider", "rt_SurroundRankList" }, { "RuleTheWorldManager", "rt_TwitterFriendDivider", "rt_SurroundRankList" },
+        { "ShopControl", "tx_Exchange60Money", "go_ExchangeList/0" }, { "ShopControl", "tx_Exchange210Money", "go_ExchangeList/1" },
+        { "ShopControl", "tx_Exchange640Money", "go_ExchangeList/2" }, { "ShopControl", "tx_Exchange1100Money", "go_ExchangeList/3" },
+    };
+
+    // controls of the scene whose fields are the objects that the manager holds under the same names: manager, its field, those fields
+    static readonly string[,] shared = {
+        { "RuleTheWorldManager", "ruleTheWorldAreaControl",
+            "tx_ApprovalAdd tx_UserDevilkingFame tx_UserDevilkingFameMoney im_UserDevilkingEXE bt_AreaClose bt_Approval bt_ApprovalChange eventSystem" },
+    };
+
+    // UI prefabs that hold their control, filled from the tables above: path, control, its field that is the prefab's root ("" none)
+    static readonly string[,] views = {
+        { "Prefabs/UIs/Shop", "ShopControl", "" }, { "Prefabs/UIs/Dialog", "DialogControl", "" },
+        { "Prefabs/UIs/FriendProfile", "FriendProfileControl", "go_Backgournd" }, { "Prefabs/UIs/FriendChr", "FriendChrControl", "go_Backgournd" },
+        { "Prefabs/UIs/FriendCom", "FriendComControl", "go_Backgournd" },
+    };
 
     // what the prefabs hold where the run's units meet them through triggers: path, tag, the object with the BoxCollider
     // ("" the prefab's own, which col.GetComponent<X>() reads; "0" its first child, which col.transform.parent reads)
@@ -92,6 +128,19 @@ public static class Program
     {
         for (int i = 0; i < scenes.GetLength(0); i++)
             EngineHost.RegisterScene(scenes[i, 0], Type.GetType(scenes[i, 1] + ", Assembly-CSharp"), scenes[i, 0] == "GoToWork" ? new[] { "Projectiles" } : new string[0]);
+        for (int i = 0; i < arrays.GetLength(0); i++)
+            EngineHost.RegisterArray(arrays[i, 0], arrays[i, 1], int.Parse(arrays[i, 2]));
+        for (int i = 0; i < views.GetLength(0); i++)
+        {
+            Type type = Type.GetType(views[i, 1] + ", Assembly-CSharp");
+            string st_Root = views[i, 2];
+            EngineHost.RegisterPrefab(views[i, 0], go =>
+            {
+                Component control = go.AddComponent(type);
+                if (st_Root != "") type.GetField(st_Root).SetValue(control, go);
+                Hold(control);
+            });
+        }
         for (int i = 0; i < prefabs.GetLength(0); i++)
         {
             string st_Tag = prefabs[i, 1];
@@ -132,22 +181,44 @@ public static class Program
         return go;
     }
 
-    // the loaded scene's objects get the components they hold, and those it holds hidden are hidden
+    // the loaded scene's manager holds what the tables say
     static void Hold(string st_Scene)
     {
+        for (int i = 0; i < scenes.GetLength(0); i++)
+            if (scenes[i, 0] == st_Scene && UnityEngine.Object.FindObjectOfType(Type.GetType(scenes[i, 1] + ", Assembly-CSharp")) is Component manager)
+                Hold(manager);
+    }
+
+    // a scene's manager or a UI prefab's control: its objects get the components they hold, lists their rows, objects their places and
+    // the objects they share; those held hidden are hidden
+    static void Hold(Component c)
+    {
+        string st_Class = c.GetType().Name;
         for (int i = 0; i < held.GetLength(0); i++)
+            if (held[i, 0] == st_Class) At(c, held[i, 1]).gameObject.AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
+        for (int i = 0; i < rows.GetLength(0); i++)
+            if (rows[i, 0] == st_Class) At(c, rows[i, 1]).GetChild(int.Parse(rows[i, 2]) - 1);
+        for (int i = 0; i < inside.GetLength(0); i++)
+            if (inside[i, 0] == st_Class) At(c, inside[i, 1]).SetParent(At(c, inside[i, 2]), false);
+        for (int i = 0; i < shared.GetLength(0); i++)
         {
-            Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(held[i, 0] + ", Assembly-CSharp")) as Component;
-            if (manager == null) continue;
-            object holder = held[i, 1] == "" ? manager : manager.GetType().GetField(held[i, 1]).GetValue(manager);
-            (holder as GameObject ?? ((Component)holder).gameObject).AddComponent(Type.GetType(held[i, 2] + ", Assembly-CSharp"));
+            if (shared[i, 0] != st_Class) continue;
+            object control = c.GetType().GetField(shared[i, 1]).GetValue(c);
+            foreach (string st_Field in shared[i, 2].Split(' '))
+                control.GetType().GetField(st_Field).SetValue(control, c.GetType().GetField(st_Field).GetValue(c));
         }
         for (int i = 0; i < hidden.GetLength(0); i++)
-        {
-            Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(hidden[i, 0] + ", Assembly-CSharp")) as Component;
-            if (manager != null)
-                ((GameObject)manager.GetType().GetField(hidden[i, 1]).GetValue(manager)).SetActive(false);
-        }
+            if (hidden[i, 0] == st_Class) At(c, hidden[i, 1]).gameObject.SetActive(false);
+    }
+
+    // the object at a path from a control: its field ("" its own object), then child indexes ("go_ChrSelect/0/2/0/0")
+    static Transform At(Component c, string st_Path)
+    {
+        string[] st_Steps = st_Path.Split('/');
+        object value = st_Steps[0] == "" ? c : c.GetType().GetField(st_Steps[0]).GetValue(c);
+        Transform tf = value is GameObject go ? go.transform : ((Component)value).transform;
+        for (int i = 1; i < st_Steps.Length; i++) tf = tf.GetChild(int.Parse(st_Steps[i]));
+        return tf;
     }
 
     // one typed command; false ends the program

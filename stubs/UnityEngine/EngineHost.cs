@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, (Type manager, string[] extraRoots)> scenes = new Dictionary<string, (Type, string[])>();
         internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+        static readonly Dictionary<string, int> arrays = new Dictionary<string, int>();
         internal static readonly List<GameObject> sceneRoots = new List<GameObject>();
         internal static readonly List<GameObject> ddolRoots = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -41,6 +42,9 @@ namespace UnityEngine
 
         // what the prefab at that path holds besides placeholders (tags, colliders...): built on it when Resources.Load makes it
         public static void RegisterPrefab(string path, Action<GameObject> build) => prefabs[path] = build;
+
+        // how many entries a scene's or prefab's array holds where the code counts them (other arrays get 10)
+        public static void RegisterArray(string className, string field, int length) => arrays[className + "." + field] = length;
 
         public static void Run(float seconds)
         {
@@ -254,6 +258,7 @@ namespace UnityEngine
         static readonly Stack<Component> filling = new Stack<Component>();
 
         // a component that a placeholder brings gets a blank placeholder in each public field of a Unity object type left null
+        // (an array: as many as registered, else 10)
         internal static void FillFields(Component c)
         {
             if (filling.Count >= 6) return;
@@ -266,7 +271,7 @@ namespace UnityEngine
                     Type t = f.FieldType;
                     if (t.IsArray && t.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(t.GetElementType()))
                     {
-                        var array = (Array)f.GetValue(c) ?? Array.CreateInstance(t.GetElementType(), 10);
+                        var array = (Array)f.GetValue(c) ?? Array.CreateInstance(t.GetElementType(), arrays.TryGetValue(c.GetType().Name + "." + f.Name, out int length) ? length : 10);
                         for (int i = 0; i < array.Length; i++)
                             if (array.GetValue(i) == null) array.SetValue(Blank(t.GetElementType(), f.Name + i, c), i);
                         f.SetValue(c, array);

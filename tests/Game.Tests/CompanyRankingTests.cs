@@ -101,6 +101,7 @@ public class CompanyRankingTests
         ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         comEditManager.ChrSelect(2);
         Assert.True(comEditManager.go_ChrSelect.activeSelf);
+        Assert.True(TestSetup.Shows("go_ChrSelect/Child0/Child2/Child0/Child0/Child2/Child8/Child0: 회사 입사")); // the zombie's row
         TestSetup.Reply("ComChrSet", () => comEditManager.ComChrSet((int)Params.ChrSort.Zombie));
         Assert.Equal(103, SaveData.Instance().getComDataByComIdx(21).it_ComChr2);
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child3/Child2: " + Params.getChrName(Params.ChrSort.Zombie)));
@@ -174,7 +175,7 @@ public class CompanyRankingTests
         Assert.True(TestSetup.Shows("출근 할 마왕군을 / 선택하세요!")); // the chief picks on the company card
         TestSetup.Confirm("출근자 선택");
         prepareToWorkManager.OnClickCom();
-        Assert.True(prepareToWorkManager.go_ChrSelect.activeSelf);
+        Assert.True(TestSetup.Shows("tf_ChrList1/Child1: 드라큘라")); // the picker opens with the company's workers
         TestSetup.Reply("GoToWork", () => prepareToWorkManager.OnClickChrSelect(1));
         StageData stageData = HandedStageData();
         Assert.Equal(21, stageData.it_ComIdx);
@@ -247,6 +248,15 @@ public class CompanyRankingTests
     }
 
     [Fact]
+    public void TheRankDetailShowsTheSevenRanksAndEachRacersPoints()
+    {
+        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickDetail();
+        Assert.True(TestSetup.Shows("tf_RankList6/Child0: 20000점 / <size=35>상위 0.1%</size>"));
+        Assert.True(TestSetup.Shows("tf_UserChrRankList0/Child0: 300점")); // the devil king
+        Assert.True(TestSetup.Shows("tf_UserChrRankList7/Child0: 영입 전")); // Asmodeus
+    }
+
+    [Fact]
     public void TheChiefInvestsInAsiaAndSeesTheResult()
     {
         RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
@@ -275,6 +285,7 @@ public class CompanyRankingTests
         Assert.Equal("다음 명성까지 필요 투자 금액 1,180만원", areaControl.tx_UserDevilkingFameMoney.text);
         areaControl.CloseResult();
         Assert.True(RuleTheWorldManager.bl_Back);
+        Assert.True(TestSetup.Shows("<color=#eba93f>33,750 만원</color> 을")); // 30% of what is left, offered again
 
         RuleTheWorldUIControl uiControl = ruleTheWorldManager.am_RuleTheWorldUI.GetComponent<RuleTheWorldUIControl>();
         uiControl.EventSystemOff(); // the area animation's events
@@ -294,7 +305,9 @@ public class CompanyRankingTests
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         Assert.True(TestSetup.Shows("RankItem(Clone)/tx_Fame: 마왕 명성 1900"));
         ruleTheWorldManager.OnClickChange();
+        EngineHost.Frame();
         Assert.Equal("친구 전체 순위", ruleTheWorldManager.tx_Label.text);
+        Assert.Equal(2, Program.Screen().FindAll(st_Line => st_Line.Contains("RankItem(Clone)/tx_Name")).Count); // the friends' rows only
 
         TestSetup.Reply("RankingReward", ruleTheWorldManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 100개"));
@@ -311,6 +324,7 @@ public class CompanyRankingTests
         rankingManager.OnClickApprovalAdd();
         TestSetup.Reply("RankingApprovalAdd", () => TestSetup.Confirm("투자 확인"));
         Assert.True(TestSetup.Shows("재산의 30 % 투자 완료! / 투자금 - 12,500만원 / 남은 재산 - 112,500만원"));
+        Assert.Equal(3, Program.Screen().FindAll(st_Line => st_Line.Contains("RankItem(Clone)/tx_Name")).Count); // redrawn, not added
 
         TestSetup.Reply("RankingReward", rankingManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 +100"));
@@ -332,7 +346,9 @@ public class CompanyRankingTests
         Assert.True(TestSetup.Shows("FriendProfile(Clone)/tx_UserDevilkingRank: " + Params.getUserDevilkingRank(3)));
         EngineHost.Frame();
         UnityEngine.Object.FindObjectOfType<FriendProfileControl>().OnClickBack();
+        EngineHost.Frame();
         Assert.True(friendMainControl.gameObject.activeSelf);
+        Assert.False(TestSetup.Shows("FriendProfile(Clone)"));
 
         friendMainControl.OnClickFriendChr();
         FriendChrControl friendChrControl = UnityEngine.Object.FindObjectOfType<FriendChrControl>();
@@ -346,6 +362,8 @@ public class CompanyRankingTests
         Assert.Equal(Params.getChrName(Params.ChrSort.Dragon), friendChrControl.tx_Name.text);
         Assert.Equal("경력 8", friendChrControl.tx_Level.text);
         friendChrControl.OnClickBack();
+        EngineHost.Frame();
+        Assert.False(TestSetup.Shows("FriendChr(Clone)"));
 
         friendMainControl.OnClickFriendCom();
         Assert.True(TestSetup.Shows("[<color=#FEB030FF>북아메리카</color>] 벨제붑상사"));

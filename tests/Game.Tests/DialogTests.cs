@@ -34,8 +34,7 @@ public class DialogTests
     public void IntroDialogsRunToTheirNextWorkThenMainLoads()
     {
         TestSetup.SampleUser();
-        EngineHost.RegisterScene("Intro", typeof(IntroManager));
-        EngineHost.RegisterScene("Main", typeof(MainManager));
+        Program.Register(); // the scenes and what the prefabs hold, as the host registers them
         SceneManager.LoadScene("Intro");
         EngineHost.Frame();
         IntroManager introManager = UnityEngine.Object.FindObjectOfType<IntroManager>();
@@ -60,7 +59,7 @@ public class DialogTests
         TestSetup.SampleUser();
         SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank = 0; // a new intern back from the intro
         SaveData.Instance().getUserData().it_UserTutorialWatch = 1;
-        EngineHost.RegisterScene("Main", typeof(MainManager));
+        Program.Register();
         SceneManager.LoadScene("Main");
         EngineHost.Frame();
         MainManager mainManager = MainManager.mainManager;
@@ -78,7 +77,7 @@ public class DialogTests
     private static DialogControl ShowStory(int it_Row, DialogControl.DialogSort dialogSort, int it_Sort)
     {
         TestSetup.SampleUser();
-        EngineHost.RegisterScene("Main", typeof(MainManager));
+        Program.Register();
         SceneManager.LoadScene("Main");
         EngineHost.Frame();
         Transform tf_StoryList = MainManager.mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0);
@@ -121,19 +120,17 @@ public class DialogTests
     // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
     private DialogControl OpenQuiz(Action nextWork)
     {
-        TestSetup.SampleUser();
-        EngineHost.RegisterScene("GoToWork", null, "Projectiles");
-        SceneManager.LoadScene("GoToWork");
+        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickGoToPVE(); // a run
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "GoToWork");
         EngineHost.Frame();
-        UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Audio"));
         GameObject go_Dialog = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
         DialogControl dialogControl = go_Dialog.GetComponent<DialogControl>();
-        dialogControl.tf_Quiz.gameObject.SetActive(false); // hidden in the prefab
         dialogControl.setQuizIdx(0);
         dialogControl.SetData(DialogControl.DialogSort.AsmodeusQuiz, false, 0, () => nextWork());
         Play(dialogControl);
         Assert.True(dialogControl.tf_Quiz.gameObject.activeSelf);
         Assert.Equal(dialogControl.st_AsmodeusQuizList[0], dialogControl.tx_SpeachRight.text);
+        Assert.True(TestSetup.Shows("tf_Quiz/Child2/Child0: 고양이용품")); // the answers
         return dialogControl;
     }
 

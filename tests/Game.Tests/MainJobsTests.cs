@@ -219,8 +219,7 @@ public class MainJobsTests
         Assert.Contains("OpenURL: https://docs.google.com/document/d/TERMS_DOCUMENT_ID", sw_Out.ToString());
         Assert.Contains("OpenURL: https://www.facebook.com/", sw_Out.ToString());
 
-        mainManager.go_Credit.SetActive(false); // closed, as the scene has them
-        mainManager.go_QA.SetActive(false);
+        Assert.False(mainManager.go_Credit.activeSelf || mainManager.go_QA.activeSelf); // closed, as the scene has them
         mainManager.OnClickCredit();
         mainManager.OnClickQA();
         Assert.True(mainManager.go_Credit.activeSelf && mainManager.go_QA.activeSelf);
@@ -233,6 +232,9 @@ public class MainJobsTests
         mainManager.OnClickShop();
         EngineHost.Frame();
         ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child3: 현재 보유 : 3 개"));
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child5/Child0: 10% 할인")); // the sale's badge
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child4/Child0/Child0: 450 만원"));
 
         shop.OnClickShopItem(0);
         Assert.Equal("450 만원", shop.tx_ShopCountMoney.text); // 10% 할인
@@ -283,8 +285,11 @@ public class MainJobsTests
         mainManager.OnClickShop();
         EngineHost.Frame();
         ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        Assert.False(TestSetup.Shows("3300원"));
         shop.OnClickChange();
         Assert.Equal("상점으로 이동", shop.tx_Change.text);
+        Assert.True(TestSetup.Shows("go_ExchangeList/Child0/tx_Exchange60Money: 3300원")); // the packs
+        Assert.False(TestSetup.Shows("현재 보유"));
 
         shop.purchaser.Paid(); // the store answers unpaid unless a test says otherwise
         Assert.True(shop.go_LoadingShop.activeSelf);
