@@ -120,7 +120,7 @@ public class DialogTests
     // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
     private DialogControl OpenQuiz(Action nextWork)
     {
-        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickGoToPVE(); // a run
+        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickGoToPVE(); // the run scene, as a race opens it
         TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "GoToWork");
         EngineHost.Frame();
         GameObject go_Dialog = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
