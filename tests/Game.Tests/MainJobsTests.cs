@@ -189,8 +189,7 @@ public class MainJobsTests
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
 
-        mainManager.go_Credit.SetActive(false); // closed, as the scene has them
-        mainManager.go_QA.SetActive(false);
+        Assert.False(mainManager.go_Credit.activeSelf || mainManager.go_QA.activeSelf); // closed, as the scene has them
         mainManager.OnClickCredit();
         mainManager.OnClickQA();
         Assert.True(mainManager.go_Credit.activeSelf && mainManager.go_QA.activeSelf);
@@ -203,6 +202,9 @@ public class MainJobsTests
         mainManager.OnClickShop();
         EngineHost.Frame();
         ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child3: 현재 보유 : 3 개"));
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child5/Child0: 10% 할인")); // the sale's badge
+        Assert.True(TestSetup.Shows("go_ShopList/Child0/Child0/Child0/Child4/Child0/Child0: 450 만원"));
 
         shop.OnClickShopItem(0);
         Assert.Equal("450 만원", shop.tx_ShopCountMoney.text); // 10% 할인
@@ -253,8 +255,11 @@ public class MainJobsTests
         mainManager.OnClickShop();
         EngineHost.Frame();
         ShopControl shop = Object.FindObjectOfType<ShopControl>();
+        Assert.False(TestSetup.Shows("3300원"));
         shop.OnClickChange();
         Assert.Equal("상점으로 이동", shop.tx_Change.text);
+        Assert.True(TestSetup.Shows("go_ExchangeList/Child0/tx_Exchange60Money: 3300원")); // the packs
+        Assert.False(TestSetup.Shows("현재 보유"));
 
         CompleteProject.Purchaser.bl_Paid = true; // the store answers unpaid unless a test says otherwise
         shop.purchaser.BuyConsumable(1); // 마계석 300 개
