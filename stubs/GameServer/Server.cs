@@ -5,8 +5,8 @@
 // (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer, data.json);
 // {!ref} is true where ref names nothing; a string that starts with "=" is computed (+ - * /, IIF, as DataTable.Compute).
 // Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
-// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath -> value); and, unless
-// "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
+// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath, naming values too, -> value);
+// and, unless "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -125,7 +125,7 @@ namespace GameServer
                     foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     {
                         JToken value = Evaluate(rule.Value, form, user, data);
-                        foreach (JToken target in user.SelectTokens(rule.Name).ToList()) target.Replace(value.DeepClone());
+                        foreach (JToken target in user.SelectTokens(Text(Evaluate(rule.Name, form, user, data))).ToList()) target.Replace(value.DeepClone());
                     }
                     if (sample["_save"]?.Type != JTokenType.Boolean || (bool)sample["_save"])
                         foreach (JProperty field in data.Properties())
@@ -160,9 +160,11 @@ namespace GameServer
                     JArray list = new JArray();
                     foreach (JToken item in ja)
                     {
-                        // "{*path}" in a list stands for every value that the path names
-                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*([^{}]*)\}$");
-                        if (all.Success) foreach (JToken t in Select(all.Groups[1].Value, form, user, data)) list.Add(t.DeepClone());
+                        // "{*path}" in a list stands for every value that the path names (values that the path names are
+                        // written into it as JSONPath text)
+                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*(.*)\}$");
+                        string path = Regex.Replace(all.Groups[1].Value, @"\{([^{}]*)\}", m => Text(Ref(m.Groups[1].Value, form, user, data)).Replace("\\", "\\\\").Replace("'", "\\'"));
+                        if (all.Success) foreach (JToken t in Select(path, form, user, data)) list.Add(t.DeepClone());
                         else list.Add(Evaluate(item, form, user, data));
                     }
                     return list;
