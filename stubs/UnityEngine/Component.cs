@@ -14,6 +14,7 @@ namespace UnityEngine
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component

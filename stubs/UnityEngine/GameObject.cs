@@ -123,6 +123,22 @@ namespace UnityEngine
             return c is T t ? t : default;
         }
 
+        // every T of the object and its active children (nothing is added)
+        public T[] GetComponentsInChildren<T>()
+        {
+            var found = new List<T>();
+            CollectInChildren(found);
+            return found.ToArray();
+        }
+
+        void CollectInChildren<T>(List<T> found)
+        {
+            if (!activeInHierarchy) return;
+            foreach (Component c in AllComponents())
+                if (c is T t && !c.destroyed) found.Add(t);
+            foreach (Transform child in m_Transform.children.ToArray()) child.gameObject.CollectInChildren(found);
+        }
+
         Component FindInChildren(Type type)
         {
             if (!activeInHierarchy) return null;
