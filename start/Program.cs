@@ -16,6 +16,7 @@ public static class Program
         { "ComEdit", "ComEditManager" }, { "PrepareToWork", "PrepareToWorkManager" },
         { "PrepareToPVE", "PrepareToPVEManager" }, { "RuleTheWorld", "RuleTheWorldManager" },
         { "Ranking", "RankingManager" }, { "GoToWork", "GoToWorkManager" },
+        { "Friend", "FriendManager" },
     };
 
     // what scene objects hold besides the manager, where buttons and animation events reach it: manager, its field (or ""

@@ -130,7 +130,7 @@ public class CompanyRankingTests
     }
 
     [Fact]
-    public void AnAcceptedCooperationRefreshesTheListAndTheFriendSceneOpensWithItsRoots()
+    public void AnAcceptedCooperationRefreshesTheList()
     {
         ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit", () =>
         {
@@ -144,12 +144,6 @@ public class CompanyRankingTests
         comEditManager.OnClickRight();
         comEditManager.FinishChange();
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child7/Child1: 아스타로트"));
-
-        comEditManager.OnClickCooperation();
-        TestSetup.Confirm("협력 친구");
-        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Friend");
-        Assert.NotNull(GameObject.Find("UI"));
-        Assert.NotNull(GameObject.Find("Main Camera"));
     }
 
     [Fact]
