@@ -125,7 +125,7 @@ namespace GameServer
                     foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     {
                         JToken value = Evaluate(rule.Value, form, user, data);
-                        foreach (JToken target in user.SelectTokens(Text(Evaluate(rule.Name, form, user, data))).ToList()) target.Replace(value.DeepClone());
+                        foreach (JToken target in user.SelectTokens(PathOf(rule.Name, form, user, data)).ToList()) target.Replace(value.DeepClone());
                     }
                     if (sample["_save"]?.Type != JTokenType.Boolean || (bool)sample["_save"])
                         foreach (JProperty field in data.Properties())
@@ -160,11 +160,9 @@ namespace GameServer
                     JArray list = new JArray();
                     foreach (JToken item in ja)
                     {
-                        // "{*path}" in a list stands for every value that the path names (values that the path names are
-                        // written into it as JSONPath text)
+                        // "{*path}" in a list stands for every value that the path names (the path may name values)
                         Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*(.*)\}$");
-                        string path = Regex.Replace(all.Groups[1].Value, @"\{([^{}]*)\}", m => Text(Ref(m.Groups[1].Value, form, user, data)).Replace("\\", "\\\\").Replace("'", "\\'"));
-                        if (all.Success) foreach (JToken t in Select(path, form, user, data)) list.Add(t.DeepClone());
+                        if (all.Success) foreach (JToken t in Select(PathOf(all.Groups[1].Value, form, user, data), form, user, data)) list.Add(t.DeepClone());
                         else list.Add(Evaluate(item, form, user, data));
                     }
                     return list;
@@ -185,6 +183,12 @@ namespace GameServer
                 default:
                     return sample.DeepClone();
             }
+        }
+
+        // a JSONPath with the values that it names written into it as JSONPath text
+        private string PathOf(string st_Path, JObject form, JObject user, JObject data)
+        {
+            return Regex.Replace(st_Path, @"\{([^{}]*)\}", m => Text(Ref(m.Groups[1].Value, form, user, data)).Replace("\\", "\\\\").Replace("'", "\\'"));
         }
 
         private JToken Ref(string st_Ref, JObject form, JObject user, JObject data)
