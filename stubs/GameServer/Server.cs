@@ -5,8 +5,9 @@
 // (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer, data.json);
 // {!ref} is true where ref names nothing; a string that starts with "=" is computed (+ - * /, IIF, as DataTable.Compute).
 // Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
-// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath -> value); and, unless
-// "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
+// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath, which may name values
+// too -> value); and, unless "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
+// Any other key that starts with "_" is not sent either: it holds a table or a value that strings name as {samples.path}.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -125,7 +126,7 @@ namespace GameServer
                     foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     {
                         JToken value = Evaluate(rule.Value, form, user, data);
-                        foreach (JToken target in user.SelectTokens(rule.Name).ToList()) target.Replace(value.DeepClone());
+                        foreach (JToken target in user.SelectTokens(Text(Evaluate(rule.Name, form, user, data))).ToList()) target.Replace(value.DeepClone());
                     }
                     if (sample["_save"]?.Type != JTokenType.Boolean || (bool)sample["_save"])
                         foreach (JProperty field in data.Properties())
@@ -160,9 +161,9 @@ namespace GameServer
                     JArray list = new JArray();
                     foreach (JToken item in ja)
                     {
-                        // "{*path}" in a list stands for every value that the path names
-                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*([^{}]*)\}$");
-                        if (all.Success) foreach (JToken t in Select(all.Groups[1].Value, form, user, data)) list.Add(t.DeepClone());
+                        // "{*path}" in a list stands for every value that the path names (the path may name values too)
+                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*(.*)\}$");
+                        if (all.Success) foreach (JToken t in Select(Text(Evaluate(all.Groups[1].Value, form, user, data)), form, user, data)) list.Add(t.DeepClone());
                         else list.Add(Evaluate(item, form, user, data));
                     }
                     return list;
