@@ -7,6 +7,7 @@
 // Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
 // "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath, naming values too, -> value);
 // and, unless "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
+// Any other key that starts with "_" is not sent either: it holds a table or a value that strings name as {samples.path}.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -188,7 +189,9 @@ namespace GameServer
         // a JSONPath with the values that it names written into it as JSONPath text
         private string PathOf(string st_Path, JObject form, JObject user, JObject data)
         {
-            return Regex.Replace(st_Path, @"\{([^{}]*)\}", m => Text(Ref(m.Groups[1].Value, form, user, data)).Replace("\\", "\\\\").Replace("'", "\\'"));
+            for (Match m = Regex.Match(st_Path, @"\{([^{}]*)\}"); m.Success; m = Regex.Match(st_Path, @"\{([^{}]*)\}"))
+                st_Path = st_Path.Remove(m.Index, m.Length).Insert(m.Index, Text(Ref(m.Groups[1].Value, form, user, data)).Replace("\\", "\\\\").Replace("'", "\\'"));
+            return st_Path;
         }
 
         private JToken Ref(string st_Ref, JObject form, JObject user, JObject data)
