@@ -2,8 +2,9 @@
 // Header.Code "OK" and, as Data, that name's sample from data.json with the posted form fields written over same-named keys.
 // It applies no game rule, but keeps each player's user (Loading_v2's sample at first) so that an answer agrees with the
 // request, the clock and the user. A sample's strings may name values: {now}, {now+3600} (UTC, seconds later), {form.x}
-// (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer, data.json);
-// {!ref} is true where ref names nothing; a string that starts with "=" is computed (+ - * /, IIF, as DataTable.Compute).
+// (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer's fields above,
+// data.json); {since ref} the seconds from the time that ref names until now; {!ref} is true where ref names nothing; a string
+// that starts with "=" is computed (+ - * / %, IIF, as DataTable.Compute). Inner names are substituted first, in a path too.
 // Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
 // "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath -> value); and, unless
 // "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
@@ -125,7 +126,7 @@ namespace GameServer
                     foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
                     {
                         JToken value = Evaluate(rule.Value, form, user, data);
-                        foreach (JToken target in user.SelectTokens(rule.Name).ToList()) target.Replace(value.DeepClone());
+                        foreach (JToken target in user.SelectTokens(Text(Evaluate(rule.Name, form, user, data))).ToList()) target.Replace(value.DeepClone());
                     }
                     if (sample["_save"]?.Type != JTokenType.Boolean || (bool)sample["_save"])
                         foreach (JProperty field in data.Properties())
@@ -154,15 +155,15 @@ namespace GameServer
                 case JObject jo:
                     JObject result = new JObject();
                     foreach (JProperty p in jo.Properties())
-                        if (!p.Name.StartsWith("_")) result[p.Name] = Evaluate(p.Value, form, user, data);
+                        if (!p.Name.StartsWith("_")) result[p.Name] = Evaluate(p.Value, form, user, data ?? result); // {data.x}: the fields above
                     return result;
                 case JArray ja:
                     JArray list = new JArray();
                     foreach (JToken item in ja)
                     {
                         // "{*path}" in a list stands for every value that the path names
-                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*([^{}]*)\}$");
-                        if (all.Success) foreach (JToken t in Select(all.Groups[1].Value, form, user, data)) list.Add(t.DeepClone());
+                        Match all = Regex.Match(item.Type == JTokenType.String ? (string)item : "", @"^\{\*(.*)\}$");
+                        if (all.Success) foreach (JToken t in Select(Text(Evaluate(all.Groups[1].Value, form, user, data)), form, user, data)) list.Add(t.DeepClone());
                         else list.Add(Evaluate(item, form, user, data));
                     }
                     return list;
@@ -189,6 +190,11 @@ namespace GameServer
         {
             if (st_Ref.StartsWith("!"))
                 return new JValue(!Holds(Ref(st_Ref.Substring(1), form, user, data)));
+            if (st_Ref.StartsWith("since "))
+            {
+                DateTime.TryParse(Text(Ref(st_Ref.Substring(6), form, user, data)), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dt_Time);
+                return (long)(DateTime.UtcNow - dt_Time).TotalSeconds;
+            }
             if (st_Ref.StartsWith("now"))
                 return DateTime.UtcNow.AddSeconds(st_Ref.Length > 3 ? double.Parse(st_Ref.Substring(3), CultureInfo.InvariantCulture) : 0).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             return Select(st_Ref, form, user, data).FirstOrDefault();

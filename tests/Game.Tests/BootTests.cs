@@ -15,7 +15,7 @@ public class BootTests
         Assert.NotNull(mainManager);
         Assert.Equal("token-local-player", SaveData.Instance().getUserToken());
         Assert.True(TestSetup.Shows("125,000만"));
-        Assert.True(TestSetup.Shows("피로도 0/100"));
+        Assert.True(TestSetup.Shows("피로도 20/100")); // the sample user has just run
     }
 
     [Fact]

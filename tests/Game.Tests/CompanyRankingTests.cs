@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Firebase.Messaging;
 using Newtonsoft.Json.Linq;
@@ -11,11 +10,13 @@ using Xunit;
 // Ranking screen and a ranker's popups, reached from Main as a player does, with the sample user of the game server stand-in.
 public class CompanyRankingTests
 {
-    // the devil king has just run: that much fatigue, as of now
-    private static void Tire(int it_Fatigue)
+    // the sample user has just run that much fatigue (a sample the test changes), and the scene is opened from Main
+    private static T OpenTired<T>(string st_Scene, int it_Fatigue) where T : Component
     {
-        SaveData.Instance().getUserData().it_UserFatigue = it_Fatigue;
-        SaveData.Instance().getUserData().dt_UserFatigueTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+        JToken jt_Fatigue = Program.Server.Samples["Loading_v2"]["it_UserFatigue"];
+        Program.Server.Samples["Loading_v2"]["it_UserFatigue"] = it_Fatigue;
+        try { return TestSetup.Open<T>(st_Scene); }
+        finally { Program.Server.Samples["Loading_v2"]["it_UserFatigue"] = jt_Fatigue; }
     }
 
     private static StageData HandedStageData()
@@ -26,7 +27,7 @@ public class CompanyRankingTests
     }
 
     [Fact]
-    public void ACompanyIsFoundedAfterTheNameCheckAndTheRankUpIsConfirmed()
+    public void ACompanyIsFoundedWithTheTypedNameInTheChosenArea()
     {
         ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
         for (int i = 0; i < 2; i++)
@@ -46,13 +47,11 @@ public class CompanyRankingTests
         comEditManager.OnClickAreaRight();
         Assert.Equal("유럽", comEditManager.tx_Area.text);
         TestSetup.Reply("ComMake", comEditManager.OnClickComMake);
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child1: [<color=#FEB030FF>유럽</color>] 마왕전자"));
         Assert.True(TestSetup.Shows("tf_CurrentCom/Child5: 회사 레벨 1"));
-        Assert.True(TestSetup.Shows("go_LevelUp/Child0/Child0/Child0: 마계석 50개"));
         Assert.Equal(3, SaveData.Instance().getComList().Length);
-
-        comEditManager.OnClickLevelUpConfirm();
-        Assert.Contains("Finish", comEditManager.go_LevelUp.GetComponent<Animator>().triggers);
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<DialogControl>());
+        Assert.Equal(122000, SaveData.Instance().getUserData().lg_UserMoney);
+        Assert.False(TestSetup.Shows("세계정복 개방!")); // no tutorial rank-up: the devil king is already the head
     }
 
     [Fact]
@@ -73,7 +72,8 @@ public class CompanyRankingTests
 
         comEditManager.OnClickUseComBoost();
         TestSetup.Reply("ComBoost", () => TestSetup.Confirm("부스터 적용"));
-        Assert.Equal("2020-01-01 01:00:00", SaveData.Instance().getComDataByComIdx(21).dt_ComBoostTime);
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child4/Child0: 남은 시간 / 59분")); // an hour from now
+        Assert.False(comEditManager.tf_CurrentCom.GetChild(9).GetComponent<Button>().interactable);
         Assert.Equal("1", comEditManager.tx_ComBoostCount.text);
     }
 
@@ -86,7 +86,7 @@ public class CompanyRankingTests
         comEditManager.OnClickComSell();
         TestSetup.Reply("ComSell", () => TestSetup.Confirm("회사 매각"));
         Assert.False(SaveData.Instance().hasComDataByComPos(1));
-        Assert.Equal(140000, SaveData.Instance().getUserData().lg_UserMoney);
+        Assert.Equal(134000, SaveData.Instance().getUserData().lg_UserMoney); // the company's value, 9,000
 
         comEditManager.OnClickLeft();
         comEditManager.FinishChange();
@@ -120,13 +120,20 @@ public class CompanyRankingTests
         JObject jo_Data = TestSetup.Reply("ComInsentive_v3", () => TestSetup.Confirm("인센티브")); // the ad, watched to the end
         Assert.Equal(0, (int)jo_Data["it_TimeMachineUse"]);
         Assert.True(TestSetup.Shows("인센티브 5,000 만원"));
+        Assert.Equal(130000, SaveData.Instance().getUserData().lg_UserMoney);
         Assert.Equal(4, SaveData.Instance().getUserData().it_UserTaxiTicket);
         TestSetup.Confirm("인센티브");
+        comEditManager.OnClickInsentive(); // the next one in half an hour
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child12/Child0: 남은 시간 / 29분"));
 
+        comEditManager.OnClickRight();
+        comEditManager.FinishChange();
         comEditManager.OnClickInsentive();
         PopupControl popup = TestSetup.Popup("인센티브");
         jo_Data = TestSetup.Reply("ComInsentive_v3", () => { popup.OnClickAction2(); popup.Close(); });
         Assert.Equal(1, (int)jo_Data["it_TimeMachineUse"]);
+        Assert.True(TestSetup.Shows("인센티브 900 만원"));
+        Assert.Equal(0, SaveData.Instance().getUserShopCount(Params.ShopSort.TimeMachineTicket));
     }
 
     [Fact]
@@ -155,7 +162,7 @@ public class CompanyRankingTests
     [Fact]
     public void AfterTheFatigueBlockAndTheRecoveryItemTheChosenWorkerGoesToWorkWithTheServersStageData()
     {
-        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () => Tire(95));
+        PrepareToWorkManager prepareToWorkManager = OpenTired<PrepareToWorkManager>("PrepareToWork", 95);
         Assert.True(TestSetup.Shows("피로도 95/100"));
         prepareToWorkManager.OnClickModeChange(); // hard: 1.5 times the pay
         Assert.True(TestSetup.Shows("tf_ComList0/Child5/Child0: 1,800 만원"));
@@ -168,7 +175,7 @@ public class CompanyRankingTests
         TestSetup.Confirm("피로 최대치");
         prepareToWorkManager.OnClickFatigueRecovery();
         TestSetup.Reply("FatigueRecovery", () => TestSetup.Confirm("피로 회복제 사용"));
-        Assert.True(TestSetup.Shows("피로도 0/100"));
+        Assert.True(TestSetup.Shows("피로도 65/100"));
 
         prepareToWorkManager.OnClickGoToWork(0);
         Assert.True(TestSetup.Shows("출근 할 마왕군을 / 선택하세요!")); // the chief picks on the company card
@@ -202,17 +209,19 @@ public class CompanyRankingTests
     [Fact]
     public void TheTaxiTakesTheChiefToWorkAfterItsTwoMinuteWait()
     {
-        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork");
+        // the company that the chief last went to work at, as the game keeps it
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () => PlayerPrefs.SetInt("it_PrepareComPos", 1));
         prepareToWorkManager.OnClickCom();
         Assert.True(prepareToWorkManager.bt_Taxi.interactable);
         TestSetup.Reply("GoToWorkTaxi", prepareToWorkManager.OnClickTaxi);
-        Assert.True(TestSetup.Shows("마왕물산 / 회사 출근 중"));
+        Assert.True(TestSetup.Shows("지옥택시 / 회사 출근 중"));
         Assert.True(TestSetup.Shows("남은 택시 이용권 2개"));
+        Assert.True(TestSetup.Shows("피로도 25/100"));
 
         TestSetup.Reply("GoToWorkResultTaxi", () => EngineHost.Run(120f));
-        Assert.True(TestSetup.Shows("마왕물산 출근 완료!"));
-        Assert.True(TestSetup.Shows("재산 +800만원 / 스킨 조각 획득!"));
-        Assert.Equal(126000, SaveData.Instance().getUserData().lg_UserMoney);
+        Assert.True(TestSetup.Shows("지옥택시 출근 완료!"));
+        Assert.True(TestSetup.Shows("재산 +600만원 / 스킨 조각 획득!"));
+        Assert.Equal(125600, SaveData.Instance().getUserData().lg_UserMoney);
     }
 
     [Fact]
@@ -239,7 +248,7 @@ public class CompanyRankingTests
     [Fact]
     public void FatigueAboveEightyBlocksARace()
     {
-        PrepareToPVEManager prepareToPVEManager = TestSetup.Open<PrepareToPVEManager>("PrepareToPVE", () => Tire(85));
+        PrepareToPVEManager prepareToPVEManager = OpenTired<PrepareToPVEManager>("PrepareToPVE", 85);
         prepareToPVEManager.OnClickGoToPVE();
         Assert.True(TestSetup.Shows("마왕의 피로도가 최대치에요"));
         EngineHost.Run(1f);
@@ -247,7 +256,7 @@ public class CompanyRankingTests
     }
 
     [Fact]
-    public void TheChiefInvestsInAsiaAndSeesTheResult()
+    public void TheChiefInvestsInEuropeAndSeesTheResult()
     {
         RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
         TestSetup.RunUntil(() => TestSetup.Shows("세계정복률 <size=60>12위</size>")); // RankingInitial
@@ -256,20 +265,20 @@ public class CompanyRankingTests
         speachControl.ChangeSpeach(); // the adviser's bubble
         Assert.StartsWith("식량과 에너지 시장을", speachControl.tx_Speach.text);
 
-        ruleTheWorldManager.OnClickArea(0);
-        Assert.Equal("3위", ruleTheWorldManager.tx_AreaPosition.text);
+        ruleTheWorldManager.OnClickArea(1);
+        Assert.Equal("30<size=100>.00%</size>", ruleTheWorldManager.tx_AreaPosition.text);
         ruleTheWorldManager.OnClickApprovalChange(); // 30 %
         ruleTheWorldManager.OnClickApproval();
         Assert.Contains("37,500 만원", ruleTheWorldManager.tx_ApprovalAddFinish.text);
         JObject jo_Data = TestSetup.Reply("RankingApprovalAdd", ruleTheWorldManager.OnClickApprovalAdd);
         Assert.Equal(1, (int)jo_Data["it_ApprovalSort"]);
-        Assert.Equal(112500, SaveData.Instance().getUserData().lg_UserMoney);
+        Assert.Equal(87500, SaveData.Instance().getUserData().lg_UserMoney);
 
         EngineHost.Run(4f); // the money rain, then the result
         RuleTheWorldAreaControl areaControl = ruleTheWorldManager.ruleTheWorldAreaControl;
-        Assert.Equal("총 투자 금액 12,500 만원", areaControl.tx_ApprovalMoney.text);
-        Assert.Equal("아시아 점유율 상위 2.0%", areaControl.tx_NewPosition.text);
-        Assert.True(TestSetup.Shows("세계정복률 <size=60>11위</size>"));
+        Assert.Equal("총 투자 금액 37,500 만원", areaControl.tx_ApprovalMoney.text);
+        Assert.Equal("유럽 점유율 상위 30.0%", areaControl.tx_NewPosition.text);
+        Assert.True(TestSetup.Shows("세계정복률 <size=60>12위</size>"));
         areaControl.AddFame(); // the result animation's events
         EngineHost.Run(1.5f);
         Assert.Equal("다음 명성까지 필요 투자 금액 1,180만원", areaControl.tx_UserDevilkingFameMoney.text);
@@ -292,6 +301,7 @@ public class CompanyRankingTests
         TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 13 등을 하셨습니다"));
         TestSetup.Reply("RankingAll", ruleTheWorldManager.OnClickRanking);
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
+        Assert.True(TestSetup.Shows("rt_TopRankList/Child0/Child0: 3위 레비아탄")); // the player is 12th
         Assert.True(TestSetup.Shows("RankItem(Clone)/tx_Fame: 마왕 명성 1900"));
         ruleTheWorldManager.OnClickChange();
         Assert.Equal("친구 전체 순위", ruleTheWorldManager.tx_Label.text);
@@ -299,6 +309,13 @@ public class CompanyRankingTests
         TestSetup.Reply("RankingReward", ruleTheWorldManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 100개"));
         Assert.Equal(450, SaveData.Instance().getUserData().it_UserDevilGold);
+
+        ruleTheWorldManager.OnClickBack();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main");
+        EngineHost.Frame();
+        UnityEngine.Object.FindObjectOfType<MainManager>().OnClickSceneLoad("RuleTheWorld");
+        TestSetup.Reply("RankingInitial", () => TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "RuleTheWorld"));
+        Assert.False(TestSetup.Shows("13 등을 하셨습니다")); // taken: not offered again
     }
 
     [Fact]
@@ -308,9 +325,10 @@ public class CompanyRankingTests
         TestSetup.RunUntil(() => TestSetup.Shows("RankItem(Clone)/tx_Name: 마몬"));
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         rankingManager.OnClickApprovalChange();
+        rankingManager.OnClickApprovalChange(); // 50 %
         rankingManager.OnClickApprovalAdd();
         TestSetup.Reply("RankingApprovalAdd", () => TestSetup.Confirm("투자 확인"));
-        Assert.True(TestSetup.Shows("재산의 30 % 투자 완료! / 투자금 - 12,500만원 / 남은 재산 - 112,500만원"));
+        Assert.True(TestSetup.Shows("재산의 50 % 투자 완료! / 투자금 - 62,500만원 / 남은 재산 - 62,500만원"));
 
         TestSetup.Reply("RankingReward", rankingManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 +100"));
@@ -322,9 +340,10 @@ public class CompanyRankingTests
         TestSetup.Open<RankingManager>("Ranking");
         TestSetup.RunUntil(() => UnityEngine.Object.FindObjectOfType<RankItemControl>() != null);
         EngineHost.Frame();
-        TestSetup.Reply("FriendData", UnityEngine.Object.FindObjectOfType<RankItemControl>().OnClickShowing);
+        TestSetup.Reply("FriendData", UnityEngine.Object.FindObjectOfType<RankItemControl>().OnClickShowing); // the first row, 바알
         FriendMainControl friendMainControl = UnityEngine.Object.FindObjectOfType<FriendMainControl>();
-        Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_UserDevilkingName: 벨제붑"));
+        Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_UserDevilkingName: 바알"));
+        Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_Position: 상위 11위"));
         TestSetup.Reply("FriendRequest", friendMainControl.OnClickFriendRequest);
         Assert.Equal("친구 요청 중", friendMainControl.bt_FriendRequest.transform.GetChild(0).GetComponent<Text>().text);
 
@@ -336,7 +355,7 @@ public class CompanyRankingTests
 
         friendMainControl.OnClickFriendChr();
         FriendChrControl friendChrControl = UnityEngine.Object.FindObjectOfType<FriendChrControl>();
-        Assert.Equal("벨제붑", friendChrControl.tx_Name.text);
+        Assert.Equal("바알", friendChrControl.tx_Name.text);
         EngineHost.Frame();
         for (int i = 0; i <= (int)Params.ChrSort.Dragon; i++)
         {
@@ -348,7 +367,7 @@ public class CompanyRankingTests
         friendChrControl.OnClickBack();
 
         friendMainControl.OnClickFriendCom();
-        Assert.True(TestSetup.Shows("[<color=#FEB030FF>북아메리카</color>] 벨제붑상사"));
-        Assert.True(TestSetup.Shows("tf_CurrentCom/Child6/Child1: 바알"));
+        Assert.True(TestSetup.Shows("[<color=#FEB030FF>북아메리카</color>] 바알상사"));
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child6/Child1: 아몬"));
     }
 }

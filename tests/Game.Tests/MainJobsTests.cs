@@ -9,8 +9,6 @@ using Object = UnityEngine.Object;
 // The Main hub's jobs: the boot to Main, then the methods that its buttons and animation events call.
 public class MainJobsTests
 {
-    private static string Now(double db_Minutes = 0) => DateTime.UtcNow.AddMinutes(db_Minutes).ToString("yyyy-MM-dd HH:mm:ss");
-
     [Fact]
     public void TheHudShowsTheUserWithItsBadgesAndTheVersionNotices()
     {
@@ -50,15 +48,14 @@ public class MainJobsTests
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
         mainManager.OnClickDailyMission();
-        Assert.True(TestSetup.Shows("0 / 30")); // a new day: the counts start again
-        Assert.False(mainManager.bt_DailyMissionGet.interactable);
+        Assert.True(TestSetup.Shows("12 / 30")); // today's counts
+        Assert.True(mainManager.bt_DailyMissionGet.interactable); // 10 runs done
 
-        SaveData.Instance().getUserData().it_UserDailyMissionRun = 10;
-        mainManager.setDailyMission();
-        Assert.True(mainManager.bt_DailyMissionGet.interactable);
         mainManager.OnClickDailyMissionGet();
         TestSetup.RunUntil(() => TestSetup.Shows("미션 아이템을 모두 받았습니다!"));
-        Assert.Equal("127,000만", mainManager.tx_Money.text);
+        Assert.Equal("126,000만", mainManager.tx_Money.text);
+        Assert.True(TestSetup.Shows("12 / 30")); // still today
+        Assert.False(mainManager.bt_DailyMissionGet.interactable);
 
         mainManager.OnClickDailyMissionClose();
         Object.FindObjectOfType<DailyMissionControl>().Close();
@@ -71,6 +68,7 @@ public class MainJobsTests
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
         Assert.True(TestSetup.Shows("[아이템] 출근 선물"));
         Assert.True(mainManager.bt_EventItemReceive.interactable);
+        int it_Weapons = SaveData.Instance().getUserData().ja_WeaponList.Length;
 
         PlayerPrefs.SetString("st_PushData", "{}"); // a notice came by push
         mainManager.OnClickEvent();
@@ -83,6 +81,8 @@ public class MainJobsTests
         EngineHost.Frame();
         Assert.Equal("126,000만", mainManager.tx_Money.text);
         Assert.Equal("x 360", mainManager.tx_DevilGold.text);
+        Assert.Equal("x 3", mainManager.tx_FatigueRecovery.text); // the event's rewards only
+        Assert.Equal(it_Weapons, SaveData.Instance().getUserData().ja_WeaponList.Length);
         Assert.False(TestSetup.Shows("출근 선물"));
         Assert.False(mainManager.bt_EventItemReceive.interactable);
     }
@@ -99,15 +99,19 @@ public class MainJobsTests
         TestSetup.RunUntil(() => card.userCardData != null);
         card.setCard(); // the Select animation's event
         Assert.True(TestSetup.Shows("마계석 / <size=35>5개</size>"));
-        Assert.Equal("125,100만", mainManager.tx_Money.text);
+        Assert.Equal("x 355", mainManager.tx_DevilGold.text); // the picked card's reward only
+        Assert.Equal("125,000만", mainManager.tx_Money.text);
 
-        SaveData.Instance().getUserData().dt_UserCardTime = Now(); // the server stamps the pick with its time
+        mainManager.OnClickCardSelect(1);
+        Assert.True(TestSetup.Shows("이미 열어본 카드입니다"));
+        TestSetup.Reply("CardSelect", () => mainManager.OnClickCardSelect(3));
+        TestSetup.Reply("CardSelect", () => mainManager.OnClickCardSelect(5));
         mainManager.OnClickCardSelect(4);
         Assert.True(TestSetup.Shows("이미 3장의 카드를 / 열어보셨어요!"));
 
         mainManager.OnClickCardRefresh();
         TestSetup.Confirm("즉시 초기화");
-        TestSetup.RunUntil(() => mainManager.tx_DevilGold.text == "x 340");
+        TestSetup.RunUntil(() => mainManager.tx_DevilGold.text == "x 345");
         Assert.Empty(SaveData.Instance().getUserData().ja_UserCardList);
     }
 
@@ -116,17 +120,12 @@ public class MainJobsTests
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
         mainManager.OnClickFatigueRecovery();
-        Assert.True(TestSetup.Shows("마왕의 피로도가 0 입니다"));
-
-        SaveData.Instance().getUserData().it_UserFatigue = 50; // 6분마다 10씩 풀린다
-        SaveData.Instance().getUserData().dt_UserFatigueTime = Now(-7);
-        EngineHost.Run(1f);
-        Assert.True(TestSetup.Shows("피로도 40/100"));
-
-        mainManager.OnClickFatigueRecovery();
         TestSetup.Confirm("피로 회복제 사용");
         TestSetup.RunUntil(() => mainManager.tx_FatigueRecovery.text == "x 2");
-        Assert.True(TestSetup.Shows("피로도 0/100"));
+        Assert.True(TestSetup.Shows("피로도 0/100")); // 20 less 30, not below 0
+
+        mainManager.OnClickFatigueRecovery();
+        Assert.True(TestSetup.Shows("마왕의 피로도가 0 입니다"));
     }
 
     [Fact]
@@ -141,7 +140,8 @@ public class MainJobsTests
         mainManager.OnClickRuleTheWorldBoost();
         TestSetup.Confirm("정복자 버프");
         TestSetup.RunUntil(() => TestSetup.Shows("정복자 버프가 적용됩니다!"));
-        Assert.Equal("2020-01-01 01:00:00", SaveData.Instance().getUserData().dt_RuleTheWorldBuffTime);
+        Assert.False(mainManager.go_RuleTheWorldBuff.GetComponent<Button>().interactable); // used today: again tomorrow
+        Assert.StartsWith("버프 사용 가능까지", mainManager.go_RuleTheWorldBuff.transform.GetChild(0).GetComponent<Text>().text);
     }
 
     [Fact]
@@ -200,6 +200,9 @@ public class MainJobsTests
         setupControl.OnClickFriendReject();
         TestSetup.RunUntil(() => SaveData.Instance().getUserData().it_UserFriendReceive == 0);
         Assert.True(setupControl.tf_FriendReceive.GetChild(1).gameObject.activeSelf);
+        setupControl.OnClickFriendReject();
+        TestSetup.RunUntil(() => SaveData.Instance().getUserData().it_UserFriendReceive == 1);
+        Assert.True(setupControl.tf_FriendReceive.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
@@ -243,13 +246,20 @@ public class MainJobsTests
         shop.OnClickShopCountDown();
         shop.OnClickBuyMoney();
         TestSetup.RunUntil(() => !shop.go_ShopCount.activeSelf);
-        Assert.Equal("124,500 만원", shop.tx_Money.text);
+        Assert.Equal("116,450 만원", shop.tx_Money.text); // 19 x 450
         Assert.Equal("x 22", mainManager.tx_FatigueRecovery.text);
 
         shop.OnClickShopItem(1);
         shop.OnClickBuyDevilGold();
         TestSetup.RunUntil(() => !shop.go_ShopCount.activeSelf);
         Assert.Equal(3, SaveData.Instance().getUserShopCount((Params.ShopSort)1));
+        Assert.Equal("340 개", shop.tx_DevilGold.text);
+        Assert.Equal("116,450 만원", shop.tx_Money.text);
+
+        shop.OnClickShopItem(8); // 광고 제거
+        TestSetup.Reply("ShopBuy", shop.OnClickBuyDevilGold);
+        Assert.Equal("240 개", shop.tx_DevilGold.text);
+        Assert.True(Util.getParsedDate(SaveData.Instance().getUserData().dt_UserADFreeFinishTime) > Util.NowTime().AddDays(6));
     }
 
     [Fact]
@@ -273,7 +283,7 @@ public class MainJobsTests
         shop.OnClickDevilkingNameSet();
         TestSetup.RunUntil(() => TestSetup.Shows("마왕 이름 변경 완료!"));
         Assert.Equal("마왕", SaveData.Instance().getUserDevilkingData().st_UserDevilkingName);
-        Assert.Equal("250 개", shop.tx_DevilGold.text);
+        Assert.Equal("300 개", shop.tx_DevilGold.text); // 50, as the button showed
     }
 
     [Fact]
