@@ -315,7 +315,7 @@ public class CompanyRankingTests
         EngineHost.Frame();
         UnityEngine.Object.FindObjectOfType<MainManager>().OnClickSceneLoad("RuleTheWorld");
         TestSetup.Reply("RankingInitial", () => TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "RuleTheWorld"));
-        Assert.False(TestSetup.Shows("13 등을 하셨습니다")); // taken: not offered again
+        Assert.False(TestSetup.Shows("세계를 정복하였습니다")); // taken: not offered again
     }
 
     [Fact]
