@@ -15,7 +15,7 @@ public class BootTests
         Assert.NotNull(mainManager);
         Assert.Equal("token-local-player", SaveData.Instance().getUserToken());
         Assert.True(TestSetup.Shows("125,000만"));
-        Assert.True(TestSetup.Shows("피로도 0/100"));
+        Assert.True(TestSetup.Shows("피로도 20/100")); // the sample user has just run
         Assert.True(TestSetup.Shows("상위 12위"));
         Assert.True(TestSetup.Shows("x 350"));
         Assert.True(mainManager.go_NotifFatigueRecovery.activeSelf);
