@@ -1,5 +1,6 @@
 // Stand-in for the game's server: an HTTP listener on a loopback port. A request's path is its name; the answer is
-// Header.Code "OK" and, as Data, that name's sample from data.json with the posted form fields written over same-named keys.
+// Header.Code "OK" and, as Data, that name's sample from data.json with the posted form fields written over same-named keys
+// (but not over a value that the sample names).
 // It applies no game rule, but keeps each player's user (Loading_v2's sample at first) so that an answer agrees with the
 // request, the clock and the user. A sample's strings may name values: {now}, {now+3600} (UTC, seconds later), {form.x}
 // (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer, data.json);
@@ -112,7 +113,7 @@ namespace GameServer
                     sample.Merge(chosen, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
                 foreach (KeyValuePair<string, string> field in fields)
                 {
-                    if (sample.TryGetValue(field.Key, out JToken value) && !field.Key.StartsWith("_"))
+                    if (sample.TryGetValue(field.Key, out JToken value) && !field.Key.StartsWith("_") && !(value.Type == JTokenType.String && Regex.IsMatch((string)value, @"^=|\{")))
                         sample[field.Key] = Typed(value, field.Value);
                 }
                 if (sample["_new"] != null)
@@ -173,7 +174,9 @@ namespace GameServer
                     {
                         JToken value = Ref(m.Groups[1].Value, form, user, data);
                         if (!compute && m.Value == st) return value == null ? JValue.CreateNull() : value.DeepClone();
-                        st = st.Remove(m.Index, m.Length).Insert(m.Index, Text(value));
+                        string text = Text(value), before = st.Substring(0, m.Index);
+                        if (before.Count(c => c == '{') > before.Count(c => c == '}')) text = text.Replace("\\", "\\\\").Replace("'", "\\'"); // a JSONPath string
+                        st = st.Remove(m.Index, m.Length).Insert(m.Index, text);
                     }
                     if (!compute) return st;
                     object computed = new DataTable().Compute(st.Substring(1), null);

@@ -1,11 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Firebase.Messaging;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The boot job: Loading (push token, Play Games sign-in, LoginTermCheck, Loading_v2) -> Main, as the host starts it.
-public class BootTests
+// The boot job: Loading (push token, Play Games sign-in, LoginTermCheck, Loading_v2) -> Main, as the host starts it; a new
+// player's sign-up and Intro.
+public class BootTests : IDisposable
 {
     [Fact]
     public void TheGameBootsFromLoadingToMainShowingTheSampleUser()
@@ -18,61 +22,89 @@ public class BootTests
         Assert.True(TestSetup.Shows("피로도 0/100"));
     }
 
-    [Fact]
-    public void AnUnwatchedTutorialTakesTheBootToTheIntro()
+    // a new install signed in as another player (LoadingManager keeps the signed-in id in a static field, as a process does)
+    private static void SignIn(string st_PlayerId)
+    {
+        Environment.SetEnvironmentVariable("PLAYER_ID", st_PlayerId);
+        typeof(LoadingManager).GetField("st_UserPlayerId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    public void Dispose()
+    {
+        SignIn(null);
+    }
+
+    // a player that the game server doesn't know boots to the sign-up panel, agrees and signs up
+    private static LoadingManager SignUp()
     {
         TestSetup.FreshGame();
-        Newtonsoft.Json.Linq.JToken watched = Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"];
-        Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = 0;
-        Program.Server.Reset();
-        try
-        {
-            Program.Boot();
-            TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
-            EngineHost.Frame();
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<IntroManager>());
-        }
-        finally
-        {
-            Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = watched;
-        }
+        SignIn("new-player-77");
+        Program.Boot();
+        TestSetup.RunUntil(() => TestSetup.Shows("마왕 프로필 입력"));
+        LoadingManager loadingManager = UnityEngine.Object.FindObjectOfType<LoadingManager>();
+        loadingManager.tg_Agree.isOn = true;
+        loadingManager.OnClickSignUp();
+        TestSetup.RunUntil(() => loadingManager.go_DevilkingNameSet.activeSelf);
+        return loadingManager;
     }
 
     [Fact]
-    public void ANewPlayerSignsUpWithADevilkingNameThatPassesTheLengthCheck()
+    public void ANewPlayerSignsUpNamesTheDevilkingAndBootsToTheIntro()
     {
-        TestSetup.FreshGame();
-        Program.Server.Codes["LoginTermCheck"] = "NO REGISTRATION";
-        Program.Boot();
-        LoadingManager loadingManager = UnityEngine.Object.FindObjectOfType<LoadingManager>();
-        try
-        {
-            TestSetup.RunUntil(() => TestSetup.Shows("마왕 프로필 입력"));
-            Assert.True(loadingManager.go_SignUp.activeSelf);
+        LoadingManager loadingManager = SignUp();
+        loadingManager.tx_DevilkingName.text = "마왕";
+        loadingManager.OnClickDuplicateCheck();
+        TestSetup.RunUntil(() => loadingManager.tx_DuplicateName.text == "사용 가능한 이름입니다");
 
-            loadingManager.tg_Agree.isOn = true;
-            loadingManager.OnClickSignUp();
-            TestSetup.RunUntil(() => loadingManager.go_DevilkingNameSet.activeSelf);
+        loadingManager.OnClickDevilkingNameSet();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
 
-            loadingManager.tx_DevilkingName.text = "";
-            loadingManager.OnClickDuplicateCheck();
-            Assert.True(TestSetup.Shows("이름을 입력해주세요"));
+        Assert.Equal("token-new-player-77", SaveData.Instance().getUserToken());
+        Assert.Equal("마왕", SaveData.Instance().getUserDevilkingData().st_UserDevilkingName);
+        Assert.Equal(0, SaveData.Instance().getUserData().it_UserTutorialWatch);
+    }
 
-            loadingManager.tx_DevilkingName.text = "일곱글자의이름";
-            loadingManager.OnClickDevilkingNameSet();
-            Assert.True(TestSetup.Shows("6글자 이하의 이름을"));
+    [Fact]
+    public void TheDevilkingsNameTakesOneToSixLettersThatNoSamplePlayerHolds()
+    {
+        LoadingManager loadingManager = SignUp();
+        loadingManager.tx_DevilkingName.text = "";
+        loadingManager.OnClickDuplicateCheck();
+        Assert.True(TestSetup.Shows("이름을 입력해주세요"));
+        loadingManager.tx_DevilkingName.text = "일곱글자의이름";
+        loadingManager.OnClickDevilkingNameSet();
+        Assert.True(TestSetup.Shows("6글자 이하의 이름을"));
 
-            loadingManager.tx_DevilkingName.text = "마왕";
-            loadingManager.OnClickDuplicateCheck();
-            TestSetup.RunUntil(() => loadingManager.tx_DuplicateName.text == "사용 가능한 이름입니다");
+        loadingManager.tx_DevilkingName.text = "레비아탄"; // a PVE opponent
+        TestSetup.Reply("DuplicateCheck", loadingManager.OnClickDuplicateCheck);
+        Assert.Equal("중복된 이름입니다", loadingManager.tx_DuplicateName.text);
+        Assert.False(loadingManager.bt_NameSet.interactable);
+        loadingManager.tx_DevilkingName.text = "데빌킹"; // the sample user
+        TestSetup.Reply("DevilkingNameSet", loadingManager.OnClickDevilkingNameSet);
+        Assert.Equal("중복된 이름입니다", loadingManager.tx_DuplicateName.text);
+        Assert.Equal("Loading", SceneManager.GetActiveScene().name);
+    }
 
-            loadingManager.OnClickDevilkingNameSet();
-            TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main");
-        }
-        finally
-        {
-            Program.Server.Codes.Clear();
-        }
+    [Fact]
+    public void TheIntroTypesItsStoryThenMainOpensTheFirstTutorial()
+    {
+        LoadingManager loadingManager = SignUp();
+        loadingManager.tx_DevilkingName.text = "마왕";
+        loadingManager.OnClickDevilkingNameSet();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
+        EngineHost.Frame();
+
+        Program.Command("call IntroManager.Write"); // the Intro animation's events
+        EngineHost.Run(1f);
+        Assert.True(TestSetup.Shows("IntroManager/tx_Intro: 마계를 다스리던"));
+        JObject jo_Watch = TestSetup.Reply("TutorialWatch", () => Program.Command("call IntroManager.ShowDialog 3"));
+        Assert.Equal(1, (int)jo_Watch["it_UserTutorialWatch"]);
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main");
+        EngineHost.Frame();
+
+        Assert.False(MainManager.mainManager.go_MainChr.activeSelf);
+        UnityEngine.Object.FindObjectOfType<DialogControl>().Next(); // the dialog's opening
+        Assert.True(TestSetup.Shows("마왕님, 오늘이 첫 출근날입니다."));
     }
 
     [Fact]
