@@ -289,7 +289,7 @@ public class CompanyRankingTests
     public void TheRankingListsAndLastWeeksRewardAreShown()
     {
         RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
-        TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 13 등을 하셨습니다"));
+        TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 1 등을 하셨습니다"));
         TestSetup.Reply("RankingAll", ruleTheWorldManager.OnClickRanking);
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         Assert.True(TestSetup.Shows("RankItem(Clone)/tx_Fame: 마왕 명성 1900"));

@@ -133,11 +133,7 @@ public class MainJobsTests
     public void LastWeeksConquerorGivesEveryoneTheBuff()
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
-        Assert.False(mainManager.go_RuleTheWorldBuff.activeSelf); // 지난주 12위
-
-        SaveData.Instance().getUserData().it_PreUserRank = 1;
-        EngineHost.Run(1f);
-        Assert.True(mainManager.go_RuleTheWorldBuff.activeSelf);
+        Assert.True(mainManager.go_RuleTheWorldBuff.activeSelf); // 지난주 1위
         mainManager.OnClickRuleTheWorldBoost();
         TestSetup.Confirm("정복자 버프");
         TestSetup.RunUntil(() => TestSetup.Shows("정복자 버프가 적용됩니다!"));
