@@ -47,6 +47,18 @@ public static class Program
         { "Prefabs/Users/Skill6Effect", "Skill5", "" }, { "Prefabs/Users/Skill7Effect", "Skill7", "" }, { "Prefabs/Users/Skill9Explode", "", "" },
     };
 
+    // Main's story list (go_Story's GetChild(2).GetChild(0).GetChild(0), as MainManager.OnClickStory counts it): each row's
+    // StoryItemControl replays a dialog (DialogSort it_Sort), its GetChild(1) the Button that OnClickStory unlocks. Rows 0-40:
+    // the dialogs met on reaching the devil king's rank and EXE that unlock them (row 0 the prologue, the Intro); 41-60: each
+    // character's recruit missions done (sort = missions - 1); 61-66: the skins' dialogs
+    static readonly string[] stories = (
+        "State0 0,State1 0,State1 12,State2 0,State2 1,State2 2,State2 5,State3 0,State3 1,State4 0,State5 0,State6 0,State6 1," +
+        "State6 2,State6 3,State7 0,State7 1,State7 2,State9 0,State10 0,State10 1,State10 2,State10 4,State10 5,State10 6," +
+        "State11 0,State11 1,State12 0,State12 1,State13 0,State14 2,State14 3,State14 4,State14 6,State15 0,State15 1,State15 2," +
+        "State15 7,State15 11,State15 12,State15 15,Dracula 0,Dracula 1,HumanFriend 0,HumanFriend 1,HumanFriend 2,Zombie 0,Zombie 1," +
+        "Zombie 2,Butler 0,Butler 1,Butler 2,Domperignon 0,Domperignon 1,Domperignon 2,Dragon 0,Dragon 1,Dragon 2,Asmodeus 0," +
+        "Asmodeus 1,Asmodeus 2,Devilking 0,Dracula 5,HumanFriend 3,Zombie 3,Butler 3,Butler 4").Split(',');
+
     // of those, the ones with a Rigidbody (a trigger needs one on one side): the user, and what meets people and monsters
     static readonly string[] bodies = { "Prefabs/Users/User", "Prefabs/Users/Skill6Effect", "Prefabs/Users/Skill7Effect", "Prefabs/Users/Skill9Explode" };
 
@@ -132,7 +144,7 @@ public static class Program
         return go;
     }
 
-    // the loaded scene's objects get the components they hold, and those it holds hidden are hidden
+    // the loaded scene's objects get the components they hold, those it holds hidden are hidden, Main's story list its rows
     static void Hold(string st_Scene)
     {
         for (int i = 0; i < held.GetLength(0); i++)
@@ -147,6 +159,15 @@ public static class Program
             Component manager = UnityEngine.Object.FindObjectOfType(Type.GetType(hidden[i, 0] + ", Assembly-CSharp")) as Component;
             if (manager != null)
                 ((GameObject)manager.GetType().GetField(hidden[i, 1]).GetValue(manager)).SetActive(false);
+        }
+        MainManager mainManager = UnityEngine.Object.FindObjectOfType<MainManager>();
+        for (int i = 0; mainManager != null && i < stories.Length; i++)
+        {
+            Transform tf_Row = mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i);
+            StoryItemControl storyItemControl = tf_Row.gameObject.AddComponent<StoryItemControl>();
+            storyItemControl.it_DialogSort = (int)Enum.Parse<DialogControl.DialogSort>(stories[i].Split(' ')[0]);
+            storyItemControl.it_Sort = int.Parse(stories[i].Split(' ')[1]);
+            tf_Row.GetChild(1).gameObject.AddComponent<Button>();
         }
     }
 

@@ -74,48 +74,45 @@ public class DialogTests
         Assert.Equal(mainManager.go_Block.transform, mainManager.go_PrepareToWork.transform.parent);
     }
 
-    // Main's story list (its prefab holds 67 rows, each with a StoryItemControl saying which dialog it replays)
-    private static DialogControl ShowStory(int it_Row, DialogControl.DialogSort dialogSort, int it_Sort)
+    // Main's story list, its rows as the host's scene holds them: the row's button unlocked, touched
+    private static DialogControl ShowStory(int it_Row)
     {
-        TestSetup.SampleUser();
-        EngineHost.RegisterScene("Main", typeof(MainManager));
-        SceneManager.LoadScene("Main");
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main"); // the sample user, the devil king (rank -1)
+        mainManager.OnClickStory();
         EngineHost.Frame();
-        Transform tf_StoryList = MainManager.mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0);
-        tf_StoryList.GetChild(66);
-        StoryItemControl storyItemControl = tf_StoryList.GetChild(it_Row).GetComponent<StoryItemControl>();
-        storyItemControl.it_DialogSort = (int)dialogSort;
-        storyItemControl.it_Sort = it_Sort;
-
-        MainManager.mainManager.OnClickStory();
-        EngineHost.Frame();
+        Transform tf_StoryList = mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0);
+        Assert.False(tf_StoryList.GetChild(58).GetChild(1).GetComponent<Button>().interactable); // Asmodeus, not recruited
         Assert.True(tf_StoryList.GetChild(it_Row).GetChild(1).GetComponent<Button>().interactable);
-        storyItemControl.OnClickShow();
+        tf_StoryList.GetChild(it_Row).GetComponent<StoryItemControl>().OnClickShow();
         return UnityEngine.Object.FindObjectOfType<DialogControl>();
-    }
-
-    [Fact]
-    public void StoryReplayRunsToTheEnd()
-    {
-        DialogControl dialogControl = ShowStory(3, DialogControl.DialogSort.State2, 5);
-
-        Play(dialogControl);
-
-        Assert.True(dialogControl == null);
     }
 
     [Fact]
     public void StoryReplayCanBeSkipped()
     {
-        DialogControl dialogControl = ShowStory(40, DialogControl.DialogSort.State15, 15);
+        DialogControl dialogControl = ShowStory(40);
         Assert.True(dialogControl.go_Skip.activeSelf);
         dialogControl.Next();
         EngineHost.Run(1f);
+        Assert.True(TestSetup.Shows("크윽... 내가 지다니...")); // 챕터 5의 끝
 
         dialogControl.OnClickSkip();
         EngineHost.Run(2f);
 
         Assert.True(dialogControl == null);
+    }
+
+    [Fact]
+    public void ThePrologueReplaysTheIntroAndKeepsTheTutorialStep()
+    {
+        ShowStory(0);
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
+        EngineHost.Frame();
+
+        Program.Command("call IntroManager.Write"); // the Intro animation's event: it types the story, then posts TutorialWatch
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 30f);
+
+        Assert.Equal(17, SaveData.Instance().getUserData().it_UserTutorialWatch);
     }
 
     // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
