@@ -1,8 +1,10 @@
 // The host's part: what Unity's player does for this game. It registers the scenes and prefabs, starts the game server stand-in,
-// loads the first scene and runs the player loop on the typed commands call, set, wait, show and quit.
+// loads the first scene and runs the player loop on the typed commands call, set, wait, show, push and quit.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Firebase.Messaging;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -185,8 +187,9 @@ public static class Program
                 case "set": Set(st_Rest); break;
                 case "wait": EngineHost.Run(float.Parse(st_Rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "show": Show(); break;
+                case "push": Push(st_Rest); break;
                 case "quit": return false;
-                default: Console.WriteLine("commands: call <Class>.<Method> [args], set <object name> <text>, wait <seconds>, show, quit"); break;
+                default: Console.WriteLine("commands: call <Class>.<Method> [args], set <object name> <text>, wait <seconds>, show, push <message json>, quit"); break;
             }
         }
         catch (Exception e)
@@ -250,6 +253,17 @@ public static class Program
                 if (c is Text text) { text.text = st_Text; return; }
         }
         Console.WriteLine("no InputField, Toggle or Text named " + st_Words[0]);
+    }
+
+    // a push message as Firebase delivers it to the device: {"notification":{"title":..,"body":..},"data":{"it_PushSort":"1",..}}
+    static void Push(string st_Json)
+    {
+        JObject jo_Message = JObject.Parse(st_Json);
+        FirebaseMessage message = new FirebaseMessage { RawData = st_Json,
+            Notification = new FirebaseNotification { Title = (string)jo_Message["notification"]["title"], Body = (string)jo_Message["notification"]["body"] } };
+        foreach (JProperty jp in ((JObject)jo_Message["data"]).Properties())
+            message.Data[jp.Name] = (string)jp.Value;
+        FirebaseMessaging.Deliver(message);
     }
 
     // what the screen shows: the scene's name and every active Text

@@ -1,4 +1,5 @@
-// Stands in for Firebase Cloud Messaging (Firebase.Messaging): a generated token, and messages only a test delivers.
+// Stands in for Firebase Cloud Messaging (Firebase.Messaging): a generated token, and messages that the host's push command
+// (or a test) delivers.
 using System;
 using System.Collections.Generic;
 

@@ -1,14 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
-using Firebase.Messaging;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The boot job: Loading (push token, Play Games sign-in, LoginTermCheck, Loading_v2) -> Main, as the host starts it; a new
-// player's sign-up and Intro.
+// player's sign-up and Intro; pushes.
 public class BootTests : IDisposable
 {
     [Fact]
@@ -107,21 +105,43 @@ public class BootTests : IDisposable
         Assert.True(TestSetup.Shows("마왕님, 오늘이 첫 출근날입니다."));
     }
 
+    // pushes as Firebase delivers them to the device (the host's push command)
     [Fact]
-    public void AFriendRequestPushUpdatesTheBadgeData()
+    public void AGiftPushShowsItsItemsInMainAndAgainWhenMainStarts()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+
+        Program.Command("push {\"notification\":{\"title\":\"출근 선물\",\"body\":\"선물을 받으세요\"},\"data\":{\"it_PushSort\":\"1\",\"st_PushSubSort\":\"0,2\","
+            + "\"st_PushSubCount\":\"5000,7\",\"dt_PushStartTime\":\"2020-01-01 00:00:00\",\"dt_PushFinishTime\":\"2099-12-31 23:59:59\"}}");
+        Assert.True(TestSetup.Shows("PushItem2(Clone)/Child0: 재산 / 5,000 만원"));
+        Assert.True(TestSetup.Shows("PushItem2(Clone)/Child0: 스킨 조각 / 7 개"));
+        UnityEngine.Object.FindObjectOfType<PushControl>().OnClickAction();
+        EngineHost.Run(1f);
+        Assert.True(MainManager.mainManager == mainManager);
+
+        mainManager.OnClickSceneLoad("Main");
+        TestSetup.RunUntil(() => MainManager.mainManager != mainManager);
+        Assert.True(TestSetup.Shows("PushItem2(Clone)/Child0: 재산 / 5,000 만원"));
+    }
+
+    [Fact]
+    public void ASalePushRestartsTheGameAndAFriendRequestPushLeadsToTheFriendScene()
     {
         TestSetup.BootTo<MainManager>("Main");
 
-        FirebaseMessage message = new FirebaseMessage();
-        message.Data = new Dictionary<string, string> {
-            { "it_PushSort", "-1" }, { "st_Sort", "FriendRequest" }, { "st_NotifFriendReqList", "7,9" } };
-        message.Notification = new FirebaseNotification { Title = "친구 요청", Body = "마왕님께 친구 요청이 왔어요" };
-        message.RawData = "{}";
-        FirebaseMessaging.Deliver(message);
-
-        Assert.Equal("7,9", SaveData.Instance().getNotifData().st_NotifFriendReqList);
-        Assert.Equal("{}", PlayerPrefs.GetString("st_PushData"));
+        Program.Command("push {\"notification\":{\"title\":\"세일\",\"body\":\"상점 세일\"},\"data\":{\"it_PushSort\":\"2\",\"st_PushSubSort\":\"0\","
+            + "\"st_PushSubCount\":\"30\",\"dt_PushStartTime\":\"2020-01-01 00:00:00\",\"dt_PushFinishTime\":\"2099-12-31 23:59:59\"}}");
+        Assert.True(TestSetup.Shows("tx_PushSale: 피로 회복제 30%"));
+        UnityEngine.Object.FindObjectOfType<PushControl>().OnClickAction();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Loading");
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main");
         EngineHost.Frame();
-        Assert.True(TestSetup.Shows("친구 요청이 왔어요"));
+
+        Program.Command("push {\"notification\":{\"title\":\"친구 요청\",\"body\":\"마왕님께 친구 요청이 왔어요\"},"
+            + "\"data\":{\"it_PushSort\":\"-1\",\"st_Sort\":\"FriendRequest\",\"st_NotifFriendReqList\":\"7,9\"}}");
+        Assert.Equal("7,9", SaveData.Instance().getNotifData().st_NotifFriendReqList);
+        Assert.True(TestSetup.Shows("친구 요청이 왔어요 / 확인하러 가실건가요?"));
+        UnityEngine.Object.FindObjectOfType<PushControl>().OnClickAction();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Friend");
     }
 }
