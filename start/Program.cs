@@ -1,8 +1,10 @@
 // The host's part: what Unity's player does for this game. It registers the scenes and prefabs, starts the game server stand-in,
-// loads the first scene and runs the player loop on the typed commands call, set, wait, show and quit.
+// loads the first scene and runs the player loop on the typed commands call, set, wait, show, push and quit.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Firebase.Messaging;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -83,6 +85,18 @@ public static class Program
         { "Prefabs/Obstacles/Rock", "Obstacle", "" }, { "Prefabs/Obstacles/Column", "Obstacle", "" },
         { "Prefabs/Users/Skill6Effect", "Skill5", "" }, { "Prefabs/Users/Skill7Effect", "Skill7", "" }, { "Prefabs/Users/Skill9Explode", "", "" },
     };
+
+    // Main's story list (go_Story's GetChild(2).GetChild(0).GetChild(0), as MainManager.OnClickStory counts it): each row's
+    // StoryItemControl replays a dialog (DialogSort it_Sort), its GetChild(1) the Button that OnClickStory unlocks. Rows 0-40:
+    // the dialogs met on reaching the devil king's rank and EXE that unlock them (row 0 the prologue, the Intro); 41-60: each
+    // character's recruit missions done (sort = missions - 1); 61-66: the skins' dialogs
+    static readonly string[] stories = (
+        "State0 0,State1 0,State1 12,State2 0,State2 1,State2 2,State2 5,State3 0,State3 1,State4 0,State5 0,State6 0,State6 1," +
+        "State6 2,State6 3,State7 0,State7 1,State7 2,State9 0,State10 0,State10 1,State10 2,State10 4,State10 5,State10 6," +
+        "State11 0,State11 1,State12 0,State12 1,State13 0,State14 2,State14 3,State14 4,State14 6,State15 0,State15 1,State15 2," +
+        "State15 7,State15 11,State15 12,State15 15,Dracula 0,Dracula 1,HumanFriend 0,HumanFriend 1,HumanFriend 2,Zombie 0,Zombie 1," +
+        "Zombie 2,Butler 0,Butler 1,Butler 2,Domperignon 0,Domperignon 1,Domperignon 2,Dragon 0,Dragon 1,Dragon 2,Asmodeus 0," +
+        "Asmodeus 1,Asmodeus 2,Devilking 0,Dracula 5,HumanFriend 3,Zombie 3,Butler 3,Butler 4").Split(',');
 
     // of those, the ones with a Rigidbody (a trigger needs one on one side): the user, and what meets people and monsters
     static readonly string[] bodies = { "Prefabs/Users/User", "Prefabs/Users/Skill6Effect", "Prefabs/Users/Skill7Effect", "Prefabs/Users/Skill9Explode" };
@@ -210,6 +224,14 @@ public static class Program
         }
         for (int i = 0; i < hidden.GetLength(0); i++)
             if (hidden[i, 0] == st_Class) At(c, hidden[i, 1]).gameObject.SetActive(false);
+        for (int i = 0; c is MainManager mainManager && i < stories.Length; i++)
+        {
+            Transform tf_Row = mainManager.go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i);
+            StoryItemControl storyItemControl = tf_Row.gameObject.AddComponent<StoryItemControl>();
+            storyItemControl.it_DialogSort = (int)Enum.Parse<DialogControl.DialogSort>(stories[i].Split(' ')[0]);
+            storyItemControl.it_Sort = int.Parse(stories[i].Split(' ')[1]);
+            tf_Row.GetChild(1).gameObject.AddComponent<Button>();
+        }
     }
 
     // the object at a path from a control: its field ("" its own object), then child indexes ("go_ChrSelect/0/2/0/0")
@@ -236,8 +258,9 @@ public static class Program
                 case "set": Set(st_Rest); break;
                 case "wait": EngineHost.Run(float.Parse(st_Rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "show": Show(); break;
+                case "push": Push(st_Rest); break;
                 case "quit": return false;
-                default: Console.WriteLine("commands: call <Class>.<Method> [args], set <object name> <text>, wait <seconds>, show, quit"); break;
+                default: Console.WriteLine("commands: call <Class>.<Method> [args], set <object name> <text>, wait <seconds>, show, push <message json>, quit"); break;
             }
         }
         catch (Exception e)
@@ -301,6 +324,17 @@ public static class Program
                 if (c is Text text) { text.text = st_Text; return; }
         }
         Console.WriteLine("no InputField, Toggle or Text named " + st_Words[0]);
+    }
+
+    // a push message as Firebase delivers it to the device: {"notification":{"title":..,"body":..},"data":{"it_PushSort":"1",..}}
+    static void Push(string st_Json)
+    {
+        JObject jo_Message = JObject.Parse(st_Json);
+        FirebaseMessage message = new FirebaseMessage { RawData = st_Json,
+            Notification = new FirebaseNotification { Title = (string)jo_Message["notification"]["title"], Body = (string)jo_Message["notification"]["body"] } };
+        foreach (JProperty jp in ((JObject)jo_Message["data"]).Properties())
+            message.Data[jp.Name] = (string)jp.Value;
+        FirebaseMessaging.Deliver(message);
     }
 
     // what the screen shows: the scene's name and every active Text

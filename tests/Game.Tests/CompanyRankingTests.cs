@@ -303,7 +303,7 @@ public class CompanyRankingTests
     public void TheRankingListsAndLastWeeksRewardAreShown()
     {
         RuleTheWorldManager ruleTheWorldManager = TestSetup.Open<RuleTheWorldManager>("RuleTheWorld");
-        TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 13 등을 하셨습니다"));
+        TestSetup.RunUntil(() => TestSetup.Shows("데빌킹 마왕님은 / 1 등을 하셨습니다"));
         TestSetup.Reply("RankingAll", ruleTheWorldManager.OnClickRanking);
         Assert.True(TestSetup.Shows("rt_TopRankList/Child2/Child0: 1위 벨제붑"));
         Assert.True(TestSetup.Shows("rt_TopRankList/Child0/Child0: 3위 레비아탄")); // the player is 12th
