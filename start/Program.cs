@@ -69,7 +69,8 @@ public static class Program
     };
 
     // what the prefabs hold where the run's units meet them through triggers: path, tag, the object with the BoxCollider
-    // ("" the prefab's own, which col.GetComponent<X>() reads; "0" its first child, which col.transform.parent reads)
+    // ("" the prefab's own, which col.GetComponent<X>() reads; "0" its first child, which col.transform.parent reads; "box" a
+    // child that holds the box alone, so that an obstacle answers col.GetComponent<CatControl>() with none)
     static readonly string[,] prefabs = {
         { "Prefabs/Users/User", "User", "" }, { "Prefabs/Users/Colleague", "Colleague", "" },
         { "Prefabs/People/People0", "People", "" }, { "Prefabs/People/People1", "People", "" }, { "Prefabs/People/People2", "People", "" },
@@ -82,7 +83,7 @@ public static class Program
         { "Prefabs/Items/TimeMachine", "TimeMachine", "" }, { "Prefabs/Items/RandomBox", "RandomBox", "0" }, { "Prefabs/Items/GetItem", "GetItem", "0" },
         { "Prefabs/Items/Bonus", "Bonus", "0" }, { "Prefabs/Items/Money", "Money", "0" }, { "Prefabs/Items/Tunnel", "Tunnel", "0" },
         { "Prefabs/Items/Manhole", "Manhole", "0" }, { "Prefabs/Items/BonusManhole", "Manhole", "0" },
-        { "Prefabs/Obstacles/Rock", "Obstacle", "" }, { "Prefabs/Obstacles/Column", "Obstacle", "" },
+        { "Prefabs/Obstacles/Rock", "Obstacle", "box" }, { "Prefabs/Obstacles/Column", "Obstacle", "box" },
         { "Prefabs/Users/Skill6Effect", "Skill5", "" }, { "Prefabs/Users/Skill7Effect", "Skill7", "" }, { "Prefabs/Users/Skill9Explode", "", "" },
     };
 
@@ -159,19 +160,19 @@ public static class Program
         for (int i = 0; i < prefabs.GetLength(0); i++)
         {
             string st_Tag = prefabs[i, 1];
-            bool bl_Child = prefabs[i, 2] == "0", bl_Body = Array.IndexOf(bodies, prefabs[i, 0]) >= 0;
+            bool bl_Child = prefabs[i, 2] == "0", bl_Solid = prefabs[i, 2] == "box", bl_Body = Array.IndexOf(bodies, prefabs[i, 0]) >= 0;
             EngineHost.RegisterPrefab(prefabs[i, 0], go =>
             {
-                Box(bl_Child ? go.transform.GetChild(0).gameObject : go, st_Tag);
+                Box(bl_Child ? go.transform.GetChild(0).gameObject : bl_Solid ? Solid(go) : go, st_Tag);
                 if (bl_Body) go.AddComponent<Rigidbody>();
             });
         }
-        // boxes that the code switches on itself: the falling rock's when it lands, the construction's object when it has
-        // fallen from above (its own box meets the user first); the cat runs out of its bush, and the user tells it from other obstacles
+        // boxes that the code switches on itself: the falling rock's when it lands, the construction's object (a real one: no cat) when it
+        // has fallen from above (its own box meets the user first); the cat runs out of its bush, and the user tells it from other obstacles
         EngineHost.RegisterPrefab("Prefabs/Obstacles/FallingRock", go => Box(go.GetComponent<FallingRockControl>().go_Collider, "FallingRock").SetActive(false));
         EngineHost.RegisterPrefab("Prefabs/Obstacles/ConstructionObstacle", go =>
         {
-            Rigidbody rb_Object = Box(go, "").GetComponent<ConstructionObstacleControl>().rb_Object;
+            Rigidbody rb_Object = Box(go, "").GetComponent<ConstructionObstacleControl>().rb_Object = Solid(go).AddComponent<Rigidbody>();
             Box(rb_Object.gameObject, "Obstacle").GetComponent<BoxCollider>().enabled = false;
             rb_Object.transform.localPosition = new Vector3(0f, 10f, 0f);
             rb_Object.gameObject.SetActive(false);
@@ -187,6 +188,14 @@ public static class Program
             bl_Registered = true;
             EngineHost.SceneLoaded += Hold;
         }
+    }
+
+    // a real object inside: it holds only what is added to it, as in Unity
+    static GameObject Solid(GameObject go)
+    {
+        GameObject go_Box = new GameObject("Box");
+        go_Box.transform.SetParent(go.transform, false);
+        return go_Box;
     }
 
     static GameObject Box(GameObject go, string st_Tag)

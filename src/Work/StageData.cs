@@ -6,7 +6,6 @@ public class StageData
     public int it_WeatherSort;
     public long lg_Money;
     public int it_BossSort = -1;
-    public int it_BossHP = 5;
     public int it_Difficulty;
     public int it_UserChrIdx = -1;
     public int it_ComIdx = -1;

@@ -181,7 +181,9 @@ public class CompanyRankingTests
         StageData stageData = HandedStageData();
         Assert.Equal(21, stageData.it_ComIdx);
         Assert.Equal("sample-secret-key", stageData.st_SecretKey);
-        Assert.Equal((int)Params.GameSort.Normal, stageData.it_GameSort);
+        Assert.Equal((int)Params.GameSort.Boss, stageData.it_GameSort); // the hard mode's boss stage
+        Assert.Equal(108, stageData.it_Difficulty); // the stage level the card showed at 60%
+        Assert.Equal(1080, stageData.lg_Money);
     }
 
     [Fact]

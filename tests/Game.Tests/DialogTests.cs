@@ -114,16 +114,11 @@ public class DialogTests
         Assert.Equal(17, SaveData.Instance().getUserData().it_UserTutorialWatch);
     }
 
-    // the in-run quiz of Asmodeus: a Dialog opened as the run opens it, its answer posted to the game server
-    private DialogControl OpenQuiz(Action nextWork)
+    // the quiz of Asmodeus after a boss run's boxes (the first question drawn), its answer posted to the game server
+    private DialogControl OpenQuiz()
     {
-        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickGoToPVE(); // the run scene, as a race opens it
-        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "GoToWork");
-        EngineHost.Frame();
-        GameObject go_Dialog = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-        DialogControl dialogControl = go_Dialog.GetComponent<DialogControl>();
+        DialogControl dialogControl = GoToWorkTests.BossRunToTheQuiz();
         dialogControl.setQuizIdx(0);
-        dialogControl.SetData(DialogControl.DialogSort.AsmodeusQuiz, false, 0, () => nextWork());
         Play(dialogControl);
         Assert.True(dialogControl.tf_Quiz.gameObject.activeSelf);
         Assert.Equal(dialogControl.st_AsmodeusQuizList[0], dialogControl.tx_SpeachRight.text);
@@ -132,33 +127,21 @@ public class DialogTests
     }
 
     [Fact]
-    public void QuizAnswerIsPostedAndItsAnswerFinishesTheQuiz()
+    public void QuizAnswerIsPostedAndItsRewardPopupFinishesTheQuizThenMainLoads()
     {
-        bool bl_NextWork = false;
-        DialogControl dialogControl = OpenQuiz(() => bl_NextWork = true);
-        JObject jo_Answer = null;
-        // as the run's own handler does: it takes the reward, then its popup's button finishes the quiz
-        WWWHelper.Instance.OnHttpRequest += (st_Url, unityWebRequest) =>
-        {
-            if (st_Url != "QuizAnswer") return;
-            jo_Answer = JObject.Parse(unityWebRequest.downloadHandler.text);
-            dialogControl.FinishQuiz();
-        };
-
-        dialogControl.OnClickQuizAnswer(2); // the answer to question 0
-        EngineHost.Run(2f);
-
-        Assert.Equal(WWWHelper.OK, jo_Answer["Header"]["Code"].ToString());
-        Assert.True(jo_Answer["Data"]["it_UserQuizCount"] != null);
-        Assert.True(bl_NextWork);
-        Assert.True(dialogControl == null);
+        DialogControl dialogControl = OpenQuiz();
+        long lg_Money = SaveData.Instance().getUserData().lg_UserMoney;
+        TestSetup.Reply("QuizAnswer", () => dialogControl.OnClickQuizAnswer(2)); // the answer to question 0
+        Assert.True(TestSetup.Shows("추가 재산 500 만원 획득!"));
+        Assert.Equal(lg_Money + 500, SaveData.Instance().getUserData().lg_UserMoney);
+        TestSetup.Confirm("퀴즈");
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 5f);
     }
 
     [Fact]
     public void WrongQuizAnswersAskAgainThenFinish()
     {
-        bool bl_NextWork = false;
-        DialogControl dialogControl = OpenQuiz(() => bl_NextWork = true);
+        DialogControl dialogControl = OpenQuiz();
         bool bl_Posted = false;
         WWWHelper.Instance.OnHttpRequest += (st_Url, unityWebRequest) => bl_Posted |= st_Url == "QuizAnswer";
 
@@ -169,7 +152,7 @@ public class DialogTests
         Play(dialogControl, false);
 
         Assert.True(dialogControl == null);
-        Assert.True(bl_NextWork);
         Assert.False(bl_Posted);
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 5f); // the run's next work
     }
 }

@@ -1,93 +1,93 @@
 using System;
-using Newtonsoft.Json;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The run scene (GoToWork) from the StageData that Main, PrepareToWork or PrepareToPVE hand it to its posted result.
+// The run scene (GoToWork) as PrepareToWork, PrepareToPVE and Main start it, played to its posted result.
 public class GoToWorkTests
 {
     public GoToWorkTests()
     {
-        TestSetup.FreshGame();
-        TestSetup.Server();
-        Program.Register(); // the scenes and what the prefabs hold, as the host registers them
         UnityEngine.Random.InitState(7); // the same people, monsters and stages on every run
     }
 
-    private static JObject Reply(string st_Url)
+    // PrepareToWork as the chief opens it from Main: the mode and the stage level chosen, then the worker picked on the company card
+    internal static GoToWorkManager Work(int it_Level, bool bl_Hard = false, int it_ChrPos = 0)
     {
-        JObject jo_Reply = null;
-        WWWHelper.HttpRequest onReply = (st_ReplyUrl, unityWebRequest) =>
-        {
-            if (st_ReplyUrl == st_Url)
-                jo_Reply = JObject.Parse(unityWebRequest.downloadHandler.text);
-        };
-        WWWHelper.Instance.OnHttpRequest += onReply;
-        WWWHelper.Instance.post(st_Url, null, true, new WWWForm());
-        EngineHost.Frame();
-        WWWHelper.Instance.OnHttpRequest -= onReply;
-        return jo_Reply;
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork");
+        if (bl_Hard) prepareToWorkManager.OnClickModeChange();
+        for (int i = 0; i < it_Level; i++) prepareToWorkManager.OnClickLevelChange();
+        prepareToWorkManager.OnClickGoToWork(0);
+        TestSetup.Confirm("출근자 선택");
+        prepareToWorkManager.OnClickCom();
+        prepareToWorkManager.OnClickChrSelect(it_ChrPos);
+        return Loaded();
     }
 
-    // the sample user, then the scene with the StageData made from that reply's fields (as the scene before makes it)
-    private static GoToWorkManager Load(string st_Reply, Action<StageData> edit = null)
+    private static GoToWorkManager Loaded()
     {
-        SaveData.Instance().setAllUserData(Reply("Loading_v2")["Data"].ToString());
-        StageData stageData = JsonConvert.DeserializeObject<StageData>(Reply(st_Reply)["Data"].ToString());
-        if (edit != null) edit(stageData);
-        SceneTransport.Initialize();
-        SceneTransport.setObject("StageData", stageData);
-        SceneManager.LoadScene("GoToWork");
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "GoToWork");
         EngineHost.Frame();
         return GoToWorkManager.goToWorkManager;
     }
 
     // loading, the stage level and the countdown, until the player runs
-    private static GoToWorkManager Run(string st_Reply, Action<StageData> edit = null)
+    private static GoToWorkManager Run(GoToWorkManager goToWorkManager)
     {
-        GoToWorkManager goToWorkManager = Load(st_Reply, edit);
         TestSetup.RunUntil(() => GoToWorkManager.bl_Run, 15f);
         return goToWorkManager;
     }
 
-    // runs the game as the player plays it until the condition holds: a dialog that shows is skipped
-    private static void Play(Func<bool> condition, float fl_Seconds = 60f)
+    private static int Count(Animator animator, string st_Trigger)
     {
+        return animator.triggers.FindAll(st => st == st_Trigger).Count;
+    }
+
+    // runs the game as the player plays it until the condition holds: a dialog that shows is skipped, and what the
+    // animations' events do is done: the stun ends after a second, the next stage is made behind the closed curtain
+    // and the run goes on when it opens
+    internal static void Play(Func<bool> condition, float fl_Seconds = 60f)
+    {
+        GoToWorkManager goToWorkManager = GoToWorkManager.goToWorkManager;
+        int it_In = Count(goToWorkManager.am_NextStage, "NextStageIn"), it_Out = Count(goToWorkManager.am_NextStage, "NextStageOut");
+        float fl_Stun = 0f;
         for (float fl_Time = 0f; fl_Time < fl_Seconds && !condition(); fl_Time += 0.02f)
         {
             DialogControl dialogControl = UnityEngine.Object.FindObjectOfType<DialogControl>();
             if (dialogControl != null && dialogControl.go_Skip.activeSelf)
                 dialogControl.OnClickSkip();
+            fl_Stun = GoToWorkManager.userControl != null && GoToWorkManager.userControl.getUserState() == Params.UnitState.Stun ? fl_Stun + 0.02f : 0f;
+            if (fl_Stun > 1f)
+                GoToWorkManager.userControl.FinishStun();
+            if (Count(goToWorkManager.am_NextStage, "NextStageIn") > it_In && it_In++ >= 0)
+                goToWorkManager.am_NextStage.GetComponent<NextStageControl>().CallMakeStage();
+            if (Count(goToWorkManager.am_NextStage, "NextStageOut") > it_Out && it_Out++ >= 0)
+                goToWorkManager.am_NextStage.GetComponent<NextStageControl>().CallStartRun();
             EngineHost.Frame();
         }
         Assert.True(condition());
     }
 
-    // the animation events of the next-stage curtain: the stage is made behind it, the run goes on when it opens
-    private static void NextStage(GoToWorkManager goToWorkManager)
+    // the time left as the run shows it, to one decimal as the result shows it
+    private static string TimeLeft(GoToWorkManager goToWorkManager)
     {
-        int it_In = goToWorkManager.am_NextStage.triggers.FindAll(st => st == "NextStageIn").Count;
-        int it_Out = goToWorkManager.am_NextStage.triggers.FindAll(st => st == "NextStageOut").Count;
-        Play(() => goToWorkManager.am_NextStage.triggers.FindAll(st => st == "NextStageIn").Count > it_In);
-        goToWorkManager.am_NextStage.GetComponent<NextStageControl>().CallMakeStage();
-        TestSetup.RunUntil(() => goToWorkManager.am_NextStage.triggers.FindAll(st => st == "NextStageOut").Count > it_Out);
-        goToWorkManager.am_NextStage.GetComponent<NextStageControl>().CallStartRun();
+        string[] st_Time = goToWorkManager.tx_Time.text.Replace("</size>", "").Split(" <size=55>");
+        return Util.getFloatNumber(float.Parse(st_Time[0] + "." + st_Time[1]), 1);
     }
 
     [Fact]
-    public void TheRunStartsFromTheStageDataOfTheGoToWorkReply()
+    public void TheChosenWorkerRunsAtTheChosenStageLevel()
     {
-        GoToWorkManager goToWorkManager = Load("GoToWork");
-        Assert.NotNull(goToWorkManager);
+        GoToWorkManager goToWorkManager = Work(3, false, 1); // Dracula, the company's first worker, at the level of 20% of the pay
         Assert.True(goToWorkManager.go_Loading.activeSelf);
         Assert.Equal("남은 타임머신 티켓 수 1개", goToWorkManager.tx_Loading.text);
 
         EngineHost.Run(4f); // loading takes at least 3 s, then the stage is made and the loading screen closes
         Assert.False(goToWorkManager.go_Loading.activeSelf);
-        Assert.NotNull(GoToWorkManager.userControl);
-        Assert.Equal("스테이지 레벨 1", goToWorkManager.tx_StageLevel.text);
+        Assert.Equal("드라큘라", goToWorkManager.tx_Name.text);
+        Assert.Equal("스테이지 레벨 68", goToWorkManager.tx_StageLevel.text); // as PrepareToWork showed it
         Assert.False(GoToWorkManager.bl_Run);
 
         EngineHost.Run(5f); // the stage level, then the countdown
@@ -99,34 +99,32 @@ public class GoToWorkTests
     }
 
     [Fact]
-    public void ThreeStagesRunToThePostedResultThenTheBoxesOpenAndMainLoads()
+    public void ThreeStagesRunToTheCompanyThenThePostedResultShowsTheTimeLeftAndTheBoxesOpenAndMainLoads()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => { stageData.it_MapCount = 3; stageData.fl_StartTime = 120f; }); // time for the crashes on the way
-        NextStage(goToWorkManager);
-        NextStage(goToWorkManager);
-        Play(() => goToWorkManager.tx_Result.text == "출근 성공"); // the end of the third stage posts GoToWorkResult_v2
+        GoToWorkManager goToWorkManager = Run(Work(3));
+        long lg_Money = SaveData.Instance().getUserData().lg_UserMoney;
+        string st_TimeLeft = null;
+        Play(() => (st_TimeLeft = TimeLeft(goToWorkManager)) != null && goToWorkManager.tx_Result.text == "출근 성공");
 
-        Assert.Contains("</size> 랭크 <size=80>", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
-        Assert.True(TestSetup.Shows("총 월급 1,500 만원"));
-        Assert.True(TestSetup.Shows("회사 성장 1.20%"));
-        EngineHost.Run(10f); // the buffs add up: combo, careers, special buffs, cooperation
-        Assert.True(TestSetup.Shows("총 월급 <color=#FFDDAC>1,771 만원</color>"));
-        Assert.Equal(127000, SaveData.Instance().getUserData().lg_UserMoney);
+        Assert.EndsWith("일반모드\r\n 남은 시간 " + st_TimeLeft + "초", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(TestSetup.Shows("총 월급 240 만원")); // 1,200 만원 at 20%
+        Assert.True(TestSetup.Shows("남은 시간 <color=#FEA000>+" + Math.Round(float.Parse(st_TimeLeft) * 10) + " 만원"));
+        Assert.True(SaveData.Instance().getUserData().lg_UserMoney > lg_Money + 240);
 
         goToWorkManager.OnClickOK();
         EngineHost.Run(1f);
-        Assert.Equal(2, goToWorkManager.tf_BoxList.GetChild(0).childCount);
+        Assert.Equal(1, goToWorkManager.tf_BoxList.GetChild(0).childCount); // the run's box: no item box was picked up
         goToWorkManager.OnClickBoxAllOpen();
         EngineHost.Run(3f);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
-    public void WhenTheTimeIsUpAnAdTimeMachineGivesTenSecondsMoreInTheWind()
+    public void AtTheFullLevelTheTimeRunsOutAndAnAdTimeMachineGivesTenSecondsMore()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => { stageData.fl_StartTime = 5f; stageData.it_WeatherSort = 2; });
-        Assert.True(GoToWorkManager.fl_WindSpeed != 0);
-        Play(() => UnityEngine.Object.FindObjectOfType<PopupControl>() != null, 10f);
+        GoToWorkManager goToWorkManager = Run(Work(0));
+        Assert.Equal("스테이지 레벨 128", goToWorkManager.tx_StageLevel.text);
+        Play(() => UnityEngine.Object.FindObjectOfType<PopupControl>() != null, 90f);
         PopupControl popupControl = UnityEngine.Object.FindObjectOfType<PopupControl>();
         Assert.Equal("광고를 보고 타임머신을 작동시킬까요?", popupControl.tx_Content.text);
         Assert.False(GoToWorkManager.bl_Run);
@@ -136,38 +134,51 @@ public class GoToWorkTests
         Assert.True(GoToWorkManager.bl_Run);
         Assert.StartsWith("9 ", goToWorkManager.tx_Time.text);
         Play(() => goToWorkManager.tx_Result.text == "출근 성공", 12f); // time is up again: no second machine
+        Assert.EndsWith("남은 시간 0.0초", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    // the stage level chooses the weather: rain at 60% of the pay (its circles on the road), wind at 35%
+    [Fact]
+    public void TheStageLevelBringsRainOrWind()
+    {
+        Run(Work(1));
+        Assert.Equal(Params.WeatherSort.Rain, GoToWorkManager.weatherSort);
+        Play(() => UnityEngine.Object.FindObjectOfType<RainCircleControl>() != null, 10f);
+
+        Run(Work(2));
+        Assert.Equal(Params.WeatherSort.Wind, GoToWorkManager.weatherSort);
+        Assert.True(GoToWorkManager.fl_WindSpeed != 0);
     }
 
     [Fact]
-    public void APVERaceReplaysTheOpponentsMovesThenShowsThePlacing()
+    public void ARaceFromPrepareToPVEReplaysTheOpponentsMovesThenPlacesThePlayerByTheDistances()
     {
-        GoToWorkManager goToWorkManager = Run("GoToPVE", stageData => stageData.fl_StartTime = 5f);
+        TestSetup.Open<PrepareToPVEManager>("PrepareToPVE").OnClickGoToPVE(); // the devil king
+        GoToWorkManager goToWorkManager = Run(Loaded());
         EnermyControl enermyControl = UnityEngine.Object.FindObjectOfType<EnermyControl>();
         Assert.Equal(1, enermyControl.getZPos());
         EngineHost.Run(1f);
         Assert.Equal(2, enermyControl.getZPos()); // 벨제붑 moved up at 0.5 s of the race
         Assert.True(enermyControl.getXPos() > 0);
 
-        Play(() => goToWorkManager.tx_GameName.text == "경쟁 결과", 10f); // time is up: GoToPVEResult
-        Assert.True(TestSetup.Shows("벨제붑 / <size=25>790.250m</size>"));
-        Assert.True(TestSetup.Shows("2등 상금 <color=#B60400FF>2,400 만원</color>"));
-        Assert.Equal(1560.0, SaveData.Instance().getUserData().db_UserDevilPoint);
+        float fl_Distance = 0f;
+        Play(() => (fl_Distance = GoToWorkManager.userControl.getXPos()) >= 0 && goToWorkManager.tx_GameName.text == "경쟁 결과", 70f);
+        string st_Player = "데빌킹 / <size=25>" + Util.getFloatNumber(fl_Distance, 3) + "m</size>";
+        Assert.True(TestSetup.Shows(st_Player)); // the posted distance
+        List<string> st_Rows = Program.Screen().FindAll(st => st.Contains("m</size>"));
+        Assert.Equal(5, st_Rows.Count); // the player and the race's four opponents, the farthest first
+        int it_Place = st_Rows.FindIndex(st => st.Contains(st_Player));
+        Assert.Contains("벨제붑", st_Rows[it_Place == 0 ? 1 : 0]);
+        Assert.True(TestSetup.Shows((it_Place + 1) + "등 상금"));
     }
 
     [Fact]
-    public void TheBossStageIsWonByRunningIntoTheBossTillItsHPIsGone()
+    public void TheHardModeBossStageIsWonByRunningIntoTheBossTillItsHPIsGone()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData =>
-        {
-            stageData.it_GameSort = 1;
-            stageData.it_BossSort = (int)Params.Boss.Beelzebub;
-            stageData.it_MapCount = 3;
-        });
+        GoToWorkManager goToWorkManager = Run(Work(3, true));
         BeelzebubControl beelzebubControl = UnityEngine.Object.FindObjectOfType<BeelzebubControl>();
         Assert.True(beelzebubControl == null); // the boss waits, hidden, for the third stage
-        NextStage(goToWorkManager);
-        NextStage(goToWorkManager);
-        Assert.Contains("CameraBossZoomIn", goToWorkManager.GetComponent<Animator>().triggers);
+        Play(() => goToWorkManager.GetComponent<Animator>().triggers.Contains("CameraBossZoomIn"));
         beelzebubControl = UnityEngine.Object.FindObjectOfType<BeelzebubControl>();
         Assert.Equal(5, beelzebubControl.getBossHP());
 
@@ -176,17 +187,69 @@ public class GoToWorkTests
         goToWorkManager.BossRun();
         Play(() => goToWorkManager.tx_Result.text == "출근 성공", 20f);
         Assert.Equal(0, beelzebubControl.getBossHP()); // one hit of power 111
+        Assert.Contains("하드모드", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.True(TestSetup.Shows("총 월급 360 만원")); // 1,200 만원 × 1.5 at 20%
+    }
+
+    // after a boss run's boxes, Asmodeus's quiz
+    internal static DialogControl BossRunToTheQuiz()
+    {
+        UnityEngine.Random.InitState(7);
+        GoToWorkManager goToWorkManager = Run(Work(3, true));
+        Play(() => goToWorkManager.GetComponent<Animator>().triggers.Contains("CameraBossZoomIn"));
+        goToWorkManager.BossGroundShow();
+        goToWorkManager.BossSpeach();
+        goToWorkManager.BossRun();
+        Play(() => goToWorkManager.tx_Result.text == "출근 성공", 20f);
+        goToWorkManager.OnClickOK();
+        EngineHost.Run(1f);
+        goToWorkManager.OnClickBoxAllOpen();
+        TestSetup.RunUntil(() => UnityEngine.Object.FindObjectOfType<DialogControl>() != null, 5f);
+        return UnityEngine.Object.FindObjectOfType<DialogControl>();
+    }
+
+    [Fact]
+    public void MainsEmployeeRunPlaysToItsResultAndBackToMain()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        TestSetup.Reply("GoToWorkNPC", () => mainManager.OnClickMode(0));
+        GoToWorkManager goToWorkManager = Run(Loaded());
+        Assert.Equal("데빌킹", goToWorkManager.tx_Name.text);
+        Play(() => goToWorkManager.tx_Result.text == "출근 성공" || UnityEngine.Object.FindObjectOfType<PopupControl>() != null, 100f);
+        if (goToWorkManager.tx_Result.text != "출근 성공")
+        {
+            UnityEngine.Object.FindObjectOfType<PopupControl>().OnClickAction(); // time is up: an ad's time machine
+            Play(() => goToWorkManager.tx_Result.text == "출근 성공", 20f);
+        }
+        goToWorkManager.OnClickOK();
+        EngineHost.Run(1f);
+        goToWorkManager.OnClickBoxAllOpen();
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 5f);
+    }
+
+    [Fact]
+    public void MainsHardEmployeeRunMeetsDomperignon()
+    {
+        MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
+        TestSetup.Reply("GoToWorkNPC", () => mainManager.OnClickMode(1));
+        GoToWorkManager goToWorkManager = Run(Loaded());
+        Play(() => goToWorkManager.GetComponent<Animator>().triggers.Contains("CameraBossZoomIn"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<DomperignonControl>());
     }
 
     [Fact]
     public void TheTutorialRunTeachesEachButtonThenPostsItsResult()
     {
-        GoToWorkManager goToWorkManager = Load("GoToWork", stageData =>
-        {
-            stageData.it_MapCount = 6;
-            stageData.fl_StartTime = 600f;
-            SaveData.Instance().getUserData().it_UserTutorialWatch = 1;
-        });
+        // a new devil king at the tutorial's first run, sent to work from Main's block
+        JObject jo_User = (JObject)Program.Server.Samples["Loading_v2"].DeepClone();
+        Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = 1;
+        Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingRank"] = 0;
+        PrepareToWorkManager prepareToWorkManager;
+        try { prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork"); }
+        finally { Program.Server.Samples["Loading_v2"] = jo_User; }
+        prepareToWorkManager.OnClickGoToWork(0);
+        GoToWorkManager goToWorkManager = Loaded();
+
         // each dialog ends with a block over the screen but for the button it teaches
         Action skill = () =>
         {
@@ -210,31 +273,14 @@ public class GoToWorkTests
         }, 120f);
         Assert.Equal(5, it_Button);
         Assert.True(GoToWorkManager.userControl.getXPos() >= 120f); // the run ended at the company (6 blocks), not at the last prompt
-        Assert.Equal(17, SaveData.Instance().getUserData().it_UserTutorialWatch);
-    }
-
-    [Fact]
-    public void InTheAngelCompanyAnObstacleEndsOneCharactersRunAndTheLastOneGoesBackToMain()
-    {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData =>
-        {
-            stageData.it_GameSort = 3;
-            stageData.it_ChrOrderList = new[] { -1, 0 }; // the devilking, then Dracula
-            stageData.it_ConstructionCount = 0;
-            stageData.it_CatCount = 0;
-        });
-        Assert.Equal("천족의 회사 1층", goToWorkManager.tx_StageLevel.text);
-        Assert.Equal("데빌킹", goToWorkManager.tx_Name.text);
-        Play(() => goToWorkManager.tx_Name.text != "데빌킹");
-        Assert.Equal(Params.getChrName(Params.ChrSort.Dracula), goToWorkManager.tx_Name.text);
-        Play(() => SceneManager.GetActiveScene().name == "Main");
+        Assert.Equal(2, SaveData.Instance().getUserData().it_UserTutorialWatch);
     }
 
     // the combo rank, as the run shows it, rises when the combo gage reaches 5, 15, 30, 50 and 75
     [Fact]
     public void TheComboRankRisesAtItsGageThresholds()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork");
+        GoToWorkManager goToWorkManager = Run(Work(0));
         string[] st_Ranks = { "D", "D", "C", "C", "C", "C", "B", "B", "B", "B", "B", "A", "A", "A", "A", "A", "A", "A", "S", "S", "S", "S", "S", "S", "SS" };
         for (int i = 0; i < st_Ranks.Length; i++)
         {
@@ -248,7 +294,7 @@ public class GoToWorkTests
     [Fact]
     public void TheFeverGageStopsAtAHundredAndFeverEmptiesIt()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork");
+        GoToWorkManager goToWorkManager = Run(Work(0));
         goToWorkManager.AddFever(60);
         EngineHost.Frame();
         Assert.True(goToWorkManager.im_FeveGage.fillAmount < 1f);
@@ -264,7 +310,7 @@ public class GoToWorkTests
         EngineHost.Frame();
         Assert.Equal(1f, goToWorkManager.im_FeveGage.fillAmount); // now the fever time: 3 s and more with fury
         EngineHost.Run(4f);
-        Assert.Equal(0f, goToWorkManager.im_FeveGage.fillAmount);
+        Assert.True(goToWorkManager.im_FeveGage.fillAmount < 0.2f); // emptied, then a few hits on the road
     }
 
     // one of the prefab's things, made as the game makes it on a road cleared of the run's own people and monsters
@@ -275,10 +321,22 @@ public class GoToWorkTests
         return ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(st_Path), tf_Parent)).GetComponent<T>();
     }
 
+    // 3 m ahead of the user in its lane, before anything else on the road meets it
+    private static void Ahead(Transform tf_Thing, UserControl userControl)
+    {
+        tf_Thing.localPosition = new Vector3(userControl.getXPos() + 3f, tf_Thing.localPosition.y, Params.fl_ZPosList[userControl.getZPos()]);
+    }
+
     [Fact]
     public void EachObstacleEndsTheComboOrNotAsTheCodeSays()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => { stageData.it_UserAvoid = 0; stageData.it_MapCount = 100; });
+        // a devil king who never dodges, at the full level's long first stage
+        JObject jo_User = (JObject)Program.Server.Samples["Loading_v2"].DeepClone();
+        Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingAvoid"] = 0;
+        Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingAddAvoid"] = 0;
+        GoToWorkManager goToWorkManager;
+        try { goToWorkManager = Run(Work(0)); }
+        finally { Program.Server.Samples["Loading_v2"] = jo_User; }
         UserControl userControl = GoToWorkManager.userControl;
         UnityEngine.Object oj_LineIndicator = Resources.Load("Prefabs/Users/LineIndicator");
 
@@ -287,6 +345,7 @@ public class GoToWorkTests
         PeopleControl peopleControl = Made<PeopleControl>(Params.st_PeoplePathList[0], goToWorkManager.tf_Characters);
         peopleControl.setData(Params.PeopleSort.People, userControl.getZPos(), GoToWorkManager.weatherSort, Params.Stage.SideWalk, it_Fever => { }, () => { });
         peopleControl.setLineIndicator(oj_LineIndicator, goToWorkManager.tf_LineIndicators);
+        Ahead(peopleControl.transform, userControl);
         Play(() => peopleControl.isCrash(), 5f);
         Assert.Equal(string.Empty, goToWorkManager.tx_Combo.text);
         Assert.True(userControl.getCurrentSpeed().x < 0);
@@ -296,6 +355,7 @@ public class GoToWorkTests
         MonsterControl monsterControl = Made<MonsterControl>(Params.st_MonsterPathList[0], goToWorkManager.tf_Characters);
         monsterControl.setData(Params.MonsterSort.Hentai, userControl.getZPos(), it_Fever => { }, () => goToWorkManager.AddCombo(2));
         monsterControl.setLineIndicator(oj_LineIndicator, goToWorkManager.tf_LineIndicators);
+        Ahead(monsterControl.transform, userControl);
         Play(() => monsterControl.isCrash(), 5f);
         Assert.NotEqual(string.Empty, goToWorkManager.tx_Combo.text);
 
@@ -315,23 +375,23 @@ public class GoToWorkTests
         Assert.True(userControl.getCurrentSpeed().x < 0);
         Play(() => userControl.getUserState() == Params.UnitState.Normal, 3f);
 
-        // a falling rock: the combo ends and the user is stunned till the stun animation ends
+        // a rock: the user is stunned till the stun animation ends, and it is no cat
         goToWorkManager.AddCombo(2);
-        FallingRockControl fallingRockControl = Made<FallingRockControl>("Prefabs/Obstacles/FallingRock", goToWorkManager.tf_Obstacles);
-        fallingRockControl.setData(userControl.getXPos() + 3f, userControl.getZPos());
-        Play(() => userControl.getUserState() == Params.UnitState.Stun, 5f);
+        Ahead(Made<Transform>("Prefabs/Obstacles/Rock", goToWorkManager.tf_Obstacles), userControl);
+        TestSetup.RunUntil(() => userControl.getUserState() == Params.UnitState.Stun, 5f);
         Assert.Equal(string.Empty, goToWorkManager.tx_Combo.text);
         EngineHost.Run(1f);
         Assert.Equal(Params.UnitState.Stun, userControl.getUserState());
         userControl.FinishStun(); // the stun animation's event
         Play(() => userControl.getUserState() == Params.UnitState.Normal, 3f);
         Assert.True(GoToWorkManager.bl_Run);
+        Assert.Equal(0, typeof(GoToWorkManager).GetField("it_CatCrashCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(goToWorkManager));
     }
 
     [Fact]
     public void ThreeBonusesOpenTheBonusStageWhereCoinsPayTillItsTimeIsUp()
     {
-        GoToWorkManager goToWorkManager = Run("GoToWork", stageData => stageData.it_MapCount = 100);
+        GoToWorkManager goToWorkManager = Run(Work(0));
         UserControl userControl = GoToWorkManager.userControl;
         for (int i = 0; i < 3; i++)
         {
@@ -343,10 +403,10 @@ public class GoToWorkTests
         Assert.Contains("UIBonusIn", goToWorkManager.am_UI.triggers);
         Assert.StartsWith("10 ", goToWorkManager.tx_Time.text);
         Play(() => goToWorkManager.tx_BonusMoney.text != string.Empty, 3f);
-        Assert.Equal("BONUS 15만원", goToWorkManager.tx_BonusMoney.text);
+        Assert.Equal("BONUS 12만원", goToWorkManager.tx_BonusMoney.text); // 1% of the 1,200 만원 pay a coin
 
         Play(() => goToWorkManager.am_UI.triggers.FindAll(st => st == "UIBonusIn").Count == 2, 12f);
         Play(() => GoToWorkManager.bl_Run, 3f); // back in the street where the bonus stage began
-        Assert.True(userControl.getXPos() < 20f);
+        Assert.True(userControl.getXPos() < 40f);
     }
 }

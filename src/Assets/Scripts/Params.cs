@@ -63,6 +63,11 @@ public static class Params
     public enum UnitState { Normal, Fever, Invincible, Skill, Stun }
 
     /// <summary>
+    /// 맨홀 (ManholeControl.ManholeSort 와 같은 순서). Up 은 물이 솟아 날아오르는 맨홀
+    /// </summary>
+    public enum ManholeSort { Dry, Up, Item }
+
+    /// <summary>
     /// 보스 (서버 it_BossSort, 스토리 순서). 마지막은 경쟁전에 나오지 않음
     /// </summary>
     public enum Boss { AbilityBoost, Beelzebub, Poseidon, Guardian, Domperignon, Baal }

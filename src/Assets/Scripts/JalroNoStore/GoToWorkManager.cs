@@ -51,7 +51,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 		fl_BonusTime = stageData.it_BonusTime;
 		fl_TimeMachineXPos = stageData.fl_FirstTimeMachinePosX;
 		it_CatchUserChrIdx = stageData.it_CatchUserChrIdx;
-		it_BossHP = stageData.it_BossHP;
+		it_BossHP = 5; //보스 HP (BossControl 의 기본값)
 
 		en_StageList = new Params.Stage[3];
 		it_GetBonusList = new int[3];

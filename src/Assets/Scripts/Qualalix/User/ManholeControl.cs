@@ -19,9 +19,9 @@ public class ManholeControl : MonoBehaviour
         this.manholeSort = manholeSort;
     }
 
-    public ManholeSort getMonholeSort()
+    public Params.ManholeSort getMonholeSort()
     {
-        return manholeSort;
+        return (Params.ManholeSort)manholeSort;
     }
 
     public bool isCrash()

@@ -661,7 +661,7 @@ public class UserControl : MonoBehaviour
                     if (!manholeControl.isCrash())
                     {
                         manholeControl.Crash();
-                        if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
+                        if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
                         {
                             bl_Fly = true;
                             v2_CurrentSpeed.y = Params.v2_ManholeSpeed.y;
@@ -1001,7 +1001,7 @@ public class UserControl : MonoBehaviour
                         if (!manholeControl.isCrash())
                         {
                             manholeControl.Crash();
-                            if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
+                            if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
                             {
                                 bl_Fly = true;
                                 onButtonActive(Params.ButtonActive.ActiveMoveOnly);
@@ -1144,7 +1144,7 @@ public class UserControl : MonoBehaviour
                     if (!manholeControl.isCrash())
                     {
                         manholeControl.Crash();
-                        if (manholeControl.getMonholeSort() == ManholeControl.ManholeSort.Splash)
+                        if (manholeControl.getMonholeSort() == Params.ManholeSort.Up)
                         {
                             bl_Fly = true;
                             onButtonActive(Params.ButtonActive.ActiveMoveOnly);

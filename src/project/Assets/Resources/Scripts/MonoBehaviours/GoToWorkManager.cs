@@ -181,8 +181,8 @@ public partial class GoToWorkManager : MonoBehaviour
 
         oj_TouchHit = Resources.Load("Prefabs/UIs/TouchHit");
 
-        if(gameSort == Params.GameSort.Versus || gameSort == Params.GameSort.AngelCom || gameSort == Params.GameSort.Story
-            || (gameSort == Params.GameSort.Boss && stageData.it_ComIdx != -1))
+        if(gameSort == Params.GameSort.Versus || gameSort == Params.GameSort.AngelCom
+            || ((gameSort == Params.GameSort.Story || gameSort == Params.GameSort.Boss) && stageData.it_ComIdx != -1))
         {
             oj_Colleague = Resources.Load("Prefabs/Users/Colleague");
 
