@@ -26,6 +26,10 @@ public static class Program
     static readonly string[,] held = {
         { "MainManager", "go_Setup", "SetupControl" }, { "MainManager", "go_Attendance", "AttendanceControl" },
         { "MainManager", "go_DailyMission", "DailyMissionControl" },
+        // Main's panels whose close button only sets "Finish": the closing clip's event hides them (StoryControl.Finish)
+        { "MainManager", "go_Story", "StoryControl" }, { "MainManager", "go_Rank", "StoryControl" }, { "MainManager", "go_Mission", "StoryControl" },
+        { "MainManager", "go_AllAssetList", "StoryControl" }, { "MainManager", "go_SignOut", "StoryControl" }, { "MainManager", "go_Event", "StoryControl" },
+        { "MainManager", "go_DailyCard", "StoryControl" }, { "MainManager", "go_Credit", "StoryControl" }, { "MainManager", "go_QA", "StoryControl" },
         { "RuleTheWorldManager", "am_RuleTheWorldUI", "RuleTheWorldUIControl" }, { "RuleTheWorldManager", "", "RuleTheWorldSpeachControl" },
     };
 
@@ -33,6 +37,7 @@ public static class Program
     static readonly string[,] hidden = {
         { "GoToWorkManager", "go_HitRepeat" }, { "PrepareToWorkManager", "go_ChrSelect" }, { "MainManager", "go_Credit" }, { "MainManager", "go_QA" },
         { "ShopControl", "go_ExchangeList" }, { "DialogControl", "tf_Quiz" }, { "DialogControl", "tf_Mission" },
+        { "ShopControl", "go_LoadingShop" }, { "GoToWorkManager", "go_Wind" }, { "GoToWorkManager", "rt_Wind" },
     };
 
     // arrays of the scene that the code counts: manager, its field, entries (the 7 ranks; the devil king and the 7 characters)

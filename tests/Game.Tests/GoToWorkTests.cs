@@ -144,6 +144,7 @@ public class GoToWorkTests
         Run(Work(1));
         Assert.Equal(Params.WeatherSort.Rain, GoToWorkManager.weatherSort);
         Play(() => UnityEngine.Object.FindObjectOfType<RainCircleControl>() != null, 10f);
+        Assert.False(GoToWorkManager.goToWorkManager.go_Wind.activeSelf); // only a wind run shows it
 
         Run(Work(2));
         Assert.Equal(Params.WeatherSort.Wind, GoToWorkManager.weatherSort);
@@ -215,6 +216,8 @@ public class GoToWorkTests
         TestSetup.Reply("GoToWorkNPC", () => mainManager.OnClickMode(0));
         GoToWorkManager goToWorkManager = Run(Loaded());
         Assert.Equal("데빌킹", goToWorkManager.tx_Name.text);
+        for (int i = 0; i < 4; i++) // the devil king's fury, luck, strength and power on the loading screen
+            Assert.Equal((14 - i).ToString(), goToWorkManager.tf_MyData.GetChild(6 + i).GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
         Play(() => goToWorkManager.tx_Result.text == "출근 성공" || UnityEngine.Object.FindObjectOfType<PopupControl>() != null, 100f);
         if (goToWorkManager.tx_Result.text != "출근 성공")
         {

@@ -184,7 +184,7 @@ public class MainJobsTests
     }
 
     [Fact]
-    public void TheCreditsAndQaOpen()
+    public void TheCreditsAndQaOpenAndClose()
     {
         MainManager mainManager = TestSetup.BootTo<MainManager>("Main");
 
@@ -192,6 +192,12 @@ public class MainJobsTests
         mainManager.OnClickCredit();
         mainManager.OnClickQA();
         Assert.True(mainManager.go_Credit.activeSelf && mainManager.go_QA.activeSelf);
+
+        mainManager.OnClickCreditClose();
+        mainManager.OnClickQAClose();
+        Program.Command("call StoryControl[go_Credit].Finish"); // the closing animations' event
+        Program.Command("call StoryControl[go_QA].Finish");
+        Assert.False(mainManager.go_Credit.activeSelf || mainManager.go_QA.activeSelf);
     }
 
     [Fact]
@@ -267,6 +273,7 @@ public class MainJobsTests
         Assert.True(TestSetup.Shows("go_ExchangeList/Child0/tx_Exchange60Money: 3300원")); // the packs
         Assert.False(TestSetup.Shows("현재 보유"));
 
+        Assert.False(shop.go_LoadingShop.activeSelf); // until a pack is pressed
         CompleteProject.Purchaser.bl_Paid = true; // the store answers unpaid unless a test says otherwise
         shop.purchaser.BuyConsumable(1); // 마계석 300 개
         Assert.True(shop.go_LoadingShop.activeSelf);

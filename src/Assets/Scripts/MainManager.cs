@@ -1400,10 +1400,10 @@ public class MainManager : MonoBehaviour {
                 stageData.it_UserAccel = (int)jo_Result["Data"]["it_UserAccel"];
                 stageData.it_UserMana = (int)jo_Result["Data"]["it_UserMana"];
                 stageData.it_UserAvoid = (int)jo_Result["Data"]["it_UserAvoid"];
-                stageData.it_UserAvoid = (int)jo_Result["Data"]["it_UserAvoid"];
-                stageData.it_UserAvoid = (int)jo_Result["Data"]["it_UserAvoid"];
-                stageData.it_UserAvoid = (int)jo_Result["Data"]["it_UserAvoid"];
-                stageData.it_UserAvoid = (int)jo_Result["Data"]["it_UserAvoid"];
+                stageData.it_UserFury = (int)jo_Result["Data"]["it_UserFury"];
+                stageData.it_UserLucky = (int)jo_Result["Data"]["it_UserLucky"];
+                stageData.it_UserStrength = (int)jo_Result["Data"]["it_UserStrength"];
+                stageData.it_UserPower = (int)jo_Result["Data"]["it_UserPower"];
                 stageData.it_GetItem = (int)jo_Result["Data"]["it_GetItem"];
                 stageData.it_UserTimeMachineCount = (int)jo_Result["Data"]["it_UserTimeMachineCount"];
                 SceneTransport.Initialize();
