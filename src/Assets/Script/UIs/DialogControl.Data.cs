@@ -88,19 +88,19 @@ public partial class DialogControl : MonoBehaviour
                     getRight(DialogAction.Speach, DialogChrSort.Butler, "출근 준비 버튼을 눌러 회사로 출발하시면 됩니다.") };
             case (DialogSort.State1, 1):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "앞에서 사람이 달려옵니다!", DialogAction.Initial),
-                    getRight(DialogAction.Stay, DialogChrSort.Butler, "위아래로 움직여서 피하세요.", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "출근길에는 앞에서 사람들이 달려옵니다.", DialogAction.Initial),
+                    getRight(DialogAction.Stay, DialogChrSort.Butler, "차단 버튼을 눌러 출발하세요.", DialogAction.Initial) };
             case (DialogSort.State1, 2):
                 return new DialogData[] {
                     getRight(DialogAction.Appear, DialogChrSort.Butler, "호프집 직원이 전단지를 나눠주고 있군요.", DialogAction.Initial),
-                    getRight(DialogAction.Stay, DialogChrSort.Butler, "차단 버튼을 눌러 막아보세요.", DialogAction.Initial) };
+                    getRight(DialogAction.Stay, DialogChrSort.Butler, "위아래로 움직여서 피하세요.", DialogAction.Initial) };
             case (DialogSort.State1, 3):
                 return new DialogData[] {
                     getRight(DialogAction.Appear, DialogChrSort.Butler, "마계의 몬스터가 길을 막고 있습니다!", DialogAction.Initial),
-                    getRight(DialogAction.Stay, DialogChrSort.Butler, "차단 버튼으로 몬스터를 물리치세요.", DialogAction.Initial) };
+                    getRight(DialogAction.Stay, DialogChrSort.Butler, "몬스터는 피하지 말고 부딪혀서 물리치세요.", DialogAction.Initial) };
             case (DialogSort.State1, 4):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "지금입니다! 차단 버튼을 누르세요!", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "지금입니다! 몬스터가 있는 줄로 움직이세요!", DialogAction.Initial) };
             case (DialogSort.State1, 5):
                 return new DialogData[] {
                     getRight(DialogAction.Appear, DialogChrSort.Butler, "몬스터를 물리칠 때마다 피버 게이지가 찹니다.", DialogAction.Initial) };
@@ -109,16 +109,16 @@ public partial class DialogControl : MonoBehaviour
                     getRight(DialogAction.Appear, DialogChrSort.Butler, "스킬 버튼을 눌러 특별 능력을 써보세요.", DialogAction.Initial) };
             case (DialogSort.State1, 7):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "마나가 모이면 스킬을 다시 쓸 수 있습니다.", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "맨홀을 조심하세요. 빠지면 늦습니다.", DialogAction.Initial) };
             case (DialogSort.State1, 8):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "맨홀을 조심하세요. 빠지면 늦습니다.", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "타임머신을 먹으면 출근 시간이 늘어납니다.", DialogAction.Initial) };
             case (DialogSort.State1, 9):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "타임머신을 먹으면 출근 시간이 늘어납니다.", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "피버 게이지를 가득 채워 드리겠습니다. 피버 버튼을 누르세요!", DialogAction.Initial) };
             case (DialogSort.State1, 10):
                 return new DialogData[] {
-                    getRight(DialogAction.Appear, DialogChrSort.Butler, "피버 게이지가 가득 찼습니다! 피버 버튼을 누르세요!", DialogAction.Initial) };
+                    getRight(DialogAction.Appear, DialogChrSort.Butler, "회사에 도착했습니다! 지각은 면하셨습니다.", DialogAction.Initial) };
             case (DialogSort.State1, 11):
                 return new DialogData[] {
                     getRight(DialogAction.Appear, DialogChrSort.Butler, "첫 출근을 무사히 마치셨군요, 마왕님.", DialogAction.Initial),
