@@ -5,9 +5,12 @@
 // request, the clock and the user. A sample's strings may name values: {now}, {now+3600} (UTC, seconds later), {form.x}
 // (a posted field), {user.path}, {data.path}, {samples.path} (JSONPath into the player's user, this answer's fields above,
 // data.json); {since ref} the seconds from the time that ref names until now; {!ref} is true where ref names nothing; a string
-// that starts with "=" is computed (+ - * / %, IIF, as DataTable.Compute). Inner names are substituted first, in a path too.
-// Directives: "_by" with "_cases" lays the case that a value names over the sample; "_new" makes the player's user (sign-up);
-// "_code" answers the first code whose value holds; "_set" writes values into the user (JSONPath, naming values too, -> value);
+// that starts with "=" is computed (+ - * / %, IIF, as DataTable.Compute); {#path} counts the values that a path names, {+path}
+// sums them; an object {"_rankBy": field, "_of": [list]} is that list ranked, the highest first, keyed by place ("0", "1", ...).
+// Inner names are substituted first, in a path too.
+// Directives: "_by" with "_cases" lays the case that a value names over the sample (a null in the case takes a directive away);
+// "_new" makes the player's user (sign-up); "_code" answers the first code whose value holds, with no Data;
+// "_set" writes values into the user (JSONPath, naming values too, -> value);
 // and, unless "_save" is false, each field of the answer that the user holds at its top is kept as the user's.
 // Any other key that starts with "_" is not sent either: it holds a table or a value that strings name as {samples.path}.
 using System;
@@ -112,7 +115,7 @@ namespace GameServer
             {
                 JObject sample = (JObject)data.DeepClone();
                 if (sample["_by"] != null && sample["_cases"]?[Text(Evaluate(sample["_by"], form, user, null))] is JObject chosen)
-                    sample.Merge(chosen, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+                    sample.Merge(chosen, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Merge });
                 foreach (KeyValuePair<string, string> field in fields)
                 {
                     if (sample.TryGetValue(field.Key, out JToken value) && !field.Key.StartsWith("_") && !(value.Type == JTokenType.String && Regex.IsMatch((string)value, @"^=|\{")))
@@ -120,9 +123,9 @@ namespace GameServer
                 }
                 if (sample["_new"] != null)
                     users[token] = user = (JObject)Evaluate(sample["_new"], form, null, null);
-                data = name == "Loading_v2" && user != null ? (JObject)user.DeepClone() : (JObject)Evaluate(sample, form, user, null);
                 foreach (JProperty rule in (sample["_code"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
-                    if (code == "OK" && Holds(Evaluate(rule.Value, form, user, data))) code = rule.Name;
+                    if (code == "OK" && Holds(Evaluate(rule.Value, form, user, null))) code = rule.Name;
+                data = code != "OK" ? new JObject() : name == "Loading_v2" && user != null ? (JObject)user.DeepClone() : (JObject)Evaluate(sample, form, user, null);
                 if (code == "OK" && user != null)
                 {
                     foreach (JProperty rule in (sample["_set"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
@@ -154,6 +157,8 @@ namespace GameServer
         {
             switch (sample)
             {
+                case JObject jo when jo["_rankBy"] != null: // a ranking: the list "_of", the highest "_rankBy" first, keyed by place
+                    return new JObject(((JArray)Evaluate(jo["_of"], form, user, data)).OrderByDescending(t => (double)t[(string)jo["_rankBy"]]).Select((t, i) => new JProperty(i + "", t)));
                 case JObject jo:
                     JObject result = new JObject();
                     foreach (JProperty p in jo.Properties())
@@ -202,6 +207,8 @@ namespace GameServer
         {
             if (st_Ref.StartsWith("!"))
                 return new JValue(!Holds(Ref(st_Ref.Substring(1), form, user, data)));
+            if (st_Ref.StartsWith("#") || st_Ref.StartsWith("+")) // how many values the path names, their sum
+                return Select(st_Ref.Substring(1), form, user, data).Sum(t => st_Ref[0] == '#' ? 1m : (decimal)t);
             if (st_Ref.StartsWith("since "))
             {
                 DateTime.TryParse(Text(Ref(st_Ref.Substring(6), form, user, data)), CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dt_Time);

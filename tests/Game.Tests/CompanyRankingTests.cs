@@ -313,7 +313,9 @@ public class CompanyRankingTests
         ruleTheWorldManager.OnClickChange();
         EngineHost.Frame();
         Assert.Equal("친구 전체 순위", ruleTheWorldManager.tx_Label.text);
-        Assert.Equal(2, Program.Screen().FindAll(st_Line => st_Line.Contains("RankItem(Clone)/tx_Name")).Count); // the friends' rows only
+        Assert.True(TestSetup.Shows("rt_TopRankList/Child0/Child0: 3위 데빌킹")); // the player among the three friends, by fame
+        Assert.True(TestSetup.Shows("tx_MyPosition: 3위"));
+        Assert.Equal(6, Program.Screen().FindAll(st_Line => st_Line.Contains("RankItem(Clone)/tx_Name")).Count); // the friends and the player, the Facebook friend and the player
 
         TestSetup.Reply("RankingReward", ruleTheWorldManager.OnClickGetReward);
         Assert.True(TestSetup.Shows("지난주 보상을 받았어요! / 마계석 100개"));
@@ -354,8 +356,7 @@ public class CompanyRankingTests
         FriendMainControl friendMainControl = UnityEngine.Object.FindObjectOfType<FriendMainControl>();
         Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_UserDevilkingName: 바알"));
         Assert.True(TestSetup.Shows("FriendMain(Clone)/tx_Position: 상위 11위"));
-        TestSetup.Reply("FriendRequest", friendMainControl.OnClickFriendRequest);
-        Assert.Equal("친구 요청 중", friendMainControl.bt_FriendRequest.transform.GetChild(0).GetComponent<Text>().text);
+        Assert.True(TestSetup.Shows("bt_FriendRequest/Child0: 친구 수락 대기")); // his request waits in the player's list
 
         friendMainControl.OnClickFriendProfile();
         Assert.True(TestSetup.Shows("FriendProfile(Clone)/tx_UserDevilkingRank: " + Params.getUserDevilkingRank(3)));
@@ -382,6 +383,17 @@ public class CompanyRankingTests
 
         friendMainControl.OnClickFriendCom();
         Assert.True(TestSetup.Shows("[<color=#FEB030FF>북아메리카</color>] 바알상사"));
-        Assert.True(TestSetup.Shows("tf_CurrentCom/Child6/Child1: 아몬"));
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child7/Child0: 친구 수락 대기"));
+        EngineHost.Frame();
+        UnityEngine.Object.FindObjectOfType<FriendComControl>().OnClickBack();
+        friendMainControl.OnClickBack();
+
+        RankingManager rankingManager = UnityEngine.Object.FindObjectOfType<RankingManager>();
+        TestSetup.Reply("FriendData", () => rankingManager.OoClickVeiwing(2)); // 레비아탄, no friend
+        Assert.True(TestSetup.Shows("bt_FriendRequest/Child0: 친구 요청"));
+        TestSetup.Reply("FriendRequest", UnityEngine.Object.FindObjectOfType<FriendMainControl>().OnClickFriendRequest);
+        UnityEngine.Object.FindObjectOfType<FriendMainControl>().OnClickBack();
+        TestSetup.Reply("FriendData", () => rankingManager.OoClickVeiwing(2));
+        Assert.True(TestSetup.Shows("bt_FriendRequest/Child0: 친구 요청 중")); // the request is kept
     }
 }

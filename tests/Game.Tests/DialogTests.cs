@@ -136,6 +136,9 @@ public class DialogTests
         Assert.Equal(lg_Money + 500, SaveData.Instance().getUserData().lg_UserMoney);
         TestSetup.Confirm("퀴즈");
         TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 5f);
+        JObject jo_User = TestSetup.ServerUser(); // the server keeps the reward and counts the quiz
+        Assert.Equal(lg_Money + 500, (long)jo_User["lg_UserMoney"]);
+        Assert.Equal(3, (int)jo_User["it_UserQuizCount"]);
     }
 
     [Fact]

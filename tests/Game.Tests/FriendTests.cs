@@ -84,6 +84,51 @@ public class FriendTests
     }
 
     [Fact]
+    public void AFriendsProfileAndCompaniesAgreeWithTheListOnTheFriendshipAndTheCooperation()
+    {
+        FriendManager friendManager = TestSetup.Open<FriendManager>("Friend");
+        TestSetup.RunUntil(() => TestSetup.Shows("FriendItem(Clone)/tx_Name: 벨제붑"));
+        EngineHost.Frame(); // the rows start
+        TestSetup.Reply("FriendData", Row<FriendItemControl>(row => row.tx_Name.text == "벨제붑").OnClickShowing);
+        Assert.True(TestSetup.Shows("bt_FriendRequest/Child0: 내 친구!"));
+        UnityEngine.Object.FindObjectOfType<FriendMainControl>().OnClickFriendCom();
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child6/Child1: 데빌킹")); // his company's partner: the player, 협력 중 in the list
+        EngineHost.Frame();
+        UnityEngine.Object.FindObjectOfType<FriendComControl>().OnClickBack();
+        UnityEngine.Object.FindObjectOfType<FriendMainControl>().OnClickBack();
+        EngineHost.Frame();
+
+        TestSetup.Reply("CooperationReceiveList", () => friendManager.OnClickList("CooperationReceiveList"));
+        TestSetup.Reply("CooperationComList", Row<CooperationItemControl>(row => row.tx_Name.text == "벨제붑").OnClickShowing);
+        Assert.True(TestSetup.Shows("tf_CurrentCom/Child6/Child1: 데빌킹"));
+    }
+
+    [Fact]
+    public void TheSearchFindsARankerWhoKeepsTheRequestSent()
+    {
+        FriendManager friendManager = TestSetup.Open<FriendManager>("Friend");
+        friendManager.if_FriendFind.text = "레비아탄";
+        TestSetup.Reply("FriendFindList", () => friendManager.OnClickList("FriendFindList"));
+        EngineHost.Frame(); // the row starts
+        Assert.True(TestSetup.Shows("FriendFindItem(Clone)/go_FriendReq/Child0: 친구 요청"));
+        TestSetup.Reply("FriendRequest", Row<FriendFindItemControl>(row => row.tx_Name.text == "레비아탄").OnClickFriendReq);
+        TestSetup.Reply("FriendFindList", () => friendManager.OnClickList("FriendFindList"));
+        Assert.True(TestSetup.Shows("FriendFindItem(Clone)/go_FriendReq/Child0: 응답 대기 중"));
+    }
+
+    [Fact]
+    public void AHiddenFacebookFriendLeavesTheList()
+    {
+        FriendManager friendManager = TestSetup.Open<FriendManager>("Friend");
+        TestSetup.RunUntil(() => TestSetup.Shows("FriendItem(Clone)/tx_Name: 레비아탄")); // a Facebook friend
+        EngineHost.Frame(); // the rows start
+        friendManager.OnClickEdit();
+        TestSetup.Reply("FriendList", Row<FriendItemControl>(row => row.tx_Name.text == "레비아탄").OnClickRemove);
+        Assert.False(TestSetup.Shows("레비아탄"));
+        Assert.True(TestSetup.Shows("FriendItem(Clone)/tx_Name: 벨제붑"));
+    }
+
+    [Fact]
     public void BackReturnsToMain()
     {
         TestSetup.Open<FriendManager>("Friend").OnClickBack();

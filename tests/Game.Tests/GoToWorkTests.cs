@@ -109,7 +109,10 @@ public class GoToWorkTests
         Assert.EndsWith("일반모드\r\n 남은 시간 " + st_TimeLeft + "초", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
         Assert.True(TestSetup.Shows("총 월급 240 만원")); // 1,200 만원 at 20%
         Assert.True(TestSetup.Shows("남은 시간 <color=#FEA000>+" + Math.Round(float.Parse(st_TimeLeft) * 10) + " 만원"));
-        Assert.True(SaveData.Instance().getUserData().lg_UserMoney > lg_Money + 240);
+        Assert.True(TestSetup.Shows("보너스 스테이지 <color=#FEA000>+0 만원"));
+        TestSetup.RunUntil(() => goToWorkManager.am_UI.triggers.Contains("UIResultNewFinish"), 10f);
+        Assert.True(TestSetup.Shows("총 월급 <color=#FFDDAC>283 만원</color>")); // with the buffs of 18.1 %
+        Assert.Equal(lg_Money + 283 + (long)Math.Round(float.Parse(st_TimeLeft) * 10), SaveData.Instance().getUserData().lg_UserMoney); // as paid
 
         goToWorkManager.OnClickOK();
         EngineHost.Run(1f);
@@ -117,6 +120,20 @@ public class GoToWorkTests
         goToWorkManager.OnClickBoxAllOpen();
         EngineHost.Run(3f);
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AnEmptySeatSendsNoOneToWork()
+    {
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork");
+        prepareToWorkManager.OnClickGoToWork(0);
+        TestSetup.Confirm("출근자 선택");
+        prepareToWorkManager.OnClickCom();
+        TestSetup.Reply("GoToWork", () => prepareToWorkManager.OnClickChrSelect(2)); // the company's second seat is empty
+        EngineHost.Run(1f);
+        Assert.Equal("PrepareToWork", SceneManager.GetActiveScene().name);
+        prepareToWorkManager.OnClickChrSelect(1); // the server still answers
+        Loaded();
     }
 
     [Fact]
@@ -133,8 +150,11 @@ public class GoToWorkTests
         EngineHost.Run(0.5f);
         Assert.True(GoToWorkManager.bl_Run);
         Assert.StartsWith("9 ", goToWorkManager.tx_Time.text);
-        Play(() => goToWorkManager.tx_Result.text == "출근 성공", 12f); // time is up again: no second machine
-        Assert.EndsWith("남은 시간 0.0초", goToWorkManager.tf_ResultNew.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
+        long lg_Money = SaveData.Instance().getUserData().lg_UserMoney;
+        Play(() => goToWorkManager.am_UI.triggers.Contains("UIResultNewFail"), 12f); // time is up again: no second machine
+        Assert.NotEqual("출근 성공", goToWorkManager.tx_Result.text); // short of the company
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 5f);
+        Assert.Equal(lg_Money, (long)TestSetup.ServerUser()["lg_UserMoney"]); // nothing paid
     }
 
     // the stage level chooses the weather: rain at 60% of the pay (its circles on the road), wind at 35%
@@ -171,6 +191,8 @@ public class GoToWorkTests
         int it_Place = st_Rows.FindIndex(st => st.Contains(st_Player));
         Assert.Contains("벨제붑", st_Rows[it_Place == 0 ? 1 : 0]);
         Assert.True(TestSetup.Shows((it_Place + 1) + "등 상금"));
+        long[] lg_Shares = { 6800, 5440, 2720, 1360, 0 }; // the placing's share of the prize PrepareToPVE named: company levels 17 × 400
+        Assert.True(TestSetup.Shows("재산 <color=#FEB030FF>+" + Util.getUnitNumber(lg_Shares[it_Place]) + " 만원"));
     }
 
     [Fact]
@@ -247,6 +269,8 @@ public class GoToWorkTests
         JObject jo_User = (JObject)Program.Server.Samples["Loading_v2"].DeepClone();
         Program.Server.Samples["Loading_v2"]["it_UserTutorialWatch"] = 1;
         Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingRank"] = 0;
+        Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingEXE"] = 0;
+        Program.Server.Samples["Loading_v2"]["jo_UserDevilkingData"]["it_UserDevilkingMaxEXE"] = 100;
         PrepareToWorkManager prepareToWorkManager;
         try { prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork"); }
         finally { Program.Server.Samples["Loading_v2"] = jo_User; }
@@ -276,7 +300,10 @@ public class GoToWorkTests
         }, 120f);
         Assert.Equal(5, it_Button);
         Assert.True(GoToWorkManager.userControl.getXPos() >= 120f); // the run ended at the company (6 blocks), not at the last prompt
-        Assert.Equal(2, SaveData.Instance().getUserData().it_UserTutorialWatch);
+        TestSetup.RunUntil(() => TestSetup.Shows("마왕군 개방!"), 15f); // the intern's first run promotes him
+        Assert.Equal(1, SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank); // 사원, whom Main greets at step 1
+        Assert.Equal(0, SaveData.Instance().getUserDevilkingData().it_UserDevilkingEXE);
+        Assert.Equal(1, SaveData.Instance().getUserData().it_UserTutorialWatch);
     }
 
     // the combo rank, as the run shows it, rises when the combo gage reaches 5, 15, 30, 50 and 75

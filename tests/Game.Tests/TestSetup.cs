@@ -84,7 +84,13 @@ public static class TestSetup
     public static void SampleUser()
     {
         Server();
-        SaveData.Instance().setAllUserData(Reply("Loading_v2", () => WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm())).ToString());
+        SaveData.Instance().setAllUserData(ServerUser().ToString());
+    }
+
+    // the player's user as the game server stand-in keeps it (Loading_v2 answers it)
+    public static JObject ServerUser()
+    {
+        return Reply("Loading_v2", () => WWWHelper.Instance.post("Loading_v2", null, true, new WWWForm()));
     }
 
     // the newest popup with that title (popups open under "UI")
