@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -70,6 +71,8 @@ public class BootTests : IDisposable
         Assert.Equal("token-new-player-77", SaveData.Instance().getUserToken());
         Assert.Equal("마왕", SaveData.Instance().getUserDevilkingData().st_UserDevilkingName);
         Assert.Equal(0, SaveData.Instance().getUserData().it_UserTutorialWatch);
+        Assert.DoesNotContain(SaveData.Instance().getUserData().it_UserIdx, // a ranker's rows keep their view buttons
+            Program.Server.Samples["RankingAll"]["jo_TopRankList"].Children<JProperty>().Select(jp => jp.Value["it_UserIdx"]).Where(jt => jt.Type == JTokenType.Integer).Select(jt => (int)jt));
     }
 
     [Fact]
