@@ -71,8 +71,8 @@ public class BootTests : IDisposable
         Assert.Equal("token-new-player-77", SaveData.Instance().getUserToken());
         Assert.Equal("마왕", SaveData.Instance().getUserDevilkingData().st_UserDevilkingName);
         Assert.Equal(0, SaveData.Instance().getUserData().it_UserTutorialWatch);
-        Assert.DoesNotContain(SaveData.Instance().getUserData().it_UserIdx, // a ranker's rows keep their view buttons
-            Program.Server.Samples["RankingAll"]["jo_TopRankList"].Children<JProperty>().Select(jp => jp.Value["it_UserIdx"]).Where(jt => jt.Type == JTokenType.Integer).Select(jt => (int)jt));
+        Assert.DoesNotContain(SaveData.Instance().getUserData().it_UserIdx, // no sample player's number: a ranker's rows keep their view buttons
+            Program.Server.Samples.SelectTokens("$..['it_UserIdx','it_YourUserIdx']").Where(jt => jt.Type == JTokenType.Integer).Select(jt => (int)jt));
     }
 
     [Fact]
