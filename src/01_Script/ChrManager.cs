@@ -102,7 +102,11 @@ public partial class ChrManager : MonoBehaviour {
                 StartCoroutine(ReinforceFinish(jo_Receive));
             } else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS) {
                 if (jo_Receive["Header"]["Message"].ToString() == "ReinforceCount Not Exists") {
-                    saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrReinforceCount = (int)jo_Receive["Data"]["it_UserChrReinforceCount"];
+                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == -1) {
+                        saveData.getUserDevilkingData().it_UserDevilkingReinforceCount = (int)jo_Receive["Data"]["it_UserChrReinforceCount"];
+                    } else {
+                        saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrReinforceCount = (int)jo_Receive["Data"]["it_UserChrReinforceCount"];
+                    }
                     SetChrData();
 
                     GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
@@ -151,6 +155,9 @@ public partial class ChrManager : MonoBehaviour {
                 GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                 go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "특수 버프", "아직 버프를 받을 수 있는\r\n시간이 아니에요", "확인");
             } else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS) {
+                eventSystem.enabled = true;
+                bt_Close.interactable = true;
+
                 if ((int)jo_Receive["Data"]["it_TimeMachineUse"] == 1) {
                     saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, 0);
                     GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
