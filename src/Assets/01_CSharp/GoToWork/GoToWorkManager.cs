@@ -245,7 +245,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     }
 				}
 
-                go_Manhole.GetComponent<ManholeControl>().setData(fl_NextMonholeXPos - it_CurrentStage * stageData.it_MapCount * 20, UnityEngine.Random.Range(0, 3));
+                go_Manhole.GetComponent<ManholeControl>().setData(fl_NextMonholeXPos - (gameSort == Params.GameSort.Boss ? 0 : it_CurrentStage * stageData.it_MapCount * 20), UnityEngine.Random.Range(0, 3));
             }
         }
     }
