@@ -299,7 +299,7 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                         HNTNob_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 2, HNTNob_NewObstacle.transform.localPosition.y, HNTNob_NewObstacle.transform.localPosition.z);
                     }
                     //떨어지는 맵에서는 버스 정류장, 자동 판매기, 공사장 x
-                    if (en_StageList[it_CurrentStage] == Params.Stage.FallingRock && en_StageList[it_CurrentStage] == Params.Stage.Construction)
+                    if (en_StageList[it_CurrentStage] == Params.Stage.FallingRock)
                     {
                         HNTInt_ConstructionPos = stageData.it_MapCount;
                         HNTInt_ConstructionCount = 0;
