@@ -151,9 +151,7 @@ public class ADsControl : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 		if (Advertisement.isInitialized && bl_ADColonyInitialize && bl_ADMobInitialize) {
 			go_Loading.SetActive (false);
-			if (Show () == 2) {
-				onEmpty ();
-			}
+			Show ();
 		} else {
 			StartCoroutine ("Initializing");
 		}
@@ -278,8 +276,11 @@ public class ADsControl : MonoBehaviour {
 			onClose ();
 			break;
 		case ShowResult.Skipped:
-			break;
 		case ShowResult.Failed:
+			bl_Showing = false;
+			go_Loading.SetActive (false);
+
+			onClose ();
 			break;
 		}
 	}
