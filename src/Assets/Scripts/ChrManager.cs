@@ -35,6 +35,14 @@ public partial class ChrManager : MonoBehaviour
         // 무기 합성 재료 무기 취소
         al_ComposeWeaponList.RemoveAt(it_Index);
 
+        // 남은 재료 무기 재배치
+        for (int i = it_Index; i < al_ComposeWeaponList.Count; i++)
+        {
+            int it_Idx = (int)al_ComposeWeaponList[i];
+            im_WeaponComposeList[i].sprite = Resources.Load(Params.getWeaponPath(saveData.getWeaponData(it_Idx).it_WeaponRank, saveData.getWeaponData(it_Idx).it_WeaponStatOrder), typeof(Sprite)) as Sprite;
+            im_WeaponComposeList[i].transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "+" + saveData.getWeaponData(it_Idx).it_WeaponLevel;
+        }
+
         // 재료 무기 초기화
         im_WeaponComposeList[al_ComposeWeaponList.Count].sprite = Resources.Load("Images/UIs/Weapon/0", typeof(Sprite)) as Sprite;
         im_WeaponComposeList[al_ComposeWeaponList.Count].transform.GetChild(0).gameObject.SetActive(false);
