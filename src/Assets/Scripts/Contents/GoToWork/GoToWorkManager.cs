@@ -501,7 +501,18 @@ public partial class GoToWorkManager : MonoBehaviour
             }
             else if (item["Header"]["Code"].ToString() == WWWHelper.ERROR)
             {
-
+                GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                popup.GetComponent<PopupControl>().setData(
+                    PopupControl.Mode.NoClose,
+                    GameObject.Find("UI").transform,
+                    "잘못된 데이터",
+                    "확인되지 않은 경쟁 입니다" + "\r\n" +
+                    "게임을 다시 시작합니다",
+                    "확인");
+                popup.GetComponent<PopupControl>().setOnClickAction(() =>
+                {
+                    SceneManager.LoadScene("Loading");
+                });
             }
         }
     }
