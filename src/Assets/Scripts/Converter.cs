@@ -24,7 +24,10 @@ public class Converter {
 	}
 
 	public static byte[] IntToByteArray(int it_Integer){
-		return System.BitConverter.GetBytes (it_Integer);
+		byte[] bt_ByteArray = System.BitConverter.GetBytes (it_Integer);
+		if (System.BitConverter.IsLittleEndian)
+			System.Array.Reverse (bt_ByteArray);
+		return bt_ByteArray;
 	}
 
 	public static short ByteArrayToShort(byte[] bt_ByteArray){
