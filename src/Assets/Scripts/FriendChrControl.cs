@@ -103,6 +103,7 @@ public class FriendChrControl : MonoBehaviour {
 
     private void SetChrData() {
         if (it_ChrIdx == -1) {
+            im_ChrNow.color = Color.white;
             im_Emblem.sprite = Resources.Load("Images/UIs/Icons/Emblem", typeof(Sprite)) as Sprite;
             tx_Level.text = "경력 0";
             tx_Exe.text = "마왕은 경력이 쌓이지 않습니다";
