@@ -76,6 +76,10 @@ public class FriendComControl : MonoBehaviour
         {
             this.ja_CooperationList = (JArray)ja_CooperationList;
         }
+        else
+        {
+            this.ja_CooperationList = new JArray();
+        }
 
         if (jo_FriendData.TryGetValue("jo_CooperationState", out JToken jo_CooperationState))
         {
