@@ -1433,10 +1433,10 @@ public class MainManager : MonoBehaviour {
                     tx_Money.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
                     tx_MoneyShadow.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
                 }
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("jt_UserPVETicket", out JToken jt_Res3)) {
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserPVETicket", out JToken jt_Res3)) {
                     saveData.getUserData().it_UserPVETicket = (int)jt_Res3;
                 }
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("jt_UserSkinPiece", out JToken jt_Res4)) {
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserSkinPiece", out JToken jt_Res4)) {
                     saveData.getUserData().it_UserSkinPiece = (int)jt_Res4;
                 }
                 audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
