@@ -114,6 +114,18 @@ public class CompanyRankingTests
     }
 
     [Fact]
+    public void ThePickerMarksTheColleagueOfACompanyInASlotPastTheCompanyCount()
+    {
+        ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");
+        TestSetup.Reply("ComSell", () => { comEditManager.OnClickComSell(); TestSetup.Confirm("회사 매각"); }); // slot 0: one company is left, in slot 1
+        comEditManager.OnClickRight();
+        comEditManager.FinishChange();
+        comEditManager.ChrSelect(2);
+        Assert.True(TestSetup.Shows("go_ChrSelect/Child0/Child2/Child0/Child0/Child1/Child1/Child0: 회사 동료")); // its first worker
+        Assert.True(TestSetup.Shows("go_ChrSelect/Child0/Child2/Child0/Child0/Child1/Child8/Child0: 선택 불가"));
+    }
+
+    [Fact]
     public void TheIncentiveIsPaidAfterAnAdOrForATicket()
     {
         ComEditManager comEditManager = TestSetup.Open<ComEditManager>("ComEdit");

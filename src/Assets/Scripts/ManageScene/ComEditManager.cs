@@ -1288,7 +1288,7 @@ public class ComEditManager : MonoBehaviour
                         tf_UserChrList.GetChild(i).GetChild(6).GetChild(0).GetComponent<Text>().text = string.Empty + (saveData.getUserChrDataByChrIdx(chrSort).it_ChrFury + saveData.getWeaponData(saveData.getUserChrDataByChrIdx(chrSort).it_UserChrWeaponIdx).it_WeaponFury);
                         tf_UserChrList.GetChild(i).GetChild(7).GetChild(0).GetComponent<Text>().text = string.Empty + (saveData.getUserChrDataByChrIdx(chrSort).it_ChrLucky + saveData.getWeaponData(saveData.getUserChrDataByChrIdx(chrSort).it_UserChrWeaponIdx).it_WeaponLucky);
                     }
-                    for (int j = 0; j < saveData.getComList().Length; j++)
+                    for (int j = 0; j <= 3; j++)
                     {
                         if (saveData.hasComDataByComPos(j))
                         {
