@@ -279,7 +279,7 @@ public class RankingManager : MonoBehaviour
             tx_MyPosition.text = st_UserAllPosition;
             var rn_RankingEndTime = Util.NowTime().Date.AddDays((int)Util.NowTime().DayOfWeek < 3 ? (3 - (int)Util.NowTime().DayOfWeek) : (7 - ((int)Util.NowTime().DayOfWeek - 3))).AddHours(4);
             var time = rn_RankingEndTime - Util.NowTime();
-            tx_MyFame.text = "남은 시간 " + (time.Days > 1 ? time.Days + "일 " + time.Hours + "시간" : time.Hours + "시간 " + time.Minutes + "분");
+            tx_MyFame.text = "남은 시간 " + (time.Days >= 1 ? time.Days + "일 " + time.Hours + "시간" : time.Hours + "시간 " + time.Minutes + "분");
             for (int i = 0; i < 3; i++)
             {
                 Transform tf_Item = rt_TopRankList.GetChild(2-i);
