@@ -24,7 +24,7 @@ public partial class ChrManager : MonoBehaviour {
                 }
             }
         }
-        if(chrSort == mainChrSort)
+        if(chrSort == mainChrSort && Params.getChrActiveCountList(chrSort) != null)
             {
             tf_Mission.gameObject.SetActive(true);
             tx_Schedule.gameObject.SetActive(false);
