@@ -564,6 +564,16 @@ public class CaptureControl : MonoBehaviour
                         StartCoroutine(TwitterAPI("https://upload.twitter.com/1.1/media/upload.json", "POST", sd_AddBaseStringParameters, TwitterKit.Unity.Twitter.Session));
                     }
                 }
+                else
+                {
+                    bt_Refresh.gameObject.SetActive(true);
+                    bt_TwitterSend.gameObject.SetActive(true);
+                    bt_FacebookSend.gameObject.SetActive(true);
+                    go_Upload.SetActive(false);
+                    if_Text.interactable = true;
+                    GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/UIs/Popup"));
+                    obj.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "트윗 실패", "트위터에 트윗 실패", "확인");
+                }
             }
             else if (twitterUploadState == TwitterUploadState.Final)
             {
@@ -585,6 +595,17 @@ public class CaptureControl : MonoBehaviour
         }
         else if (st_Url.Split('?')[0] == "https://api.twitter.com/1.1/statuses/update.json")
         {
+            if (unityWebRequest.responseCode / 100 != 2)
+            {
+                bt_Refresh.gameObject.SetActive(true);
+                bt_TwitterSend.gameObject.SetActive(true);
+                bt_FacebookSend.gameObject.SetActive(true);
+                go_Upload.SetActive(false);
+                if_Text.interactable = true;
+                GameObject go_FailPopup = (GameObject)Instantiate(Resources.Load("Prefabs/UIs/Popup"));
+                go_FailPopup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "트윗 실패", "트위터에 트윗 실패", "확인");
+                return;
+            }
             it_TwitterSegmentIndex++;
             im_Upload.fillAmount = (float)(it_TwitterSegmentIndex + 1) / ((bt_Capture.Length / 256 / 1024) + 3);
             bt_Refresh.gameObject.SetActive(true);
