@@ -8,7 +8,7 @@ public class Util
 {
     public static readonly Dictionary<string, double> AbbreviationsMap;
 
-    Dictionary<string, string> dc_TimeZone = new Dictionary<string, string>()
+    Dictionary<string, string> dc_TimeZone = BuildTimeZoneMap(new string[,]
         {
 	        { "A", "Alpha Time Zone" },
 	        { "ACDT", "Australian Central Daylight Time" },
@@ -265,7 +265,18 @@ public class Util
 	        { "YEKST", "Yekaterinburg Summer Time" },
 	        { "YEKT", "Yekaterinburg Time" },
 	        { "Z", "Zulu Time Zone" }
-        };
+        });
+
+    private static Dictionary<string, string> BuildTimeZoneMap(string[,] entries)
+    {
+        Dictionary<string, string> map = new Dictionary<string, string>();
+        for (int i = 0; i < entries.GetLength(0); i++)
+        {
+            if (!map.ContainsKey(entries[i, 0]))
+                map.Add(entries[i, 0], entries[i, 1]);
+        }
+        return map;
+    }
 
     static string st_Key = "YOUR_HASH_KEY";
 
@@ -420,28 +431,28 @@ public class Util
             return ChageTime(dtResult);
         }
         
-        format = "yyyy-MM-dd hh:mm:ss a";
+        format = "yyyy-MM-dd hh:mm:ss tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "yyyy-MM-dd hh:mm:ss.f a";
+        format = "yyyy-MM-dd hh:mm:ss.f tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "yyyy-MM-dd hh:mm:ss.ff a";
+        format = "yyyy-MM-dd hh:mm:ss.ff tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "yyyy-MM-dd hh:mm:ss.fff a";
+        format = "yyyy-MM-dd hh:mm:ss.fff tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
@@ -449,28 +460,28 @@ public class Util
         }
 
 
-        format = "dd/MM/yyyy hh:mm:ss a";
+        format = "dd/MM/yyyy hh:mm:ss tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "dd/MM/yyyy hh:mm:ss.f a";
+        format = "dd/MM/yyyy hh:mm:ss.f tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "dd/MM/yyyy hh:mm:ss.ff a";
+        format = "dd/MM/yyyy hh:mm:ss.ff tt";
 
         if (System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult))
         {
             return ChageTime(dtResult);
         }
 
-        format = "dd/MM/yyyy hh:mm:ss.fff a";
+        format = "dd/MM/yyyy hh:mm:ss.fff tt";
 
         System.DateTime.TryParseExact(st_Date, format, null, System.Globalization.DateTimeStyles.None, out dtResult);
 
