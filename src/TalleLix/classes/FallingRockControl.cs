@@ -17,7 +17,7 @@ public class FallingRockControl : MonoBehaviour {
 
     private void FixedUpdate() {
         if (tf_Rock.localPosition.y > 0f) {
-            tf_Rock.localPosition -= new Vector3(0f, fl_Gravity * Time.fixedDeltaTime, -0.5f);
+            tf_Rock.localPosition -= new Vector3(0f, fl_Gravity * Time.fixedDeltaTime, 0f);
 
             if (tf_Rock.localPosition.y <= 0f) {
                 tf_Rock.localPosition = new Vector3(0f, 0f, -0.5f);
