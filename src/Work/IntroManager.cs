@@ -86,6 +86,8 @@ public class IntroManager : MonoBehaviour {
         {
             wwwHelper.post("TutorialWatch", null, true, null);
         }
+        else
+            SceneManager.LoadScene("Main");
     }
 
     private void OnHttpRequest(string st_Url, UnityWebRequest unityWebRequest)

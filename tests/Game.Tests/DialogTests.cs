@@ -114,6 +114,17 @@ public class DialogTests
         Assert.Equal(17, SaveData.Instance().getUserData().it_UserTutorialWatch);
     }
 
+    [Fact]
+    public void ThePrologueReplayIsSkippedBackToMain()
+    {
+        ShowStory(0);
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Intro");
+        EngineHost.Frame();
+
+        UnityEngine.Object.FindObjectOfType<IntroManager>().OnClickIntroSkip(); // the tutorial is long watched
+        TestSetup.RunUntil(() => SceneManager.GetActiveScene().name == "Main");
+    }
+
     // the quiz of Asmodeus after a boss run's boxes (the first question drawn), its answer posted to the game server
     private DialogControl OpenQuiz()
     {
