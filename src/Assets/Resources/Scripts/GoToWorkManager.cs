@@ -45,8 +45,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 fl_TimeMachineXPos < (it_CurrentStage + 1) * stageData.it_MapCount * 20 &&
                 stageData.it_TimeMachineCount > 0)
             {
-                GameObject HNTNob_NewTimeMachine = (GameObject)Instantiate(oj_TimeMachine, tf_Items);
-                HNTNob_NewTimeMachine.GetComponent<TimeMachineControl>().setData(it_CurrentStage, fl_TimeMachineXPos - (it_CurrentStage * stageData.it_MapCount * 20), 1,
+                GameObject go_NewTimeMachine = (GameObject)Instantiate(oj_TimeMachine, tf_Items);
+                go_NewTimeMachine.GetComponent<TimeMachineControl>().setData(it_CurrentStage, fl_TimeMachineXPos - (it_CurrentStage * stageData.it_MapCount * 20), 1,
                     (it_Index, go_This) =>
                     {
                         it_TimeMachineCount++;
@@ -59,25 +59,25 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
             //초보자 도움 또는 이벤트 맨홀 또는 랜덤 맨홀 함정 생성
             if (it_UserTutorialWatch == 1)
             {
-                GameObject HNTNob_NewManhole = (GameObject)Instantiate(oj_Manhole, tf_Items);
-                HNTNob_NewManhole.GetComponent<ManholeControl>().setManholeSort(ManholeControl.ManholeSort.Item);
-                HNTNob_NewManhole.GetComponent<ManholeControl>().setData(35, 1);
+                GameObject go_NewManhole = (GameObject)Instantiate(oj_Manhole, tf_Items);
+                go_NewManhole.GetComponent<ManholeControl>().setManholeSort(ManholeControl.ManholeSort.Item);
+                go_NewManhole.GetComponent<ManholeControl>().setData(35, 1);
             }
             else
             {
                 //초보자 도움 랜덤 상자 생성
-                GameObject HNTNob_NewRandomBox = (GameObject)Instantiate(oj_RandomBox, tf_Items);
-                HNTNob_NewRandomBox.GetComponent<RandomBoxControl>().setData((RandomBoxControl.RandomBoxSort)Random.Range(0, 4), stageData.it_MapCount * 20 * 0.25f, Random.Range(0, 3));
+                GameObject go_NewRandomBox = (GameObject)Instantiate(oj_RandomBox, tf_Items);
+                go_NewRandomBox.GetComponent<RandomBoxControl>().setData((RandomBoxControl.RandomBoxSort)Random.Range(0, 4), stageData.it_MapCount * 20 * 0.25f, Random.Range(0, 3));
 
-                HNTNob_NewRandomBox = (GameObject)Instantiate(oj_RandomBox, tf_Items);
-                HNTNob_NewRandomBox.GetComponent<RandomBoxControl>().setData((RandomBoxControl.RandomBoxSort)Random.Range(0, 4), stageData.it_MapCount * 20 * 0.75f, Random.Range(0, 3));
+                go_NewRandomBox = (GameObject)Instantiate(oj_RandomBox, tf_Items);
+                go_NewRandomBox.GetComponent<RandomBoxControl>().setData((RandomBoxControl.RandomBoxSort)Random.Range(0, 4), stageData.it_MapCount * 20 * 0.75f, Random.Range(0, 3));
                 //랜덤 상자 생성
                 for (int i = 0; i < fl_GetItemPosList.Length; i++)
                 {
                     if (fl_GetItemPosList[i] >= it_CurrentStage * stageData.it_MapCount * 20 && fl_GetItemPosList[i] <= (it_CurrentStage + 1) * stageData.it_MapCount * 20)
                     {
-                        GameObject HNTNob_NewGetItem = (GameObject)Instantiate(oj_GetItem, tf_Items);
-                        HNTNob_NewGetItem.GetComponent<GetItemControl>().setData(fl_GetItemPosList[i] - (it_CurrentStage * stageData.it_MapCount * 20), Random.Range(0, 3));
+                        GameObject go_NewGetItem = (GameObject)Instantiate(oj_GetItem, tf_Items);
+                        go_NewGetItem.GetComponent<GetItemControl>().setData(fl_GetItemPosList[i] - (it_CurrentStage * stageData.it_MapCount * 20), Random.Range(0, 3));
                     }
                 }
                 //보너스 생성
@@ -85,20 +85,20 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 {
                     if (!(gameSort == Params.GameSort.Boss && it_CurrentStage == 2))
                     {
-                        int HNTInt_BonusSort = Random.Range(0, 5);
-                        HNTInt_BonusSort = HNTInt_BonusSort < 4 ? 1 : 2;
+                        int it_BonusSort = Random.Range(0, 5);
+                        it_BonusSort = it_BonusSort < 4 ? 1 : 2;
 
-                        GameObject HNTNob_NewBonus = (GameObject)Instantiate(oj_Bonus, tf_Items);
-                        if (HNTInt_BonusSort == 1)
+                        GameObject go_NewBonus = (GameObject)Instantiate(oj_Bonus, tf_Items);
+                        if (it_BonusSort == 1)
                         {
-                            HNTNob_NewBonus.GetComponent<BonusControl>().setData(Random.Range(10f, stageData.it_MapCount * 20f - 10f), Random.Range(0, 3));
+                            go_NewBonus.GetComponent<BonusControl>().setData(Random.Range(10f, stageData.it_MapCount * 20f - 10f), Random.Range(0, 3));
                         }
                         else
                         {
-                            HNTNob_NewBonus.GetComponent<BonusControl>().setData(Random.Range(10f, stageData.it_MapCount * 20f / 2f - 10f), Random.Range(0, 3));
+                            go_NewBonus.GetComponent<BonusControl>().setData(Random.Range(10f, stageData.it_MapCount * 20f / 2f - 10f), Random.Range(0, 3));
                         }
 
-                        if (HNTInt_BonusSort == 2)
+                        if (it_BonusSort == 2)
                         {
                             go_SecondBonus = (GameObject)Instantiate(oj_Bonus, tf_Items);
                             go_SecondBonus.GetComponent<BonusControl>().setData(Random.Range(stageData.it_MapCount * 20f / 2f + 10f, stageData.it_MapCount * 20f - 10f), Random.Range(0, 3));
@@ -112,8 +112,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 //터널 생성 위치가 도달하면 생성
                 if (it_CurrentStage == it_TunnelMapPos)
                 {
-                    GameObject HNTNob_NewTunnel = (GameObject)Instantiate(oj_Tunnel, tf_Items);
-                    HNTNob_NewTunnel.GetComponent<TunnelControl>().setData(fl_TunnelXPos, Random.Range(0, 3));
+                    GameObject go_NewTunnel = (GameObject)Instantiate(oj_Tunnel, tf_Items);
+                    go_NewTunnel.GetComponent<TunnelControl>().setData(fl_TunnelXPos, Random.Range(0, 3));
                 }
 
                 CurrentAreaSort = Params.AreaSort.Normal;
@@ -137,8 +137,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     }
                     else
                     {
-                        int HNTInt_TestAreaSortResult = Random.Range(-1, al_DiffAreaList.Count);
-                        areaSort = (Params.AreaSort)(HNTInt_TestAreaSortResult < 1 ? al_DiffAreaList[0] : al_DiffAreaList[HNTInt_TestAreaSortResult]);
+                        int it_TestAreaSortResult = Random.Range(-1, al_DiffAreaList.Count);
+                        areaSort = (Params.AreaSort)(it_TestAreaSortResult < 1 ? al_DiffAreaList[0] : al_DiffAreaList[it_TestAreaSortResult]);
                     }
 
                     //튜토리얼 완료후 구역 설명 구역을 연속으로 발현 시키기 위함
@@ -196,65 +196,65 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
 
                 for (int i = 0; i < 2; i++)
                 {
-                    GameObject HNTNob_NewGround = (GameObject)Instantiate(oj_SideWalk, tf_Grounds);
-                    HNTNob_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
+                    GameObject go_NewGround = (GameObject)Instantiate(oj_SideWalk, tf_Grounds);
+                    go_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
                 }
 
-                float HNTFloat_XPos = -10;
-                int HNTInt_OrderInLayer = 0;
-                int HNTInt_PreInt_RandomBuildingSort = -1;
-                while (HNTFloat_XPos < 70)
+                float fl_XPos = -10;
+                int it_OrderInLayer = 0;
+                int it_PreRandomBuildingSort = -1;
+                while (fl_XPos < 70)
                 {
-                    ArrayList HNTObject_TestBuildingArray = new ArrayList();
+                    ArrayList al_TestBuildingArray = new ArrayList();
                     for (int i = 0; i < oj_BuildingList.Length; i++)
                     {
-                        if (i != HNTInt_PreInt_RandomBuildingSort)
+                        if (i != it_PreRandomBuildingSort)
                         {
-                            HNTObject_TestBuildingArray.Add(i);
+                            al_TestBuildingArray.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int HNTInt_RandomBuildingSort = (int)HNTObject_TestBuildingArray[Random.Range(0, HNTObject_TestBuildingArray.Count)];
-                    HNTInt_PreInt_RandomBuildingSort = HNTInt_RandomBuildingSort;
+                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
+                    it_PreRandomBuildingSort = it_RandomBuildingSort;
 
-                    GameObject HNTOnb_NewBuilding = (GameObject)Instantiate(oj_BuildingList[HNTInt_RandomBuildingSort], tf_Buildings);
-                    HNTOnb_NewBuilding.transform.localPosition = new Vector3(HNTFloat_XPos + Params.fl_BuildingSizeList[HNTInt_RandomBuildingSort] / 2 + (gameSort == Params.GameSort.Versus ? Random.Range(3f, 5f) : 0), 0, 9.3f);
-                    HNTFloat_XPos = HNTOnb_NewBuilding.transform.localPosition.x + Params.fl_BuildingSizeList[HNTInt_RandomBuildingSort] / 2 - 1;
-                    HNTOnb_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -HNTInt_OrderInLayer;
-                    HNTInt_OrderInLayer++;
+                    GameObject go_NewBuilding = (GameObject)Instantiate(oj_BuildingList[it_RandomBuildingSort], tf_Buildings);
+                    go_NewBuilding.transform.localPosition = new Vector3(fl_XPos + Params.fl_BuildingSizeList[it_RandomBuildingSort] / 2 + (gameSort == Params.GameSort.Versus ? Random.Range(3f, 5f) : 0), 0, 9.3f);
+                    fl_XPos = go_NewBuilding.transform.localPosition.x + Params.fl_BuildingSizeList[it_RandomBuildingSort] / 2 - 1;
+                    go_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -it_OrderInLayer;
+                    it_OrderInLayer++;
                 }
 
                 for (int i = 0; i < stageData.it_MapCount + 1; i++)
                 {
-                    GameObject HNTNob_NewGround = (GameObject)Instantiate(oj_BossSideWalk, tf_BossGrounds);
-                    HNTNob_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
+                    GameObject go_NewGround = (GameObject)Instantiate(oj_BossSideWalk, tf_BossGrounds);
+                    go_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
                 }
 
-                HNTFloat_XPos = -10;
-                HNTInt_OrderInLayer = 0;
-                HNTInt_PreInt_RandomBuildingSort = -1;
-                while (HNTFloat_XPos < 20 * (it_BossHP + 0.5f))
+                fl_XPos = -10;
+                it_OrderInLayer = 0;
+                it_PreRandomBuildingSort = -1;
+                while (fl_XPos < 20 * (it_BossHP + 0.5f))
                 {
-                    ArrayList HNTObject_TestBuildingArray = new ArrayList();
+                    ArrayList al_TestBuildingArray = new ArrayList();
                     for (int i = 0; i < oj_BossBuildingList.Length; i++)
                     {
-                        if (i != HNTInt_PreInt_RandomBuildingSort)
+                        if (i != it_PreRandomBuildingSort)
                         {
-                            HNTObject_TestBuildingArray.Add(i);
+                            al_TestBuildingArray.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int HNTInt_RandomBuildingSort = (int)HNTObject_TestBuildingArray[Random.Range(0, HNTObject_TestBuildingArray.Count)];
-                    HNTInt_PreInt_RandomBuildingSort = HNTInt_RandomBuildingSort;
-                    float HNTFloat_RandomSpace = Random.Range(2, 4);
+                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
+                    it_PreRandomBuildingSort = it_RandomBuildingSort;
+                    float fl_RandomSpace = Random.Range(2, 4);
 
-                    GameObject HNTOnb_NewBuilding = (GameObject)Instantiate(oj_BossBuildingList[HNTInt_RandomBuildingSort], tf_BossBuildings);
-                    HNTOnb_NewBuilding.transform.localPosition = new Vector3(HNTFloat_XPos + Params.fl_BossBuildingSizeList[HNTInt_RandomBuildingSort] + HNTFloat_RandomSpace, 0, 9.3f);
-                    HNTFloat_XPos = HNTFloat_XPos + HNTOnb_NewBuilding.transform.localScale.x + Params.fl_BossBuildingSizeList[HNTInt_RandomBuildingSort] + HNTFloat_RandomSpace;
-                    HNTOnb_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -HNTInt_OrderInLayer;
-                    HNTInt_OrderInLayer++;
+                    GameObject go_NewBuilding = (GameObject)Instantiate(oj_BossBuildingList[it_RandomBuildingSort], tf_BossBuildings);
+                    go_NewBuilding.transform.localPosition = new Vector3(fl_XPos + Params.fl_BossBuildingSizeList[it_RandomBuildingSort] + fl_RandomSpace, 0, 9.3f);
+                    fl_XPos = fl_XPos + go_NewBuilding.transform.localScale.x + Params.fl_BossBuildingSizeList[it_RandomBuildingSort] + fl_RandomSpace;
+                    go_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -it_OrderInLayer;
+                    it_OrderInLayer++;
                 }
             }
             else
@@ -265,18 +265,18 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     StartCoroutine("RainCircleControl");
                 }
 
-                int HNTInt_ConstructionPos = en_StageList[it_CurrentStage] == Params.Stage.FallingRock ? -1 : Random.Range(1, stageData.it_MapCount);     //버스 정류장 또는 자동 판매기 위치 int로 정하기
-                int HNTInt_ConstructionCount = stageData.it_ConstructionCount;
-                int HNTInt_CatCount = stageData.it_CatCount;
+                int it_ConstructionPos = en_StageList[it_CurrentStage] == Params.Stage.FallingRock ? -1 : Random.Range(1, stageData.it_MapCount);     //버스 정류장 또는 자동 판매기 위치 int로 정하기
+                int it_ConstructionCount = stageData.it_ConstructionCount;
+                int it_CatCount = stageData.it_CatCount;
 
                 //몬스터 미리 설정
                 if (gameSort == Params.GameSort.Versus)      //대전 모드
                 {
                     for (int i = 0; i < stageData.it_MapCount + 1; i++)
                     {
-                        GameObject HNTNob_NewMonsterGroup = (GameObject)Instantiate(oj_MonsterGroup, tf_MonsterGroups);
-                        HNTNob_NewMonsterGroup.GetComponent<Animator>().SetTrigger(Random.Range(0, 3) + "");
-                        HNTNob_NewMonsterGroup.transform.localPosition = new Vector3(i * 15, 0, 9);
+                        GameObject go_NewMonsterGroup = (GameObject)Instantiate(oj_MonsterGroup, tf_MonsterGroups);
+                        go_NewMonsterGroup.GetComponent<Animator>().SetTrigger(Random.Range(0, 3) + "");
+                        go_NewMonsterGroup.transform.localPosition = new Vector3(i * 15, 0, 9);
                     }
                 }
                 else if (gameSort == Params.GameSort.MainStory || gameSort == Params.GameSort.Boss)   //모험 또는 보스전
@@ -284,53 +284,53 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     //지하철 입출구
                     if (it_CurrentStage > 0 && en_StageList[it_CurrentStage - 1] == Params.Stage.SubWay)
                     {
-                        GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_SubwayOut, tf_Buildings);
-                        HNTNob_NewObstacle.transform.localPosition = new Vector3(-2.4f, HNTNob_NewObstacle.transform.localPosition.y, HNTNob_NewObstacle.transform.localPosition.z);
+                        GameObject go_NewObstacle = (GameObject)Instantiate(oj_SubwayOut, tf_Buildings);
+                        go_NewObstacle.transform.localPosition = new Vector3(-2.4f, go_NewObstacle.transform.localPosition.y, go_NewObstacle.transform.localPosition.z);
                     }
 
                     if (it_CurrentStage == 2 || it_UserTutorialWatch == 1)
                     {
-                        GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_BBCompanyIn, tf_Buildings);
-                        HNTNob_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 1.2f, HNTNob_NewObstacle.transform.localPosition.y, HNTNob_NewObstacle.transform.localPosition.z);
+                        GameObject go_NewObstacle = (GameObject)Instantiate(oj_BBCompanyIn, tf_Buildings);
+                        go_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 1.2f, go_NewObstacle.transform.localPosition.y, go_NewObstacle.transform.localPosition.z);
                     }
                     else if (it_CurrentStage < en_StageList.Length - 1 && en_StageList[it_CurrentStage + 1] == Params.Stage.SubWay)
                     {
-                        GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_SubwayIn, tf_Buildings);
-                        HNTNob_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 2, HNTNob_NewObstacle.transform.localPosition.y, HNTNob_NewObstacle.transform.localPosition.z);
+                        GameObject go_NewObstacle = (GameObject)Instantiate(oj_SubwayIn, tf_Buildings);
+                        go_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 2, go_NewObstacle.transform.localPosition.y, go_NewObstacle.transform.localPosition.z);
                     }
                     //떨어지는 맵에서는 버스 정류장, 자동 판매기, 공사장 x
                     if (en_StageList[it_CurrentStage] == Params.Stage.FallingRock)
                     {
-                        HNTInt_ConstructionPos = stageData.it_MapCount;
-                        HNTInt_ConstructionCount = 0;
-                        HNTInt_CatCount = 0;
+                        it_ConstructionPos = stageData.it_MapCount;
+                        it_ConstructionCount = 0;
+                        it_CatCount = 0;
                     }
                 }
 
                 //자동 판매기, 버스 정류장 만들 위치 구하기
-                ArrayList HNTArray_ConstructionPos = new ArrayList();
-                if (HNTInt_ConstructionCount > 0)
+                ArrayList al_ConstructionPos = new ArrayList();
+                if (it_ConstructionCount > 0)
                 {
                     if (saveData.getUserDevilkingData().it_UserDevilkingRank == -1 ||
                        saveData.getUserDevilkingData().it_UserDevilkingRank > 3 ||
                        (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE >= 200))
                     {
-                        for (int i = 0; i < HNTInt_ConstructionCount; i++)
+                        for (int i = 0; i < it_ConstructionCount; i++)
                         {
-                            float HNTFloat_Section = Random.Range((float)(i + 1) / (HNTInt_ConstructionCount + 1), (float)(i + 2) / (HNTInt_ConstructionCount + 1));
+                            float fl_Section = Random.Range((float)(i + 1) / (it_ConstructionCount + 1), (float)(i + 2) / (it_ConstructionCount + 1));
                             //버스 정류장 또는 자동 판매기 포지션 정하기
-                            float HNTFloat_ObstacleXPos = HNTFloat_Section < ((float)HNTInt_ConstructionPos - 1) / (stageData.it_MapCount - 3) ?
-                                (stageData.it_MapCount - 3) * 20 * HNTFloat_Section : (stageData.it_MapCount - 3) * 20 * HNTFloat_Section + 40;
+                            float fl_ObstacleXPos = fl_Section < ((float)it_ConstructionPos - 1) / (stageData.it_MapCount - 3) ?
+                                (stageData.it_MapCount - 3) * 20 * fl_Section : (stageData.it_MapCount - 3) * 20 * fl_Section + 40;
 
-                            if (areaSort == Params.AreaSort.Normal || (areaSort != Params.AreaSort.Normal && (HNTFloat_ObstacleXPos < fl_AreaPos || HNTFloat_ObstacleXPos > fl_AreaPos + 40)))
+                            if (areaSort == Params.AreaSort.Normal || (areaSort != Params.AreaSort.Normal && (fl_ObstacleXPos < fl_AreaPos || fl_ObstacleXPos > fl_AreaPos + 40)))
                             {
-                                GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_ConstructionObstacle, tf_Obstacles);
-                                HNTNob_NewObstacle.transform.localPosition = new Vector3(HNTFloat_ObstacleXPos, 0.01f, Params.fl_ConstructionObstacleZPosList[Random.Range(0, 3)]);
-                                HNTArray_ConstructionPos.Add(HNTFloat_ObstacleXPos);
+                                GameObject go_NewObstacle = (GameObject)Instantiate(oj_ConstructionObstacle, tf_Obstacles);
+                                go_NewObstacle.transform.localPosition = new Vector3(fl_ObstacleXPos, 0.01f, Params.fl_ConstructionObstacleZPosList[Random.Range(0, 3)]);
+                                al_ConstructionPos.Add(fl_ObstacleXPos);
 
                                 if (tf_FirstConstructionObstacle == null)
                                 {
-                                    tf_FirstConstructionObstacle = HNTNob_NewObstacle.transform;
+                                    tf_FirstConstructionObstacle = go_NewObstacle.transform;
                                 }
                             }
                         }
@@ -338,27 +338,27 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 }
 
                 //고양이 만들 위치 구하기
-                if (HNTInt_CatCount > 0)
+                if (it_CatCount > 0)
                 {
                     if (saveData.getUserDevilkingData().it_UserDevilkingRank == -1 ||
                         saveData.getUserDevilkingData().it_UserDevilkingRank > 3 ||
                         (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE >= 400))
                     {
-                        for (int i = 0; i < HNTInt_CatCount; i++)
+                        for (int i = 0; i < it_CatCount; i++)
                         {
-                            float HNTFloat_Section = Random.Range((float)(i + 1) / (HNTInt_CatCount + 1), (float)(i + 2) / (HNTInt_CatCount + 1));
+                            float fl_Section = Random.Range((float)(i + 1) / (it_CatCount + 1), (float)(i + 2) / (it_CatCount + 1));
                             //버스 정류장 또는 자동 판매기 포지션 정하기
-                            float HNTFloat_ObstacleXPos = HNTFloat_Section < ((float)HNTInt_ConstructionPos - 1) / (stageData.it_MapCount - 3) ?
-                                (stageData.it_MapCount - 3) * 20 * HNTFloat_Section : (stageData.it_MapCount - 3) * 20 * HNTFloat_Section + 40;
+                            float fl_ObstacleXPos = fl_Section < ((float)it_ConstructionPos - 1) / (stageData.it_MapCount - 3) ?
+                                (stageData.it_MapCount - 3) * 20 * fl_Section : (stageData.it_MapCount - 3) * 20 * fl_Section + 40;
 
-                            if (areaSort == Params.AreaSort.Normal || (areaSort != Params.AreaSort.Normal && (HNTFloat_ObstacleXPos < fl_AreaPos || HNTFloat_ObstacleXPos > fl_AreaPos + 40)))
+                            if (areaSort == Params.AreaSort.Normal || (areaSort != Params.AreaSort.Normal && (fl_ObstacleXPos < fl_AreaPos || fl_ObstacleXPos > fl_AreaPos + 40)))
                             {
-                                GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_CatObstacle, tf_Obstacles);
-                                HNTNob_NewObstacle.transform.GetChild(0).GetComponent<CatObstacleControl>().setData(HNTFloat_ObstacleXPos);
+                                GameObject go_NewObstacle = (GameObject)Instantiate(oj_CatObstacle, tf_Obstacles);
+                                go_NewObstacle.transform.GetChild(0).GetComponent<CatObstacleControl>().setData(fl_ObstacleXPos);
 
                                 if (tf_FirstCat == null)
                                 {
-                                    tf_FirstCat = HNTNob_NewObstacle.transform;
+                                    tf_FirstCat = go_NewObstacle.transform;
                                 }
                             }
                         }
@@ -367,40 +367,40 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
 
                 for (int i = 0; i < stageData.it_MapCount + 1; i++)
                 {
-                    GameObject HNTNob_NewGround;
-                    if (i == HNTInt_ConstructionPos)    //버스 정류장, 고양이 자동 판매기 위치에 횡단 보도
+                    GameObject go_NewGround;
+                    if (i == it_ConstructionPos)    //버스 정류장, 고양이 자동 판매기 위치에 횡단 보도
                     {
                         if (it_CurrentStage == 4)
                         {
-                            HNTNob_NewGround = (GameObject)Instantiate(oj_CrossWalkNight, tf_Grounds);
+                            go_NewGround = (GameObject)Instantiate(oj_CrossWalkNight, tf_Grounds);
                         }
                         else
                         {
-                            HNTNob_NewGround = (GameObject)Instantiate(oj_CrossWalk, tf_Grounds);
+                            go_NewGround = (GameObject)Instantiate(oj_CrossWalk, tf_Grounds);
                         }
                     }
                     else
                     {
                         if (it_CurrentStage == 4)
                         {
-                            HNTNob_NewGround = (GameObject)Instantiate(oj_SideWalkNight, tf_Grounds);       //그외 인도는 보도블록
+                            go_NewGround = (GameObject)Instantiate(oj_SideWalkNight, tf_Grounds);       //그외 인도는 보도블록
                         }
                         else if (en_StageList[it_CurrentStage] == Params.Stage.FallingRock)
                         {
-                            HNTNob_NewGround = (GameObject)Instantiate(oj_SideWalk2, tf_Grounds);    //특별한 맵
+                            go_NewGround = (GameObject)Instantiate(oj_SideWalk2, tf_Grounds);    //특별한 맵
                         }
                         else
                         {
-                            HNTNob_NewGround = (GameObject)Instantiate(oj_SideWalk, tf_Grounds);    //그외 인도는 보도블록
+                            go_NewGround = (GameObject)Instantiate(oj_SideWalk, tf_Grounds);    //그외 인도는 보도블록
                         }
                     }
-                    HNTNob_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
+                    go_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
                 }
 
-                float HNTFloat_XPos = -10;
-                int HNTInt_OrderInLayer = 0;
-                int HNTInt_PreInt_RandomBuildingSort = -1;
-                int HNTInt_ConstructionIndex = 0;
+                float fl_XPos = -10;
+                int it_OrderInLayer = 0;
+                int it_PreRandomBuildingSort = -1;
+                int it_ConstructionIndex = 0;
 
                 if (it_CurrentStage == 4)
                 {
@@ -411,61 +411,61 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     }
                 }
 
-                while (HNTFloat_XPos < 20 * (stageData.it_MapCount + 0.5f))
+                while (fl_XPos < 20 * (stageData.it_MapCount + 0.5f))
                 {
-                    ArrayList HNTObject_TestBuildingArray = new ArrayList();
+                    ArrayList al_TestBuildingArray = new ArrayList();
                     for (int i = 0; i < oj_BuildingList.Length; i++)
                     {
-                        if (i != HNTInt_PreInt_RandomBuildingSort)
+                        if (i != it_PreRandomBuildingSort)
                         {
-                            HNTObject_TestBuildingArray.Add(i);
+                            al_TestBuildingArray.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int HNTInt_RandomBuildingSort = (int)HNTObject_TestBuildingArray[Random.Range(0, HNTObject_TestBuildingArray.Count)];
+                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
 
-                    if (HNTFloat_XPos + Params.fl_BuildingSizeList[HNTInt_RandomBuildingSort] > 20 * ((float)HNTInt_ConstructionPos - 0.5f) &&
-                         HNTFloat_XPos < 20 * ((float)HNTInt_ConstructionPos + 0.5f))
+                    if (fl_XPos + Params.fl_BuildingSizeList[it_RandomBuildingSort] > 20 * ((float)it_ConstructionPos - 0.5f) &&
+                         fl_XPos < 20 * ((float)it_ConstructionPos + 0.5f))
                     {
-                        bool HNTBool_ItCanSpace = false;
+                        bool bl_ItCanSpace = false;
                         for (int i = 0; i < Params.fl_BuildingSizeList.Length; i++)
                         {
-                            if (HNTFloat_XPos + Params.fl_BuildingSizeList[i] + (gameSort == Params.GameSort.Versus ? 5 : 0) <= 20 * ((float)HNTInt_ConstructionPos - 0.5f) &&
-                                 HNTInt_RandomBuildingSort != i)
+                            if (fl_XPos + Params.fl_BuildingSizeList[i] + (gameSort == Params.GameSort.Versus ? 5 : 0) <= 20 * ((float)it_ConstructionPos - 0.5f) &&
+                                 it_RandomBuildingSort != i)
                             {
-                                HNTBool_ItCanSpace = true;
-                                HNTInt_RandomBuildingSort = i;
+                                bl_ItCanSpace = true;
+                                it_RandomBuildingSort = i;
 
                                 break;
                             }
                         }
 
-                        if (!HNTBool_ItCanSpace)
+                        if (!bl_ItCanSpace)
                         {
-                            HNTFloat_XPos = 20 * ((float)HNTInt_ConstructionPos + 0.5f);
+                            fl_XPos = 20 * ((float)it_ConstructionPos + 0.5f);
                         }
                     }
-                    HNTInt_PreInt_RandomBuildingSort = HNTInt_RandomBuildingSort;
+                    it_PreRandomBuildingSort = it_RandomBuildingSort;
 
-                    GameObject HNTOnb_NewBuilding = (GameObject)Instantiate(oj_BuildingList[HNTInt_RandomBuildingSort], tf_Buildings);
-                    HNTOnb_NewBuilding.transform.localPosition = new Vector3(HNTFloat_XPos + Params.fl_BuildingSizeList[HNTInt_RandomBuildingSort] / 2 + (gameSort == Params.GameSort.Versus ? Random.Range(3f, 5f) : 0), 0, 9.3f);
-                    HNTFloat_XPos = HNTOnb_NewBuilding.transform.localPosition.x + Params.fl_BuildingSizeList[HNTInt_RandomBuildingSort] / 2 - 1;
-                    HNTOnb_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -HNTInt_OrderInLayer;
-                    HNTInt_OrderInLayer++;
+                    GameObject go_NewBuilding = (GameObject)Instantiate(oj_BuildingList[it_RandomBuildingSort], tf_Buildings);
+                    go_NewBuilding.transform.localPosition = new Vector3(fl_XPos + Params.fl_BuildingSizeList[it_RandomBuildingSort] / 2 + (gameSort == Params.GameSort.Versus ? Random.Range(3f, 5f) : 0), 0, 9.3f);
+                    fl_XPos = go_NewBuilding.transform.localPosition.x + Params.fl_BuildingSizeList[it_RandomBuildingSort] / 2 - 1;
+                    go_NewBuilding.transform.GetComponent<SpriteRenderer>().sortingOrder = -it_OrderInLayer;
+                    it_OrderInLayer++;
 
                     //버스 정류장 또는 자동 판매기
-                    if (HNTInt_ConstructionCount > 0 && HNTInt_ConstructionIndex < HNTArray_ConstructionPos.Count)
+                    if (it_ConstructionCount > 0 && it_ConstructionIndex < al_ConstructionPos.Count)
                     {
-                        if ((float)HNTArray_ConstructionPos[HNTInt_ConstructionIndex] >= HNTFloat_XPos &&
-                            (float)HNTArray_ConstructionPos[HNTInt_ConstructionIndex] <= HNTFloat_XPos + 14.9f)
+                        if ((float)al_ConstructionPos[it_ConstructionIndex] >= fl_XPos &&
+                            (float)al_ConstructionPos[it_ConstructionIndex] <= fl_XPos + 14.9f)
                         {
-                            GameObject HNTNob_NewConstruction = (GameObject)Instantiate(oj_Construction, tf_Buildings);
-                            HNTNob_NewConstruction.transform.localPosition = new Vector3(HNTFloat_XPos + 7.45f + (gameSort == Params.GameSort.Versus ? Random.Range(2f, 5f) : 0), 0, 9.3f);
-                            HNTFloat_XPos = HNTNob_NewConstruction.transform.localPosition.x + 7.45f - 1;
-                            HNTNob_NewConstruction.transform.GetComponent<SpriteRenderer>().sortingOrder = -HNTInt_OrderInLayer;
-                            HNTInt_OrderInLayer++;
-                            HNTInt_ConstructionIndex++;
+                            GameObject go_NewConstruction = (GameObject)Instantiate(oj_Construction, tf_Buildings);
+                            go_NewConstruction.transform.localPosition = new Vector3(fl_XPos + 7.45f + (gameSort == Params.GameSort.Versus ? Random.Range(2f, 5f) : 0), 0, 9.3f);
+                            fl_XPos = go_NewConstruction.transform.localPosition.x + 7.45f - 1;
+                            go_NewConstruction.transform.GetComponent<SpriteRenderer>().sortingOrder = -it_OrderInLayer;
+                            it_OrderInLayer++;
+                            it_ConstructionIndex++;
                         }
                     }
                 }
@@ -476,8 +476,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 SunLight.gameObject.SetActive(false);
                 for (float i = -6; i < 20 * (stageData.it_MapCount + 0.5f); i += 10)
                 {
-                    GameObject HNTNob_NewLight = (GameObject)Instantiate(oj_SpotLight, tf_NightLight);
-                    HNTNob_NewLight.transform.localPosition = new Vector3(i, 5, 8);
+                    GameObject go_NewLight = (GameObject)Instantiate(oj_SpotLight, tf_NightLight);
+                    go_NewLight.transform.localPosition = new Vector3(i, 5, 8);
                 }
             }
             else
@@ -496,23 +496,23 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
             }
 
             //개찰구
-            GameObject HNTNob_NewObstacle = (GameObject)Instantiate(oj_TicketBarrier);
-            HNTNob_NewObstacle.transform.SetParent(tf_Buildings);
-            HNTNob_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 2.5f, HNTNob_NewObstacle.transform.localPosition.y, HNTNob_NewObstacle.transform.localPosition.z);
+            GameObject go_NewObstacle = (GameObject)Instantiate(oj_TicketBarrier);
+            go_NewObstacle.transform.SetParent(tf_Buildings);
+            go_NewObstacle.transform.localPosition = new Vector3(stageData.it_MapCount * 20 + 2.5f, go_NewObstacle.transform.localPosition.y, go_NewObstacle.transform.localPosition.z);
 
             for (int i = 0; i < stageData.it_MapCount + 1; i++)
             {
-                GameObject HNTNob_NewGround = (GameObject)Instantiate(oj_SubwayWalk, tf_Grounds);
-                HNTNob_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
+                GameObject go_NewGround = (GameObject)Instantiate(oj_SubwayWalk, tf_Grounds);
+                go_NewGround.transform.localPosition = new Vector3(i * 20, 0, 7.3f);
             }
 
             for (int i = 1; i < stageData.it_MapCount * 2; i++)
             {
-                GameObject HNTNob_NewGround = (GameObject)Instantiate(oj_Column, tf_Obstacles);
-                int HNTInt_RandomBackGround = Random.Range(0, 3);
-                HNTNob_NewGround.transform.localPosition = new Vector3(i * 17, 0, Params.fl_ZPosList[HNTInt_RandomBackGround] - 0.3f);
-                HNTNob_NewGround.GetComponent<SpriteRenderer>().sortingLayerName = "Line" + HNTInt_RandomBackGround;
-                HNTNob_NewGround.GetComponent<SpriteRenderer>().sortingOrder = 500;
+                GameObject go_NewGround = (GameObject)Instantiate(oj_Column, tf_Obstacles);
+                int it_RandomBackGround = Random.Range(0, 3);
+                go_NewGround.transform.localPosition = new Vector3(i * 17, 0, Params.fl_ZPosList[it_RandomBackGround] - 0.3f);
+                go_NewGround.GetComponent<SpriteRenderer>().sortingLayerName = "Line" + it_RandomBackGround;
+                go_NewGround.GetComponent<SpriteRenderer>().sortingOrder = 500;
             }
 
             fl_CameraFinishXPos = stageData.it_MapCount * 20 - 3.5f;
@@ -522,8 +522,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
         {
             if (fl_NextMonholeXPos != 0)
             {
-                GameObject HNTNob_NewManhole = (GameObject)Instantiate(oj_Manhole, tf_Items);
-                HNTNob_NewManhole.GetComponent<ManholeControl>().setData(fl_NextMonholeXPos - (it_CurrentStage * stageData.it_MapCount * 20), Random.Range(0, Params.fl_ZPosList.Length));
+                GameObject go_NewManhole = (GameObject)Instantiate(oj_Manhole, tf_Items);
+                go_NewManhole.GetComponent<ManholeControl>().setData(fl_NextMonholeXPos - (it_CurrentStage * stageData.it_MapCount * 20), Random.Range(0, Params.fl_ZPosList.Length));
             }
             CameraControl();
 
@@ -565,8 +565,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
             {
                 bl_Run = false;
 
-                GameObject HNTNob_NewDialog = (GameObject)Instantiate(oj_Dialog);
-                HNTNob_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
+                GameObject go_NewDialog = (GameObject)Instantiate(oj_Dialog);
+                go_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
                 {
                     tf_MoveUp.gameObject.SetActive(true);
                     tf_MoveDown.gameObject.SetActive(true);
@@ -592,8 +592,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
             {
                 bl_Run = false;
 
-                GameObject HNTNob_NewDialog = (GameObject)Instantiate(oj_Dialog);
-                HNTNob_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
+                GameObject go_NewDialog = (GameObject)Instantiate(oj_Dialog);
+                go_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
                 {
                     //튜토리얼
                     tf_Block.gameObject.SetActive(true);
@@ -621,8 +621,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
         {
             if (mc_Before.transform.localPosition.x < userControl.transform.localPosition.x && it_UserTutorialSort == 5)
             {
-                GameObject HNTNob_NewMonster = (GameObject)Instantiate(oj_MonsterList[0], tf_Characters);
-                HNTNob_NewMonster.GetComponent<MonsterControl>().setData(Params.MonsterSort.Hentai, 1,
+                GameObject go_NewMonster = (GameObject)Instantiate(oj_MonsterList[0], tf_Characters);
+                go_NewMonster.GetComponent<MonsterControl>().setData(Params.MonsterSort.Hentai, 1,
                     (int it_AddMonsterFever) =>
                     {
                         it_HitMonsterCount++;
@@ -635,9 +635,9 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     {
                         AddCombo(2);
                     });
-                HNTNob_NewMonster.GetComponent<MonsterControl>().setLineIndicator(oj_LineIndicator, tf_LineIndicators);
+                go_NewMonster.GetComponent<MonsterControl>().setLineIndicator(oj_LineIndicator, tf_LineIndicators);
 
-                mc_Before = HNTNob_NewMonster.GetComponent<MonsterControl>();
+                mc_Before = go_NewMonster.GetComponent<MonsterControl>();
                 return;
             }
         }
@@ -648,8 +648,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
             {
                 bl_Run = false;
 
-                GameObject HNTNob_NewDialog = (GameObject)Instantiate(oj_Dialog);
-                HNTNob_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
+                GameObject go_NewDialog = (GameObject)Instantiate(oj_Dialog);
+                go_NewDialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, it_UserTutorialSort, () =>
                 {
                     //튜토리얼
                     tf_Block.gameObject.SetActive(true);
@@ -680,8 +680,8 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
 
             bl_Run = true;
             userControl.Run();
-            GameObject HNTNob_NewPerson = (GameObject)Instantiate(oj_PeapleList[Random.Range(0, oj_PeapleList.Length)], tf_Characters);
-            HNTNob_NewPerson.GetComponent<PeopleControl>().setData(Params.PeopleSort.People, 1, weatherSort, en_StageList[it_CurrentStage],
+            GameObject go_NewPerson = (GameObject)Instantiate(oj_PeapleList[Random.Range(0, oj_PeapleList.Length)], tf_Characters);
+            go_NewPerson.GetComponent<PeopleControl>().setData(Params.PeopleSort.People, 1, weatherSort, en_StageList[it_CurrentStage],
                 (int it_AddFever) =>
                 {
                     AddFever(2);
@@ -692,9 +692,9 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 {
                     AddCombo(2);
                 });
-            HNTNob_NewPerson.GetComponent<PeopleControl>().setLineIndicator(oj_LineIndicator, tf_LineIndicators);
+            go_NewPerson.GetComponent<PeopleControl>().setLineIndicator(oj_LineIndicator, tf_LineIndicators);
 
-            pc_Before = HNTNob_NewPerson.GetComponent<PeopleControl>();
+            pc_Before = go_NewPerson.GetComponent<PeopleControl>();
 
             it_UserTutorialSort++;
         }
