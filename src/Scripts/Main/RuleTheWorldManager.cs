@@ -288,25 +288,25 @@ public class RuleTheWorldManager : MonoBehaviour
         tx_ApprovalAdd.text = "<color=#eba93f>";
         switch (it_Area)
         {
-            case 0:
+            case (int)Params.RuleTheWorldArea.Asia:
                 tx_ApprovalAdd.text += "아시아";
                 break;
-            case 1:
+            case (int)Params.RuleTheWorldArea.Europe:
                 tx_ApprovalAdd.text += "유럽";
                 break;
-            case 2:
+            case (int)Params.RuleTheWorldArea.Africa:
                 tx_ApprovalAdd.text += "아프리카";
                 break;
-            case 3:
+            case (int)Params.RuleTheWorldArea.MiddlEast:
                 tx_ApprovalAdd.text += "중동";
                 break;
-            case 4:
+            case (int)Params.RuleTheWorldArea.NorthAmerica:
                 tx_ApprovalAdd.text += "북아메리카";
                 break;
-            case 5:
+            case (int)Params.RuleTheWorldArea.SouthAmerica:
                 tx_ApprovalAdd.text += "남아메리카";
                 break;
-            case 6:
+            case (int)Params.RuleTheWorldArea.Oceania:
                 tx_ApprovalAdd.text += "오세아니아";
                 break;
         }
@@ -330,22 +330,22 @@ public class RuleTheWorldManager : MonoBehaviour
         {
             rt_ComList[i].gameObject.SetActive(false);
         }
-        int it_Buff = 0;
+        int it_ComSlot = 0;
         for (int i = 0; i < saveData.getComList().Length; i++)
         {
             if (saveData.getComList()[i].it_ComArea == it_Area)
             {
                 it_Sum += saveData.getComList()[i].it_ComLevel;
-                rt_ComList[it_Buff].gameObject.SetActive(true);
-                rt_ComList[it_Buff].localPosition = v3_ComPosList[it_Area][it_Buff];
-                rt_ComList[it_Buff].GetComponent<Image>().sprite = Resources.Load(Params.getComPath(saveData.getComList()[i].it_ComLevel), typeof(Sprite)) as Sprite;
-                it_Buff++;
-                if (saveData.getComList()[i].it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx == 2
+                rt_ComList[it_ComSlot].gameObject.SetActive(true);
+                rt_ComList[it_ComSlot].localPosition = v3_ComPosList[it_Area][it_ComSlot];
+                rt_ComList[it_ComSlot].GetComponent<Image>().sprite = Resources.Load(Params.getComPath(saveData.getComList()[i].it_ComLevel), typeof(Sprite)) as Sprite;
+                it_ComSlot++;
+                if (saveData.getComList()[i].it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Zombie
                     && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_UserChrBuffCount > 0)
                 {
                     it_BuffTotal += Params.getChrBuffCount((Params.ChrSort)saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_UserChrLevel);
                 }
-                if (saveData.getComList()[i].it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx == 2
+                if (saveData.getComList()[i].it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Zombie
                     && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_UserChrBuffCount > 0)
                 {
                     it_BuffTotal += Params.getChrBuffCount((Params.ChrSort)saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_UserChrLevel);
@@ -377,25 +377,25 @@ public class RuleTheWorldManager : MonoBehaviour
         tx_ApprovalAddFinish.text = "<color=#eba93f>";
         switch (it_Area)
         {
-            case 0:
+            case (int)Params.RuleTheWorldArea.Asia:
                 tx_ApprovalAddFinish.text += "아시아";
                 break;
-            case 1:
+            case (int)Params.RuleTheWorldArea.Europe:
                 tx_ApprovalAddFinish.text += "유럽";
                 break;
-            case 2:
+            case (int)Params.RuleTheWorldArea.Africa:
                 tx_ApprovalAddFinish.text += "아프리카";
                 break;
-            case 3:
+            case (int)Params.RuleTheWorldArea.MiddlEast:
                 tx_ApprovalAddFinish.text += "중동";
                 break;
-            case 4:
+            case (int)Params.RuleTheWorldArea.NorthAmerica:
                 tx_ApprovalAddFinish.text += "북아메리카";
                 break;
-            case 5:
+            case (int)Params.RuleTheWorldArea.SouthAmerica:
                 tx_ApprovalAddFinish.text += "남아메리카";
                 break;
-            case 6:
+            case (int)Params.RuleTheWorldArea.Oceania:
                 tx_ApprovalAddFinish.text += "오세아니아";
                 break;
         }
@@ -420,12 +420,12 @@ public class RuleTheWorldManager : MonoBehaviour
             if (saveData.getComList()[i].it_ComArea == it_Area)
             {
                 it_Sum += saveData.getComList()[i].it_ComLevel;
-                if (saveData.getComList()[i].it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx == 2
+                if (saveData.getComList()[i].it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Zombie
                     && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_UserChrBuffCount > 0)
                 {
                     it_BuffTotal += Params.getChrBuffCount((Params.ChrSort)saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr1).it_UserChrLevel);
                 }
-                if (saveData.getComList()[i].it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx == 2
+                if (saveData.getComList()[i].it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Zombie
                     && saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_UserChrBuffCount > 0)
                 {
                     it_BuffTotal += Params.getChrBuffCount((Params.ChrSort)saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(saveData.getComList()[i].it_ComChr2).it_UserChrLevel);
@@ -501,25 +501,25 @@ public class RuleTheWorldManager : MonoBehaviour
             this.it_Area = it_Area;
             switch (it_Area)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tx_AreaName.text = "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tx_AreaName.text = "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tx_AreaName.text = "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tx_AreaName.text = "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tx_AreaName.text = "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tx_AreaName.text = "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tx_AreaName.text = "오세아니아";
                     break;
             }
@@ -833,8 +833,7 @@ public class RuleTheWorldManager : MonoBehaviour
     {
         if (st_Url == "RankingInitial")
         {
-            string result = unityWebRequest.downloadHandler.text;
-            JObject jo = JObject.Parse(result);
+            JObject jo = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo["Header"]["Code"].ToString() == WWWHelper.OK)
             {
                 jo_InitialData = (JObject)jo["Data"];
@@ -844,7 +843,7 @@ public class RuleTheWorldManager : MonoBehaviour
                     saveData.getNotifData().dt_NotifRankingReward = (string)jt;
                     go_RankingReward.SetActive(true);
                     tx_RankingReward.text = "<size=50><color=#eba93f>" + (string)jo["Data"]["st_TopRankUserDevilkingName"] + "</color> 마왕이\r\n세계를 정복하였습니다</size>\r\n이번주 정복자 버프 권한은\r\n" + (string)jo["Data"]["st_TopRankUserDevilkingName"] + " 마왕에게 있습니다\r\n\r\n";
-                    if (((JObject)jo["Data"]).TryGetValue("fl_PastMyAllPosition", out JToken jt_))
+                    if (((JObject)jo["Data"]).TryGetValue("fl_PastMyAllPosition", out JToken jt_PastMyAllPosition))
                     {
                         long lg_PastMyAllRank = (long)jo["Data"]["lg_PastMyAllRank"] + 1;
                         if (lg_PastMyAllRank != 0)
@@ -879,8 +878,7 @@ public class RuleTheWorldManager : MonoBehaviour
         }
         else if (st_Url == "RankingAll")
         {
-            string result = unityWebRequest.downloadHandler.text;
-            JObject jo = JObject.Parse(result);
+            JObject jo = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo["Header"]["Code"].ToString() == WWWHelper.OK)
             {
                 fl_UserPosition = (float)jo["Data"]["fl_UserPosition"];
@@ -897,8 +895,7 @@ public class RuleTheWorldManager : MonoBehaviour
         }
         else if (st_Url == "RankingApprovalAdd")
         {
-            string result = unityWebRequest.downloadHandler.text;
-            JObject jo = JObject.Parse(result);
+            JObject jo = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo["Header"]["Code"].ToString() == WWWHelper.OK)
             {
                 if (((JObject)jo["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken jt))
@@ -939,8 +936,7 @@ public class RuleTheWorldManager : MonoBehaviour
         }
         else if (st_Url == "RankingReward")
         {
-            string result = unityWebRequest.downloadHandler.text;
-            JObject jo = JObject.Parse(result);
+            JObject jo = JObject.Parse(unityWebRequest.downloadHandler.text);
             saveData.getNotifData().dt_NotifRankingReward = (string)jo["Data"]["dt_NotifRankingReward"];
             if (jo["Header"]["Code"].ToString() == WWWHelper.OK)
             {
@@ -961,8 +957,7 @@ public class RuleTheWorldManager : MonoBehaviour
         }
         else if (st_Url == "FriendData")
         {
-            string result = unityWebRequest.downloadHandler.text;
-            JObject jo = JObject.Parse(result);
+            JObject jo = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo["Header"]["Code"].ToString() == WWWHelper.OK)
             {
                 GameObject go_Friend = Instantiate(Resources.Load("Prefabs/UIs/FriendMain")) as GameObject;
