@@ -179,11 +179,11 @@ public class ComEditManager : MonoBehaviour
                 tf_CurrentCom.GetChild(9).GetComponent<Button>().interactable = true;
             }
             int it_ComRefreshMin = 30;
-            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrLevel);
             }
-            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrLevel);
             }
@@ -202,9 +202,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -232,9 +232,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -332,32 +332,32 @@ public class ComEditManager : MonoBehaviour
             it_Area = comData.it_ComArea;
             switch (it_Area)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     go_MoveAreaLeft.SetActive(false);
                     tx_MoveCurrentArea.text = "아시아";
                     tx_MoveArea.text = "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tx_MoveCurrentArea.text = "유럽";
                     tx_MoveArea.text = "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tx_MoveCurrentArea.text = "아프리카";
                     tx_MoveArea.text = "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tx_MoveCurrentArea.text = "중동";
                     tx_MoveArea.text = "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tx_MoveCurrentArea.text = "북아메리카";
                     tx_MoveArea.text = "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tx_MoveCurrentArea.text = "남아메리카";
                     tx_MoveArea.text = "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     go_MoveAreaRight.SetActive(false);
                     tx_MoveCurrentArea.text = "오세아니아";
                     tx_MoveArea.text = "오세아니아";
@@ -407,25 +407,25 @@ public class ComEditManager : MonoBehaviour
             tf_CurrentCom.GetChild(1).GetComponent<Text>().text = "[<color=#FEB030FF>";
             switch (comData.it_ComArea)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "오세아니아";
                     break;
             }
@@ -446,9 +446,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -494,9 +494,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -584,11 +584,11 @@ public class ComEditManager : MonoBehaviour
             tf_CurrentCom.GetChild(10).GetComponent<Button>().interactable = true;
             tf_CurrentCom.GetChild(11).GetChild(0).GetComponent<Text>().text = "회사 업그레이드";
             int it_ComRefreshMin = 30;
-            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrLevel);
             }
-            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrLevel);
             }
@@ -679,25 +679,25 @@ public class ComEditManager : MonoBehaviour
             tf_NextCom.GetChild(1).GetComponent<Text>().text = "[<color=#FEB030FF>";
             switch (comData.it_ComArea)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "오세아니아";
                     break;
             }
@@ -718,9 +718,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -766,9 +766,9 @@ public class ComEditManager : MonoBehaviour
             {
                 SaveData.UserChrData userChrData = saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2);
                 System.TimeSpan ts_Time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int it_AddExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
+                int it_DownExe = (int)(ts_Time.TotalMilliseconds / 10800000 * 100);
                 int it_UserChrLevel2 = userChrData.it_UserChrLevel;
-                int it_UserChrExe2 = userChrData.it_UserChrExe - it_AddExe;
+                int it_UserChrExe2 = userChrData.it_UserChrExe - it_DownExe;
                 if (it_UserChrExe2 < 0)
                 {
                     if (it_UserChrLevel2 == 1 || it_UserChrLevel2 == 4 || it_UserChrLevel2 == 8)
@@ -853,11 +853,11 @@ public class ComEditManager : MonoBehaviour
             tf_NextCom.GetChild(9).GetChild(0).GetChild(0).GetComponent<Text>().text = saveData.getUserShopCount(Params.ShopSort.ComBoost) + string.Empty;
             tf_NextCom.GetChild(11).GetChild(0).GetComponent<Text>().text = "회사 업그레이드";
             int it_ComRefreshMin = 30;
-            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrLevel);
             }
-            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
+            if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
             {
                 it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrLevel);
             }
@@ -928,11 +928,11 @@ public class ComEditManager : MonoBehaviour
             return;
         }
         int it_ComRefreshMin = 30;
-        if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
+        if (comData.it_ComChr1 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrBuffCount > 0)
         {
             it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr1).it_UserChrLevel);
         }
-        if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == 5 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
+        if (comData.it_ComChr2 != -1 && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_ChrIdx == (int)Params.ChrSort.Dragon && saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrBuffCount > 0)
         {
             it_ComRefreshMin -= Params.getChrBuffCount(Params.ChrSort.Dragon, saveData.getUserChrDataByUserChrIdx(comData.it_ComChr2).it_UserChrLevel);
         }
@@ -1104,31 +1104,31 @@ public class ComEditManager : MonoBehaviour
             }
             switch (it_Area)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tx_Area.text = "아시아";
                     tx_MoveArea.text = "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tx_Area.text = "유럽";
                     tx_MoveArea.text = "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tx_Area.text = "아프리카";
                     tx_MoveArea.text = "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tx_Area.text = "중동";
                     tx_MoveArea.text = "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tx_Area.text = "북아메리카";
                     tx_MoveArea.text = "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tx_Area.text = "남아메리카";
                     tx_MoveArea.text = "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tx_Area.text = "오세아니아";
                     tx_MoveArea.text = "오세아니아";
                     break;
@@ -1154,31 +1154,31 @@ public class ComEditManager : MonoBehaviour
             }
             switch (it_Area)
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tx_Area.text = "아시아";
                     tx_MoveArea.text = "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tx_Area.text = "유럽";
                     tx_MoveArea.text = "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tx_Area.text = "아프리카";
                     tx_MoveArea.text = "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tx_Area.text = "중동";
                     tx_MoveArea.text = "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tx_Area.text = "북아메리카";
                     tx_MoveArea.text = "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tx_Area.text = "남아메리카";
                     tx_MoveArea.text = "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tx_Area.text = "오세아니아";
                     tx_MoveArea.text = "오세아니아";
                     break;
@@ -1535,9 +1535,9 @@ public class ComEditManager : MonoBehaviour
             {
                 go_ComMakeClose.SetActive(true);
                 go_ComMake.SetActive(false);
-                if (((JObject)jo_Result["Data"]).TryGetValue("it_UserTutorialWatch", out JToken jt_Alter))
+                if (((JObject)jo_Result["Data"]).TryGetValue("it_UserTutorialWatch", out JToken jt_UserTutorialWatch))
                 {
-                    saveData.getUserData().it_UserTutorialWatch = (int)jt_Alter;
+                    saveData.getUserData().it_UserTutorialWatch = (int)jt_UserTutorialWatch;
                     saveData.getUserDevilkingData().it_UserDevilkingRank = (int)jo_Result["Data"]["it_UserDevilkingRank"];
                     saveData.getUserDevilkingData().it_UserDevilkingEXE = (int)jo_Result["Data"]["it_UserDevilkingEXE"];
                     saveData.getUserDevilkingData().it_UserDevilkingMaxEXE = (int)jo_Result["Data"]["it_UserDevilkingMaxEXE"];
@@ -1692,9 +1692,9 @@ public class ComEditManager : MonoBehaviour
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK)
             {
-                if (((JObject)jo_Result["Data"]).TryGetValue("it_ComChrBefore", out JToken jt_Alter))
+                if (((JObject)jo_Result["Data"]).TryGetValue("it_ComChrBefore", out JToken jt_ComChrBefore))
                 {
-                    int it_ComChrBefore = (int)jt_Alter;
+                    int it_ComChrBefore = (int)jt_ComChrBefore;
                     if (it_ComChrBefore == 1)
                     {
                         saveData.getComDataByComIdx((int)jo_Result["Data"]["it_ComIdxBefore"]).it_ComChr1 = -1;
@@ -1727,9 +1727,9 @@ public class ComEditManager : MonoBehaviour
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK)
             {
-                if (((JObject)jo_Result["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken jt_Alter))
+                if (((JObject)jo_Result["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken jt_UserDailyMissionTime))
                 {
-                    saveData.getUserData().dt_UserDailyMissionTime = (string)jt_Alter;
+                    saveData.getUserData().dt_UserDailyMissionTime = (string)jt_UserDailyMissionTime;
                     saveData.getUserData().it_UserDailyMissionRun = (int)jo_Result["Data"]["it_UserDailyMissionRun"];
                     saveData.getUserData().it_UserDailyMissionCombo = (int)jo_Result["Data"]["it_UserDailyMissionCombo"];
                     saveData.getUserData().it_UserDailyMissionPVE = (int)jo_Result["Data"]["it_UserDailyMissionPVE"];
@@ -1765,9 +1765,9 @@ public class ComEditManager : MonoBehaviour
                     go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "인센티브", "<size=50>인센티브를 받았습니다~!</size>\r\n인센티브 " + Util.getUnitNumber((long)jo_Result["Data"]["lg_ComIncentive"]) + " 만원", "확인");
                     saveData.getComDataByComIdx((int)jo_Result["Data"]["it_ComIdx"]).dt_ComRefreshTime = (string)jo_Result["Data"]["dt_ComRefreshTime"];
                 }
-                if (((JObject)jo_Result["Data"]).TryGetValue("it_UserTimeMachineCount", out JToken jt_Alter2))
+                if (((JObject)jo_Result["Data"]).TryGetValue("it_UserTimeMachineCount", out JToken jt_UserTimeMachineCount))
                 {
-                    saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, (int)jt_Alter2);
+                    saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, (int)jt_UserTimeMachineCount);
                 }
                 setCurrentCom();
                 eventSystem.enabled = true;
