@@ -149,21 +149,21 @@ public class ProfileAchieveControl : MonoBehaviour {
 
     public void setData()
     {
-        GameObject obj_audio = GameObject.Find("Audio(Clone)");
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
 
-        if (obj_audio == null)
+        if (go_Audio == null)
         {
-            obj_audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = obj_audio.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
-            audioControl = obj_audio.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
 
-        ArrayList st_UserAchieveList = new ArrayList();
+        ArrayList al_UserAchieveList = new ArrayList();
 
         if (SaveData.Instance().getUserData().st_UserAchieveList != string.Empty)
-            st_UserAchieveList.AddRange(SaveData.Instance().getUserData().st_UserAchieveList.Split(','));
+            al_UserAchieveList.AddRange(SaveData.Instance().getUserData().st_UserAchieveList.Split(','));
 
         for (int i = 0; i < st_AchieveList.Length; i++)
         {
@@ -313,7 +313,7 @@ public class ProfileAchieveControl : MonoBehaviour {
                 }
             }
 
-            if (st_UserAchieveList.Contains(Params.it_AchieveIdxList[i] + string.Empty))
+            if (al_UserAchieveList.Contains(Params.it_AchieveIdxList[i] + string.Empty))
                 tf_Content.GetChild(i).GetChild(3).GetChild(0).GetComponent<Text>().text = "보상 완료";
             else
             {
@@ -328,11 +328,11 @@ public class ProfileAchieveControl : MonoBehaviour {
 
                         audioControl.PlayButtonClick();
 
-                        WWWForm loc_Form = new WWWForm();
+                        WWWForm wwwForm = new WWWForm();
 
-                        loc_Form.AddField("it_AchieveIdx", it_AchieveIdx + string.Empty);
+                        wwwForm.AddField("it_AchieveIdx", it_AchieveIdx + string.Empty);
 
-                        WWWHelper.Instance.post("AchieveReward", null, true, loc_Form);
+                        WWWHelper.Instance.post("AchieveReward", null, true, wwwForm);
                     });
 
                     tf_Content.GetChild(i).GetChild(3).GetChild(0).GetComponent<Text>().text = "보상 받기";

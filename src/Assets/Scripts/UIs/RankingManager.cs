@@ -58,16 +58,16 @@ public class RankingManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        var go_findAudio = GameObject.Find("Audio(Clone)");
-        if (go_findAudio == null)
+        var go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            go_findAudio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = go_findAudio.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
         {
-            audioControl = go_findAudio.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
         if (audioControl.getBaseAudioClip() != Params.AudioClip.Main)
         {
@@ -277,13 +277,13 @@ public class RankingManager : MonoBehaviour
             rt_TwitterFriendDivider.gameObject.SetActive(false);
 
             tx_MyPosition.text = st_UserAllPosition;
-            var rn_RankingEndTime = Util.NowTime().Date.AddDays((int)Util.NowTime().DayOfWeek < 3 ? (3 - (int)Util.NowTime().DayOfWeek) : (7 - ((int)Util.NowTime().DayOfWeek - 3))).AddHours(4);
-            var time = rn_RankingEndTime - Util.NowTime();
+            var dt_RankingEndTime = Util.NowTime().Date.AddDays((int)Util.NowTime().DayOfWeek < 3 ? (3 - (int)Util.NowTime().DayOfWeek) : (7 - ((int)Util.NowTime().DayOfWeek - 3))).AddHours(4);
+            var time = dt_RankingEndTime - Util.NowTime();
             tx_MyFame.text = "남은 시간 " + (time.Days >= 1 ? time.Days + "일 " + time.Hours + "시간" : time.Hours + "시간 " + time.Minutes + "분");
             for (int i = 0; i < 3; i++)
             {
                 Transform tf_Item = rt_TopRankList.GetChild(2-i);
-                if(jo_TopRankList.TryGetValue(i+"", out JToken jt_JT) == true)
+                if(jo_TopRankList.TryGetValue(i+"", out JToken jt_RankData) == true)
                 {
                     tf_Item.gameObject.SetActive(true);
                     tf_Item.GetComponent<Image>().sprite = Resources.Load(Params.getRankingChrPath((int)jo_TopRankList["" + i]["it_UserChrMain"], (int)jo_TopRankList["" + i]["it_UserChrSkinIdx"]), typeof(Sprite)) as Sprite;
@@ -300,21 +300,21 @@ public class RankingManager : MonoBehaviour
 
             rt_SurroundRankList.sizeDelta = new Vector2(rt_SurroundRankList.sizeDelta.x, (jo_SurroundRankList.Count * 80) + 10);
 
-            int it_index1 = 0;
+            int it_RowIndex = 0;
             int it_LastIndex = 0;
             for (int i = 0; i < jo_SurroundRankList.Count; i++)
             {
                 var go_Item = Instantiate(oj_RankItem) as GameObject;
                 go_Item.transform.SetParent(rt_SurroundRankList);
                 go_Item.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -80 - (80 * it_index1));
-                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -10 - (80 * it_index1));
+                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -80 - (80 * it_RowIndex));
+                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -10 - (80 * it_RowIndex));
 
                 int lastIndex = 0; ;
                 go_Item.GetComponent<RankItemControl>().setData(getData(jo_SurroundRankList, i + it_LastIndex, out lastIndex), 0);
                 it_LastIndex = (lastIndex - i);
 
-                it_index1++;
+                it_RowIndex++;
             }
         }
         else if (state == State.Friend)
@@ -333,7 +333,7 @@ public class RankingManager : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 Transform tf_Item = rt_TopRankList.GetChild(2-i);
-                if (jo_FriendTopRankList.TryGetValue(i + "", out JToken jt_JT) == true)
+                if (jo_FriendTopRankList.TryGetValue(i + "", out JToken jt_RankData) == true)
                 {
                     tf_Item.gameObject.SetActive(true);
                     tf_Item.GetComponent<Image>().sprite = Resources.Load(Params.getRankingChrPath((int)jo_FriendTopRankList["" + i]["it_UserChrMain"], (int)jo_FriendTopRankList["" + i]["it_UserChrSkinIdx"]), typeof(Sprite)) as Sprite;
@@ -350,54 +350,54 @@ public class RankingManager : MonoBehaviour
 
             rt_SurroundRankList.GetComponent<RectTransform>().sizeDelta = new Vector2(rt_SurroundRankList.sizeDelta.x, ((jo_FriendRankList.Count + jo_FacebookFriendRankList.Count + jo_TwitterFriendRankList.Count) * 80) + 150 - 10);
 
-            int it_index1 = 0;
+            int it_RowIndex = 0;
             int it_LastIndex = 0;
             for (int i = 0; i < jo_FriendRankList.Count; i++)
             {
                 var go_Item = Instantiate(oj_RankItem) as GameObject;
                 go_Item.transform.SetParent(rt_SurroundRankList);
                 go_Item.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -120 - (80 * it_index1));
-                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -50 - (80 * it_index1));
+                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -120 - (80 * it_RowIndex));
+                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -50 - (80 * it_RowIndex));
 
                 int lastIndex = 0;
                 go_Item.GetComponent<RankItemControl>().setData(getData(jo_FriendRankList, i + it_LastIndex, out lastIndex), 0);
                 it_LastIndex = (lastIndex - i);
 
-                it_index1++;
+                it_RowIndex++;
             }
 
-            it_index1 = 0;
+            it_RowIndex = 0;
             it_LastIndex = 0;
             for (int i = 0; i < jo_FacebookFriendRankList.Count; i++)
             {
                 var go_Item = Instantiate(oj_RankItem) as GameObject;
                 go_Item.transform.SetParent(rt_SurroundRankList);
                 go_Item.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -170 - (80 * (it_index1 + jo_FriendRankList.Count)));
-                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -100 - (80 * (it_index1 + jo_FriendRankList.Count)));
+                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -170 - (80 * (it_RowIndex + jo_FriendRankList.Count)));
+                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -100 - (80 * (it_RowIndex + jo_FriendRankList.Count)));
 
                 int lastIndex = 0;
                 go_Item.GetComponent<RankItemControl>().setData(getData(jo_FacebookFriendRankList, i + it_LastIndex, out lastIndex), 0);
                 it_LastIndex = (lastIndex - i);
 
-                it_index1++;
+                it_RowIndex++;
             }
-            it_index1 = 0;
+            it_RowIndex = 0;
             it_LastIndex = 0;
             for (int i = 0; i < jo_TwitterFriendRankList.Count; i++)
             {
                 var go_Item = Instantiate(oj_RankItem) as GameObject;
                 go_Item.transform.SetParent(rt_SurroundRankList);
                 go_Item.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -220 - (80 * (it_index1 + jo_FriendRankList.Count + jo_FacebookFriendRankList.Count)));
-                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -150 - (80 * (it_index1 + jo_FriendRankList.Count + jo_FacebookFriendRankList.Count)));
+                go_Item.GetComponent<RectTransform>().offsetMin = new Vector2(10, -220 - (80 * (it_RowIndex + jo_FriendRankList.Count + jo_FacebookFriendRankList.Count)));
+                go_Item.GetComponent<RectTransform>().offsetMax = new Vector2(-10, -150 - (80 * (it_RowIndex + jo_FriendRankList.Count + jo_FacebookFriendRankList.Count)));
 
                 int lastIndex = 0;
                 go_Item.GetComponent<RankItemControl>().setData(getData(jo_TwitterFriendRankList, i + it_LastIndex, out lastIndex), 0);
                 it_LastIndex = (lastIndex - i);
 
-                it_index1++;
+                it_RowIndex++;
             }
         }
 
@@ -408,15 +408,15 @@ public class RankingManager : MonoBehaviour
 
     private JObject getData(JObject jo_DataList, int it_Index, out int it_LastIndex)
     {
-        JToken jt_JT;
-        if (jo_DataList.TryGetValue("" + it_Index, out jt_JT) != true)
+        JToken jt_RankData;
+        if (jo_DataList.TryGetValue("" + it_Index, out jt_RankData) != true)
         {
             return getData(jo_DataList, it_Index + 1, out it_LastIndex);
         }
         else
         {
             it_LastIndex = it_Index;
-            return (JObject)jt_JT;
+            return (JObject)jt_RankData;
         }
     }
 
@@ -529,8 +529,8 @@ public class RankingManager : MonoBehaviour
         {
             if ((((JValue)jo_JsonData["Header"]["Code"])).ToString() == WWWHelper.OK)
             {
-                GameObject goFriendMain = Instantiate(Resources.Load("Prefabs/UIs/FriendMain")) as GameObject;
-                goFriendMain.GetComponentInChildren<FriendMainControl>().setData((JObject)jo_JsonData["Data"], false);
+                GameObject go_FriendMain = Instantiate(Resources.Load("Prefabs/UIs/FriendMain")) as GameObject;
+                go_FriendMain.GetComponentInChildren<FriendMainControl>().setData((JObject)jo_JsonData["Data"], false);
             }
         }
     }

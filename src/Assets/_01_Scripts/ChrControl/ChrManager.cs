@@ -44,7 +44,7 @@ public partial class ChrManager : MonoBehaviour {
 
                     int it_ActiveMaxCount = 0;
                     #region Mission Viewer
-                    if ((int)chrSort == 0) {
+                    if (chrSort == Params.ChrSort.Dracula) {
                         if (i == 0)
                         {
                             if (saveData.getUserDevilkingData().it_UserDevilkingRank == -1)
@@ -480,8 +480,8 @@ public partial class ChrManager : MonoBehaviour {
                 bt_Reinforce.transform.SetParent(tf_Origin);
 
                 go_Block.SetActive(false);
-                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                go_Popup.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 14, () =>
+                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+                go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 14, () =>
                 {
                     go_Block.SetActive(true);
                     tf_Origin = bt_NormalReinforce.transform.parent;
@@ -563,8 +563,8 @@ public partial class ChrManager : MonoBehaviour {
             {
                 bt_NormalReinforce.transform.SetParent(tf_Origin);
                 go_Block.SetActive(false);
-                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                go_Popup.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 15, () =>
+                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+                go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 15, () =>
                 {
                     go_Block.SetActive(true);
                     tf_Origin = bt_ShopReinforce.transform.parent;
@@ -595,8 +595,8 @@ public partial class ChrManager : MonoBehaviour {
             {
                 bt_ShopReinforce.transform.SetParent(tf_Origin);
                 go_Block.SetActive(false);
-                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                go_Popup.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 16, () =>
+                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+                go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State1, true, 16, () =>
                 {
                     go_Block.SetActive(true);
                     tf_Origin = bt_ReinforceSend.transform.parent;
@@ -648,8 +648,8 @@ public partial class ChrManager : MonoBehaviour {
         setWeaponDialog();
         if(!PlayerPrefs.HasKey("WeaponTutorial"))
         {
-            GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-            go_Popup.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.Weapon, false, 0, () =>
+            GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+            go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.Weapon, false, 0, () =>
             {
                 PlayerPrefs.SetInt("WeaponTutorial", 1);
             });

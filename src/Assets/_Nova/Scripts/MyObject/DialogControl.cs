@@ -166,8 +166,8 @@ public partial class DialogControl : MonoBehaviour
 
     private void Awake()
     {
-        GameObject ui = GameObject.Find("Audio(Clone)");
-        audioControl = ui.GetComponent<AudioControl>();
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        audioControl = go_Audio.GetComponent<AudioControl>();
 
         this.transform.SetParent(GameObject.Find("UI").transform);
 

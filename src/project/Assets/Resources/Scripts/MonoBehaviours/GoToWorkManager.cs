@@ -88,9 +88,9 @@ public partial class GoToWorkManager : MonoBehaviour
         }
 
         fl_GetItemPosList = new float[stageData.it_GetItem];
-        for (int temp_I = 0; temp_I < stageData.it_GetItem; temp_I++)
+        for (int i = 0; i < stageData.it_GetItem; i++)
         {
-            fl_GetItemPosList[temp_I] = Random.Range(10f, stageData.it_MapCount * 20f * 3f - 10f);
+            fl_GetItemPosList[i] = Random.Range(10f, stageData.it_MapCount * 20f * 3f - 10f);
         }
         im_WeatherIndicator.sprite = Resources.Load(Params.getWeatherIndicatorPath(weatherSort), typeof(Sprite)) as Sprite;
 
@@ -189,12 +189,12 @@ public partial class GoToWorkManager : MonoBehaviour
             //^o^ colleague list load
             if (gameSort == Params.GameSort.Versus)
             {
-                for (int temp_I = 0; temp_I < saveData.getUserData().ja_UserChrList.Length; temp_I++)
+                for (int i = 0; i < saveData.getUserData().ja_UserChrList.Length; i++)
                 {
-                    if (stageData.it_UserChrIdx != saveData.getUserData().ja_UserChrList[temp_I].it_UserChrIdx
-                        && saveData.getUserData().ja_UserChrList[temp_I].it_UserChrActive == 1)
+                    if (stageData.it_UserChrIdx != saveData.getUserData().ja_UserChrList[i].it_UserChrIdx
+                        && saveData.getUserData().ja_UserChrList[i].it_UserChrActive == 1)
                     {
-                        al_ColleagueList.Add(saveData.getUserData().ja_UserChrList[temp_I].it_ChrIdx);
+                        al_ColleagueList.Add(saveData.getUserData().ja_UserChrList[i].it_ChrIdx);
                     }
                 }
             }
@@ -230,9 +230,9 @@ public partial class GoToWorkManager : MonoBehaviour
 
         //^o^ monster load
         oj_MonsterList = new Object[Params.st_MonsterPathList.Length];
-        for (int temp_I = 0; temp_I < oj_MonsterList.Length; temp_I++)
+        for (int i = 0; i < oj_MonsterList.Length; i++)
         {
-            oj_MonsterList[temp_I] = Resources.Load(Params.st_MonsterPathList[temp_I]);
+            oj_MonsterList[i] = Resources.Load(Params.st_MonsterPathList[i]);
         }
 
         if(gameSort == Params.GameSort.Versus)
@@ -243,9 +243,9 @@ public partial class GoToWorkManager : MonoBehaviour
 
             //building load
             oj_BuildingList = new Object[Params.st_PVEBuildingPathList.Length];
-            for (int temp_I = 0; temp_I < oj_BuildingList.Length; temp_I++)
+            for (int i = 0; i < oj_BuildingList.Length; i++)
             {
-                oj_BuildingList[temp_I] = Resources.Load(Params.st_PVEBuildingPathList[temp_I]);
+                oj_BuildingList[i] = Resources.Load(Params.st_PVEBuildingPathList[i]);
             }
 
             //construction load
@@ -259,32 +259,32 @@ public partial class GoToWorkManager : MonoBehaviour
         {
             //^o^ person load
             oj_PeapleList = new Object[Params.st_PeoplePathList.Length];
-            for (int temp_I = 0; temp_I < oj_PeapleList.Length; temp_I++)
+            for (int i = 0; i < oj_PeapleList.Length; i++)
             {
-                oj_PeapleList[temp_I] = Resources.Load(Params.st_PeoplePathList[temp_I]);
+                oj_PeapleList[i] = Resources.Load(Params.st_PeoplePathList[i]);
             }
             oj_Bycircle = Resources.Load("Prefabs/People/Bycircle");
             oj_Bulldozer = Resources.Load("Prefabs/People/Bulldozer");
 
             //^o^ animal load
             oj_AnimalList = new Object[Params.st_AnimalPathList.Length];
-            for (int temp_I = 0; temp_I < oj_AnimalList.Length; temp_I++)
+            for (int i = 0; i < oj_AnimalList.Length; i++)
             {
-                oj_AnimalList[temp_I] = Resources.Load(Params.st_AnimalPathList[temp_I]);
+                oj_AnimalList[i] = Resources.Load(Params.st_AnimalPathList[i]);
             }
 
             //^o^ building load
             oj_BuildingList = new Object[Params.st_BuildingPathList.Length];
-            for (int temp_I = 0; temp_I < oj_BuildingList.Length; temp_I++)
+            for (int i = 0; i < oj_BuildingList.Length; i++)
             {
-                oj_BuildingList[temp_I] = Resources.Load(Params.st_BuildingPathList[temp_I]);
+                oj_BuildingList[i] = Resources.Load(Params.st_BuildingPathList[i]);
             }
 
             //^o^ building boss load
 			oj_BossBuildingList = new Object[Params.st_BossBuildingPathList.Length];
-            for (int temp_I = 0; temp_I < oj_BossBuildingList.Length; temp_I++)
+            for (int i = 0; i < oj_BossBuildingList.Length; i++)
             {
-                oj_BossBuildingList[temp_I] = Resources.Load(Params.st_BossBuildingPathList[temp_I]);
+                oj_BossBuildingList[i] = Resources.Load(Params.st_BossBuildingPathList[i]);
             }
 
 			//construction load
@@ -298,9 +298,9 @@ public partial class GoToWorkManager : MonoBehaviour
 		{
             //^o^ building load
             oj_BuildingList = new Object[Params.st_BuildingPathList.Length];
-            for (int temp_I = 0; temp_I < oj_BuildingList.Length; temp_I++)
+            for (int i = 0; i < oj_BuildingList.Length; i++)
             {
-                oj_BuildingList[temp_I] = Resources.Load(Params.st_BuildingPathList[temp_I]);
+                oj_BuildingList[i] = Resources.Load(Params.st_BuildingPathList[i]);
             }
         }
 
@@ -313,24 +313,24 @@ public partial class GoToWorkManager : MonoBehaviour
         else
         {
             oj_TreeList = new Object[Params.st_TreePathList.Length];
-            for (int temp_I = 0; temp_I < oj_TreeList.Length; temp_I++)
+            for (int i = 0; i < oj_TreeList.Length; i++)
             {
-                oj_TreeList[temp_I] = Resources.Load(Params.st_TreePathList[temp_I]);
+                oj_TreeList[i] = Resources.Load(Params.st_TreePathList[i]);
             }
         }
 
         //car load
         oj_CarList = new Object[Params.st_CarPathList.Length];
-        for (int temp_I = 0; temp_I < oj_CarList.Length; temp_I++)
+        for (int i = 0; i < oj_CarList.Length; i++)
         {
-            oj_CarList[temp_I] = Resources.Load(Params.st_CarPathList[temp_I]);
+            oj_CarList[i] = Resources.Load(Params.st_CarPathList[i]);
         }
 
         //Small Car load
         oj_SmallCarList = new Object[Params.st_CarPathList.Length];
-        for (int temp_I = 0; temp_I < oj_SmallCarList.Length; temp_I++)
+        for (int i = 0; i < oj_SmallCarList.Length; i++)
         {
-            oj_SmallCarList[temp_I] = Resources.Load(Params.st_SmallCarPathList[temp_I]);
+            oj_SmallCarList[i] = Resources.Load(Params.st_SmallCarPathList[i]);
         }
 
         //Raincircle  load
@@ -342,55 +342,55 @@ public partial class GoToWorkManager : MonoBehaviour
         if(gameSort == Params.GameSort.Story || gameSort == Params.GameSort.Boss)
         {
             // random extraneous sidewalk 
-            ArrayList tempList = new ArrayList();
-            for (int temp_I = 0; temp_I < al_DiffStageList.Count; temp_I++)
+            ArrayList al_CandidateStageList = new ArrayList();
+            for (int i = 0; i < al_DiffStageList.Count; i++)
             {
-                if ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.SubWay
-                    && ((weatherSort != Params.WeatherSort.Rain) || (((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Construction)
-                        && ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Zoo)))
-                    && ((weatherSort != Params.WeatherSort.Wind) || (((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.FallingRock)
-                        && ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Construction))))
+                if ((Params.Stage)al_DiffStageList[i] != Params.Stage.SubWay
+                    && ((weatherSort != Params.WeatherSort.Rain) || (((Params.Stage)al_DiffStageList[i] != Params.Stage.Construction)
+                        && ((Params.Stage)al_DiffStageList[i] != Params.Stage.Zoo)))
+                    && ((weatherSort != Params.WeatherSort.Wind) || (((Params.Stage)al_DiffStageList[i] != Params.Stage.FallingRock)
+                        && ((Params.Stage)al_DiffStageList[i] != Params.Stage.Construction))))
                 {
-                    tempList.Add((Params.Stage)al_DiffStageList[temp_I]);
+                    al_CandidateStageList.Add((Params.Stage)al_DiffStageList[i]);
                 }
             }
 
-            int secondStage = Random.Range(0, tempList.Count + 2); //add SideWalk
-            secondStage = secondStage >= tempList.Count ? 0 : secondStage; //add SideWalk
-            en_StageList[0] = (Params.Stage)tempList[secondStage];
+            int it_StageIdx = Random.Range(0, al_CandidateStageList.Count + 2); //add SideWalk
+            it_StageIdx = it_StageIdx >= al_CandidateStageList.Count ? 0 : it_StageIdx; //add SideWalk
+            en_StageList[0] = (Params.Stage)al_CandidateStageList[it_StageIdx];
 
             // random extraneous sidewalk 
-            tempList = new ArrayList();
-            for (int temp_I = 0; temp_I < al_DiffStageList.Count; temp_I++)
+            al_CandidateStageList = new ArrayList();
+            for (int i = 0; i < al_DiffStageList.Count; i++)
             {
-                if (((weatherSort != Params.WeatherSort.Rain) || ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Construction))
-                    && ((weatherSort != Params.WeatherSort.Wind) || ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.FallingRock)))
+                if (((weatherSort != Params.WeatherSort.Rain) || ((Params.Stage)al_DiffStageList[i] != Params.Stage.Construction))
+                    && ((weatherSort != Params.WeatherSort.Wind) || ((Params.Stage)al_DiffStageList[i] != Params.Stage.FallingRock)))
                 {
-                    tempList.Add((Params.Stage)al_DiffStageList[temp_I]);
+                    al_CandidateStageList.Add((Params.Stage)al_DiffStageList[i]);
                 }
             }
 
-            secondStage = Random.Range(0, tempList.Count + 2); //add SideWalk
-            secondStage = tempList.Count > 1 ?
-                    (secondStage >= tempList.Count ? 1 : secondStage) : 0;
-            en_StageList[1] = (Params.Stage)tempList[secondStage];
+            it_StageIdx = Random.Range(0, al_CandidateStageList.Count + 2); //add SideWalk
+            it_StageIdx = al_CandidateStageList.Count > 1 ?
+                    (it_StageIdx >= al_CandidateStageList.Count ? 1 : it_StageIdx) : 0;
+            en_StageList[1] = (Params.Stage)al_CandidateStageList[it_StageIdx];
 
             // random extraneous sidewalk 
-            tempList = new ArrayList();
-            for (int temp_I = 0; temp_I < al_DiffStageList.Count; temp_I++)
+            al_CandidateStageList = new ArrayList();
+            for (int i = 0; i < al_DiffStageList.Count; i++)
             {
-                if ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.SubWay
-                    && ((weatherSort != Params.WeatherSort.Rain) || (((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Construction)
-                        && ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Zoo)))
-                    && ((weatherSort != Params.WeatherSort.Wind) || (((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.FallingRock)
-                        && ((Params.Stage)al_DiffStageList[temp_I] != Params.Stage.Construction))))
+                if ((Params.Stage)al_DiffStageList[i] != Params.Stage.SubWay
+                    && ((weatherSort != Params.WeatherSort.Rain) || (((Params.Stage)al_DiffStageList[i] != Params.Stage.Construction)
+                        && ((Params.Stage)al_DiffStageList[i] != Params.Stage.Zoo)))
+                    && ((weatherSort != Params.WeatherSort.Wind) || (((Params.Stage)al_DiffStageList[i] != Params.Stage.FallingRock)
+                        && ((Params.Stage)al_DiffStageList[i] != Params.Stage.Construction))))
                 {
-                    tempList.Add((Params.Stage)al_DiffStageList[temp_I]);
+                    al_CandidateStageList.Add((Params.Stage)al_DiffStageList[i]);
                 }
             }
 
-            secondStage = Random.Range(0, tempList.Count); //remove SideWalk
-            en_StageList[2] = (Params.Stage)tempList[secondStage];
+            it_StageIdx = Random.Range(0, al_CandidateStageList.Count); //remove SideWalk
+            en_StageList[2] = (Params.Stage)al_CandidateStageList[it_StageIdx];
 
             //마스터 모드 일때 설정
             if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200)
@@ -462,23 +462,23 @@ public partial class GoToWorkManager : MonoBehaviour
             en_StageList = new Params.Stage[1];
 
             EnermyControlList = new EnermyControl[4];
-            for (int temp_I = 0; temp_I < stageData.ja_YourList.Length; temp_I++)
+            for (int i = 0; i < stageData.ja_YourList.Length; i++)
             {
-                YourData yourData = stageData.ja_YourList[temp_I];
+                YourData yourData = stageData.ja_YourList[i];
                 oj_SideWalk = Resources.Load("Prefabs/Grounds/PVESideWalk");
                 oj_CrossWalk = Resources.Load("Prefabs/Grounds/PVECrossWalk");
                 oj_MonsterGroup = Resources.Load("Prefabs/Monsters/MonsterGroup");
 
                 GameObject go = Instantiate(Resources.Load("Prefabs/Users/Enermy"), tf_Units) as GameObject;
-                EnermyControlList[temp_I] = go.GetComponent<EnermyControl>();
-                EnermyControlList[temp_I].setData(yourData);
+                EnermyControlList[i] = go.GetComponent<EnermyControl>();
+                EnermyControlList[i].setData(yourData);
             }
 
-            for (int temp_I = 0; temp_I < System.Enum.GetNames(typeof(Params.Boss)).Length - 1; temp_I++)
+            for (int i = 0; i < System.Enum.GetNames(typeof(Params.Boss)).Length - 1; i++)
             {
-                GameObject go = Instantiate(Resources.Load(Params.getBossPath((Params.Boss)temp_I)), tf_Units)as GameObject;
+                GameObject go = Instantiate(Resources.Load(Params.getBossPath((Params.Boss)i)), tf_Units)as GameObject;
                 bossControl = go.GetComponent<BossControl>();
-                bossControl.setData(true, (Params.Boss)temp_I, -1, (temp_I + 1) * 100, 100 * (System.Enum.GetNames(typeof(Params.Boss)).Length - 1),
+                bossControl.setData(true, (Params.Boss)i, -1, (i + 1) * 100, 100 * (System.Enum.GetNames(typeof(Params.Boss)).Length - 1),
                 false, tf_Projectile, null, null, null);
             }
         }
