@@ -503,23 +503,23 @@ public class CaptureControl : MonoBehaviour
                 bl_TwitterMediaUploadFinish = false;
                 im_Upload.fillAmount = (float)(it_TwitterSegmentIndex + 1) / ((bt_Capture.Length / 256 / 1024) + 3);
 
-                byte[] base64Data = null;
+                byte[] bt_Segment = null;
                 if (bt_Capture.Length > (it_TwitterSegmentIndex + 1) * 256 * 1024)
                 {
-                    base64Data = new byte[262144];
-                    Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, base64Data, 0, 262144);
+                    bt_Segment = new byte[262144];
+                    Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, bt_Segment, 0, 262144);
                 }
                 else
                 {
                     bl_TwitterMediaUploadFinish = true;
-                    base64Data = new byte[bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024)];
-                    Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, base64Data, 0, bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024));
+                    bt_Segment = new byte[bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024)];
+                    Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, bt_Segment, 0, bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024));
                 }
 
                 SortedDictionary<string, string> sd_AddBaseStringParameters = new SortedDictionary<string, string>();
                 sd_AddBaseStringParameters.Add("command", "APPEND");
                 sd_AddBaseStringParameters.Add("media_id", lg_TwitterMediaID + string.Empty);
-                sd_AddBaseStringParameters.Add("media_data", Convert.ToBase64String(base64Data));
+                sd_AddBaseStringParameters.Add("media_data", Convert.ToBase64String(bt_Segment));
                 sd_AddBaseStringParameters.Add("segment_index", it_TwitterSegmentIndex + string.Empty);
                 StartCoroutine(TwitterAPI("https://upload.twitter.com/1.1/media/upload.json", "POST", sd_AddBaseStringParameters, TwitterKit.Unity.Twitter.Session));
             }
@@ -543,23 +543,23 @@ public class CaptureControl : MonoBehaviour
                         it_TwitterSegmentIndex++;
                         im_Upload.fillAmount = (float)(it_TwitterSegmentIndex + 1) / ((bt_Capture.Length / 256 / 1024) + 3);
 
-                        byte[] base64Data = null;
+                        byte[] bt_Segment = null;
                         if (bt_Capture.Length > (it_TwitterSegmentIndex + 1) * 256 * 1024)
                         {
-                            base64Data = new byte[262144];
-                            Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, base64Data, 0, 262144);
+                            bt_Segment = new byte[262144];
+                            Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, bt_Segment, 0, 262144);
                         }
                         else
                         {
                             bl_TwitterMediaUploadFinish = true;
-                            base64Data = new byte[bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024)];
-                            Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, base64Data, 0, bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024));
+                            bt_Segment = new byte[bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024)];
+                            Array.Copy(bt_Capture, it_TwitterSegmentIndex * 256 * 1024, bt_Segment, 0, bt_Capture.Length - (it_TwitterSegmentIndex * 256 * 1024));
                         }
 
                         SortedDictionary<string, string> sd_AddBaseStringParameters = new SortedDictionary<string, string>();
                         sd_AddBaseStringParameters.Add("command", "APPEND");
                         sd_AddBaseStringParameters.Add("media_id", lg_TwitterMediaID + string.Empty);
-                        sd_AddBaseStringParameters.Add("media_data", Convert.ToBase64String(base64Data));
+                        sd_AddBaseStringParameters.Add("media_data", Convert.ToBase64String(bt_Segment));
                         sd_AddBaseStringParameters.Add("segment_index", it_TwitterSegmentIndex + string.Empty);
                         StartCoroutine(TwitterAPI("https://upload.twitter.com/1.1/media/upload.json", "POST", sd_AddBaseStringParameters, TwitterKit.Unity.Twitter.Session));
                     }

@@ -293,44 +293,44 @@ public partial class ChrManager : MonoBehaviour {
                 saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrActive = (int)jo_Receive["Data"]["it_UserChrActive"];
                 SetChrData();
 
-                int active_end = -1;
+                int it_ActiveIdx = -1;
                 if (saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrActive1 == 1) {
-                    active_end++;
+                    it_ActiveIdx++;
                 }
                 if (saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrActive2 == 1) {
-                    active_end++;
+                    it_ActiveIdx++;
                 }
                 if (saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrActive3 == 1) {
-                    active_end++;
+                    it_ActiveIdx++;
                 }
 
                 if (saveData.getUserChrDataByChrIdx((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]).it_UserChrActive == 1) {
                     DialogControl.DialogSort dialogSort = DialogControl.DialogSort.AsmodeusQuiz;
-                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == 0) {
+                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Dracula) {
                         dialogSort = DialogControl.DialogSort.Dracula;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 1) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.HumanFriend) {
                         dialogSort = DialogControl.DialogSort.HumanFriend;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 2) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Zombie) {
                         dialogSort = DialogControl.DialogSort.Zombie;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 3) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Butler) {
                         dialogSort = DialogControl.DialogSort.Butler;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 4) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Domperignon) {
                         dialogSort = DialogControl.DialogSort.Domperignon;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 5) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Dragon) {
                         dialogSort = DialogControl.DialogSort.Dragon;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 6) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Asmodeus) {
                         dialogSort = DialogControl.DialogSort.Asmodeus;
                     }
 
                     GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                    go_Dialog.GetComponent<DialogControl>().SetData(dialogSort, true, active_end, () => {
+                    go_Dialog.GetComponent<DialogControl>().SetData(dialogSort, true, it_ActiveIdx, () => {
                         GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                         go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.All, GameObject.Find("UI").transform, "영입 완료", Params.getChrName((Params.ChrSort)(int)jo_Receive["Data"]["it_ChrIdx"]) + "\r\n마왕군으로 영입하였습니다!", "확인");
                         go_Flower.SetActive(true);
                         go_Flower.GetComponent<ParticleSystem>().Play();
                         audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
 
-                        if ((int)jo_Receive["Data"]["it_ChrIdx"] == 0) {
+                        if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Dracula) {
                             bt_SecondActive.transform.SetParent(tf_Origin);
                             bt_Close.transform.SetParent(go_Block.transform);
                             if (!go_Block.activeSelf) {
@@ -342,25 +342,25 @@ public partial class ChrManager : MonoBehaviour {
                     });
                 } else {
                     DialogControl.DialogSort dialogSort = DialogControl.DialogSort.AsmodeusQuiz;
-                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == 0) {
+                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Dracula) {
                         dialogSort = DialogControl.DialogSort.Dracula;
                     }
-                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == 1) {
+                    if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.HumanFriend) {
                         dialogSort = DialogControl.DialogSort.HumanFriend;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 2) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Zombie) {
                         dialogSort = DialogControl.DialogSort.Zombie;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 3) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Butler) {
                         dialogSort = DialogControl.DialogSort.Butler;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 4) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Domperignon) {
                         dialogSort = DialogControl.DialogSort.Domperignon;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 5) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Dragon) {
                         dialogSort = DialogControl.DialogSort.Dragon;
-                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == 6) {
+                    } else if ((int)jo_Receive["Data"]["it_ChrIdx"] == (int)Params.ChrSort.Asmodeus) {
                         dialogSort = DialogControl.DialogSort.Asmodeus;
                     }
 
                     GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                    go_Dialog.GetComponent<DialogControl>().SetData(dialogSort, true, active_end, () => {
+                    go_Dialog.GetComponent<DialogControl>().SetData(dialogSort, true, it_ActiveIdx, () => {
                         audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
 
                         GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;

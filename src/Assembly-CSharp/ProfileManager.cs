@@ -134,7 +134,7 @@ public class ProfileManager : MonoBehaviour
             wwwHelper.post("NotifDevilkingProfile", null, true);
         }
 
-        bool bo = false;
+        bool bl_Achieve = false;
         if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserData().it_UserTutorialWatch == 8)
         {
             go_Block.SetActive(true);
@@ -143,7 +143,7 @@ public class ProfileManager : MonoBehaviour
             wWWForm.AddField("it_UserTutorialWatch", 8);
             wwwHelper.post("TutorialWatch", null, true, wWWForm);
         }
-        else if (SceneTransport.getBoolean("Achieve", out bo) && bo == true)
+        else if (SceneTransport.getBoolean("Achieve", out bl_Achieve) && bl_Achieve == true)
         {
             go_Achieve.SetActive(true);
             go_Achieve.GetComponent<ProfileAchieveControl>().setData();

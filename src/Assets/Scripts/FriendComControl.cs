@@ -120,25 +120,25 @@ public class FriendComControl : MonoBehaviour
 
             switch ((int)jo_Com["it_ComArea"])
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tf_CurrentCom.GetChild(1).GetComponent<Text>().text += "오세아니아";
                     break;
             }
@@ -396,25 +396,25 @@ public class FriendComControl : MonoBehaviour
 
             switch ((int)jo_Com["it_ComArea"])
             {
-                case 0:
+                case (int)Params.RuleTheWorldArea.Asia:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "아시아";
                     break;
-                case 1:
+                case (int)Params.RuleTheWorldArea.Europe:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "유럽";
                     break;
-                case 2:
+                case (int)Params.RuleTheWorldArea.Africa:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "아프리카";
                     break;
-                case 3:
+                case (int)Params.RuleTheWorldArea.MiddlEast:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "중동";
                     break;
-                case 4:
+                case (int)Params.RuleTheWorldArea.NorthAmerica:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "북아메리카";
                     break;
-                case 5:
+                case (int)Params.RuleTheWorldArea.SouthAmerica:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "남아메리카";
                     break;
-                case 6:
+                case (int)Params.RuleTheWorldArea.Oceania:
                     tf_NextCom.GetChild(1).GetComponent<Text>().text += "오세아니아";
                     break;
             }

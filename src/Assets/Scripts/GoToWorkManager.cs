@@ -271,8 +271,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 		audioControl.PlayButtonClick();
 
 		for (int a = 0; a < tf_BoxList.GetChild(0).childCount; a++) {//Box All Open
-			GameObject go_Box = tf_BoxList.GetChild(0).GetChild(a).gameObject;
-			go_Box.GetComponent<BoxControl>().OnClickItem();
+			tf_BoxList.GetChild(0).GetChild(a).gameObject.GetComponent<BoxControl>().OnClickItem();
 		}
 	}
 
@@ -486,7 +485,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 				});
 			}
 			//해당 스테이지가 Tutorial 및 Subway Start Stage가 아니고 Asmodeus 배속이 해제되지 않았을 때
-			else if (stageData.it_GameSort == 1 && (saveData.getUserDevilkingData().it_UserDevilkingRank != 2 || saveData.getUserDevilkingData().it_UserDevilkingEXE != 0)) {
+			else if (stageData.it_GameSort == (int)Params.GameSort.Boss && (saveData.getUserDevilkingData().it_UserDevilkingRank != 2 || saveData.getUserDevilkingData().it_UserDevilkingEXE != 0)) {
 				audioControl.PlayBGM(Params.AudioClip.Main);
 				GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
 				dc_Quiz = go_Dialog.GetComponent<DialogControl>();

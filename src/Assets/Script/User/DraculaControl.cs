@@ -34,8 +34,7 @@ public class DraculaControl : MonoBehaviour
         if (GoToWorkManager.bl_Run || bl_DraculaRun)
         {
             fl_PositionX += fl_DraculaMaxSpeed * Time.fixedDeltaTime;
-            float tempZPos = Params.fl_ZPosList[it_Pos] + fl_OffSet+0.02f;
-            transform.localPosition = new Vector3(fl_PositionX - fl_StageX, transform.localPosition.y, tempZPos);
+            transform.localPosition = new Vector3(fl_PositionX - fl_StageX, transform.localPosition.y, Params.fl_ZPosList[it_Pos] + fl_OffSet+0.02f);
 
             AutoMove();
 

@@ -21,16 +21,16 @@ public class FriendFindItemControl : MonoBehaviour
     {
         wwwHelper = WWWHelper.Instance;
 
-        GameObject og_Audio= GameObject.Find("Audio(Clone)");
-        if (og_Audio == null)
+        GameObject go_Audio= GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            og_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
         {
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
     }
 

@@ -40,16 +40,16 @@ public class FriendItemControl : MonoBehaviour
 
     void Start()
     {
-        GameObject og_Audio = GameObject.Find("Audio(Clone)");
-        if (og_Audio == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            og_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
         {
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
 
         wwwHelper = WWWHelper.Instance;

@@ -25,16 +25,16 @@ public class FriendMainControl : MonoBehaviour
     {
         GameObject.Find("Main Camera").GetComponent<Camera>().orthographic = true;
 
-        GameObject og_Audio = GameObject.Find("Audio(Clone)");
-        if (og_Audio == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            og_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
         {
-            audioControl = og_Audio.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
 
         transform.SetParent(GameObject.Find("UI").transform);
@@ -157,8 +157,8 @@ public class FriendMainControl : MonoBehaviour
         audioControl.PlayButtonClick();
 
         gameObject.SetActive(false);
-        GameObject og_FriendProfile = Instantiate(Resources.Load("Prefabs/UIs/FriendProfile")) as GameObject;
-        og_FriendProfile.GetComponentInChildren<FriendProfileControl>().setData(gameObject, jo_FriendData, GameObject.Find("Main Camera").GetComponent<Camera>());
+        GameObject go_FriendProfile = Instantiate(Resources.Load("Prefabs/UIs/FriendProfile")) as GameObject;
+        go_FriendProfile.GetComponentInChildren<FriendProfileControl>().setData(gameObject, jo_FriendData, GameObject.Find("Main Camera").GetComponent<Camera>());
     }
 
     public void OnClickFriendChr()
@@ -166,8 +166,8 @@ public class FriendMainControl : MonoBehaviour
         audioControl.PlayButtonClick();
 
         gameObject.SetActive(false);
-        GameObject og_FriendChr = Instantiate(Resources.Load("Prefabs/UIs/FriendChr")) as GameObject;
-        og_FriendChr.GetComponentInChildren<FriendChrControl>().setData(gameObject, jo_FriendData, GameObject.Find("Main Camera").GetComponent<Camera>());
+        GameObject go_FriendChr = Instantiate(Resources.Load("Prefabs/UIs/FriendChr")) as GameObject;
+        go_FriendChr.GetComponentInChildren<FriendChrControl>().setData(gameObject, jo_FriendData, GameObject.Find("Main Camera").GetComponent<Camera>());
     }
 
     public void OnClickFriendCom()
@@ -175,29 +175,29 @@ public class FriendMainControl : MonoBehaviour
         audioControl.PlayButtonClick();
 
         gameObject.SetActive(false);
-        GameObject og_FriendCom = Instantiate(Resources.Load("Prefabs/UIs/FriendCom")) as GameObject;
-        og_FriendCom.GetComponentInChildren<FriendComControl>().setData(gameObject, jo_FriendData);
+        GameObject go_FriendCom = Instantiate(Resources.Load("Prefabs/UIs/FriendCom")) as GameObject;
+        go_FriendCom.GetComponentInChildren<FriendComControl>().setData(gameObject, jo_FriendData);
     }
 
     void OnHttpRequest(string st_Url, UnityWebRequest unityWebRequest)
     {
         if (st_Url == "FriendRequest")
         {
-            JObject j_FriendRequest = JObject.Parse(unityWebRequest.downloadHandler.text);
-            if (j_FriendRequest["Header"]["Code"].ToString() == WWWHelper.OK)
+            JObject jo_FriendRequest = JObject.Parse(unityWebRequest.downloadHandler.text);
+            if (jo_FriendRequest["Header"]["Code"].ToString() == WWWHelper.OK)
             {
                 bt_FriendRequest.transform.GetChild(0).GetComponent<Text>().text = "친구 요청 중";
                 bt_FriendRequest.interactable = false;
             }
-            else if (j_FriendRequest["Header"]["Code"].ToString() == WWWHelper.ALREADY)
+            else if (jo_FriendRequest["Header"]["Code"].ToString() == WWWHelper.ALREADY)
             {
                 bt_FriendRequest.transform.GetChild(0).GetComponent<Text>().text = "내 친구!";
                 bt_FriendRequest.interactable = false;
             }
-            else if (j_FriendRequest["Header"]["Code"].ToString() == WWWHelper.FAIL)
+            else if (jo_FriendRequest["Header"]["Code"].ToString() == WWWHelper.FAIL)
             {
-                GameObject og_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                og_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "친구 요청 불가", "상대방의 '친구 요청 받기'가\r\n비활성화 되어있습니다", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "친구 요청 불가", "상대방의 '친구 요청 받기'가\r\n비활성화 되어있습니다", "확인");
             }
         }
     }

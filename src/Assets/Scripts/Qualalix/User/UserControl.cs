@@ -51,7 +51,7 @@ public class UserControl : MonoBehaviour
 
     float fl_PositionX;
     float fl_StageX;
-    float fl_Time2;
+    float fl_StunTime;
     JArray ja_MoveList;
     Object oj_Skill0Projectile;
     Object oj_Skill9Explode;
@@ -224,7 +224,7 @@ public class UserControl : MonoBehaviour
         this.onGetMoney = onGetMoney;
 
         ja_MoveList = new JArray();
-        if(stageData.it_GameSort == 3)
+        if(stageData.it_GameSort == (int)Params.GameSort.AngelCom)
         {
             setUserChrData();
         }
@@ -261,8 +261,8 @@ public class UserControl : MonoBehaviour
             oj_Skill9Explode = Resources.Load("Prefabs/Users/Skill9Explode");
         }
         changeLayer(transform, "Line" + 1);
-        go_Run.SetActive(!(stageData.it_WeatherSort == 1));
-        go_RunRain.SetActive(stageData.it_WeatherSort == 1);
+        go_Run.SetActive(!(stageData.it_WeatherSort == (int)Params.WeatherSort.Rain));
+        go_RunRain.SetActive(stageData.it_WeatherSort == (int)Params.WeatherSort.Rain);
         
 
         if (userSort == Params.UserSort.Devilking)
@@ -951,7 +951,7 @@ public class UserControl : MonoBehaviour
                             onComboStop(Params.CrashSort.None);
                         }
 
-                        if (stageData.it_GameSort == 3)
+                        if (stageData.it_GameSort == (int)Params.GameSort.AngelCom)
                         {
                             stageData.it_ChrOrder++;
                             Stun();
@@ -1490,7 +1490,7 @@ public class UserControl : MonoBehaviour
                     if (it_SkillIdx == 0)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(3);
+                        setSkillSpeed((int)Params.SkillSpeed.NotStrongRunSpeed);
                         addMoveData(Params.MoveSort.Skill0);
                         onButtonActive(Params.ButtonActive.InactiveAll);
                     }
@@ -1504,7 +1504,7 @@ public class UserControl : MonoBehaviour
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
                         fl_SkillTime = 3;
-                        setSkillSpeed(1);
+                        setSkillSpeed((int)Params.SkillSpeed.RunSpeed);
                         cameraControl("CameraZoomIn");
                         GetComponent<BoxCollider>().center = Params.v3_ColliderDevilkingTransformCenter;
                         GetComponent<BoxCollider>().size = Params.v3_ColliderDevilkingTransformSize;
@@ -1514,35 +1514,35 @@ public class UserControl : MonoBehaviour
                     else if (it_SkillIdx == 3)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(4);
+                        setSkillSpeed((int)Params.SkillSpeed.AttackSpeed);
                         addMoveData(Params.MoveSort.Skill3);
                         onButtonActive(Params.ButtonActive.ActiveMoveOnly);
                     }
                     else if (it_SkillIdx == 4)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(5);
+                        setSkillSpeed((int)Params.SkillSpeed.CurrentSpeed);
                         addMoveData(Params.MoveSort.Skill4);
                         onButtonActive(Params.ButtonActive.ActiveMoveOnly);
                     }
                     else if (it_SkillIdx == 5)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(3);
+                        setSkillSpeed((int)Params.SkillSpeed.NotStrongRunSpeed);
                         addMoveData(Params.MoveSort.Skill5);
                         onButtonActive(Params.ButtonActive.ActiveMoveOnly);
                     }
                     else if (it_SkillIdx == 6)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(3);
+                        setSkillSpeed((int)Params.SkillSpeed.NotStrongRunSpeed);
                         addMoveData(Params.MoveSort.Skill6);
                         onButtonActive(Params.ButtonActive.ActiveMoveOnly);
                     }
                     else if (it_SkillIdx == 7)
                     {
                         it_Mana -= Params.getSkillMana(it_SkillIdx);
-                        setSkillSpeed(0);
+                        setSkillSpeed((int)Params.SkillSpeed.NotSpeed);
                         addMoveData(Params.MoveSort.Skill7);
                         onButtonActive(Params.ButtonActive.ActiveMoveOnly);
                     }
@@ -1556,14 +1556,14 @@ public class UserControl : MonoBehaviour
                         }
                         else
                         {
-                            setSkillSpeed(0);
+                            setSkillSpeed((int)Params.SkillSpeed.NotSpeed);
                             addMoveData(Params.MoveSort.Skill8_1);
                             onButtonActive(Params.ButtonActive.InactiveAll);
                         }
                     }
                     else if(it_SkillIdx == 9)
                     {
-                        setSkillSpeed(3);
+                        setSkillSpeed((int)Params.SkillSpeed.NotStrongRunSpeed);
                         bl_Skill9Limit = true;
                         bl_Skill9Active = true;
                         addMoveData(Params.MoveSort.Skill9_0);
@@ -1769,7 +1769,7 @@ public class UserControl : MonoBehaviour
         {
             setUserState(Params.UnitState.Stun);
             v2_CurrentSpeed.x = 0;
-            fl_Time2 = Time.fixedTime;
+            fl_StunTime = Time.fixedTime;
             GetComponent<Animator>().speed = 1 / fl_Strength;
             addMoveData(Params.MoveSort.Stun);
             animatorTrigger = Params.AnimatorTrigger.Stun;
@@ -1779,7 +1779,7 @@ public class UserControl : MonoBehaviour
 
     public void FinishStun()
     {
-        if (stageData.it_GameSort == 3)
+        if (stageData.it_GameSort == (int)Params.GameSort.AngelCom)
         {
             Destroy(gameObject);
         }
@@ -2008,11 +2008,11 @@ public class UserControl : MonoBehaviour
 
     void addMoveData(Params.MoveSort moveSort)
     {
-        JArray jo_Data = new JArray();
-        jo_Data.Add(fl_Time);
-        jo_Data.Add((int)moveSort);
+        JArray ja_MoveData = new JArray();
+        ja_MoveData.Add(fl_Time);
+        ja_MoveData.Add((int)moveSort);
 
-        ja_MoveList.Add(jo_Data);
+        ja_MoveList.Add(ja_MoveData);
     }
 
     public JArray getMoveList()

@@ -8,7 +8,7 @@ public class BeelzebubControl : BossControl {
     public Animator[] am_BlastList;
     public Animator[] am_BlastSpellList;
     private ArrayList al_AttackList = new ArrayList();
-    private static TransformControl.OnAttackEffectStart tf;
+    private static TransformControl.OnAttackEffectStart onAttackEffectStart;
 
     public override void LoadData(Params.Boss boss) {
         setOnAttackEffectStart(delegate() {

@@ -68,8 +68,8 @@ public partial class GoToWorkManager : MonoBehaviour {
 		else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 400){
 			audioControl.PlayBGM(Params.AudioClip.Intro);
 			GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
-			DialogControl dl = go_Dialog.GetComponent<DialogControl>();
-			dl.SetData(DialogControl.DialogSort.State15, false, 4, delegate {
+			DialogControl dc_Dialog = go_Dialog.GetComponent<DialogControl>();
+			dc_Dialog.SetData(DialogControl.DialogSort.State15, false, 4, delegate {
 				im_ResultText.color = new Color(0.9686f, 0.2392f, 0.0156f);
 				im_ResultText.sprite = Resources.Load("Images/UIs/Icons/ResultFail", typeof(Sprite)) as Sprite;
 				im_Result.sprite = Resources.Load("Images/UIs/Background/ResultFrameFail", typeof(Sprite)) as Sprite;
@@ -78,13 +78,13 @@ public partial class GoToWorkManager : MonoBehaviour {
 				am_UI.SetTrigger("UIResultNewFail");
 				StartCoroutine("FailFinish");
 			});
-			dl.setMissionForm("GoToWorkResult_v2", form);
+			dc_Dialog.setMissionForm("GoToWorkResult_v2", form);
 		}
 		else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500){
 			audioControl.PlayBGM(Params.AudioClip.Intro);
 			GameObject go_Dialog = Instantiate(oj_Dialog) as GameObject;
-			DialogControl dl = go_Dialog.GetComponent<DialogControl>();
-			dl.SetData(DialogControl.DialogSort.State15, false, 8, delegate {
+			DialogControl dc_Dialog = go_Dialog.GetComponent<DialogControl>();
+			dc_Dialog.SetData(DialogControl.DialogSort.State15, false, 8, delegate {
 				im_ResultText.color = new Color(0.9686f, 0.2392f, 0.0156f);
 				im_ResultText.sprite = Resources.Load("Images/UIs/Icons/ResultFail", typeof(Sprite)) as Sprite;
 				im_Result.sprite = Resources.Load("Images/UIs/Background/ResultFrameFail", typeof(Sprite)) as Sprite;
@@ -93,7 +93,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 				am_UI.SetTrigger("UIResultNewFail");
 				StartCoroutine("FailFinish");
 			});
-			dl.setMissionForm("GoToWorkResult_v2", form);
+			dc_Dialog.setMissionForm("GoToWorkResult_v2", form);
 		}
 		else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700){
 			audioControl.PlayBGM(Params.AudioClip.Intro);
