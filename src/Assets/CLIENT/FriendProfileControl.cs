@@ -25,14 +25,14 @@ public class FriendProfileControl : MonoBehaviour
 
     void Start()
     {
-        GameObject findObject = GameObject.Find("Audio(Clone)");
-        if (findObject == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            findObject = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = findObject.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
-        else audioControl = findObject.GetComponent<AudioControl>();
+        else audioControl = go_Audio.GetComponent<AudioControl>();
     }
 
     void Update()

@@ -18,14 +18,14 @@ public class FriendReceiveItemControl : MonoBehaviour
     void Start()
     {
         wwwHelper = WWWHelper.Instance;
-        GameObject findObject = GameObject.Find("Audio(Clone)");
-        if (findObject == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            findObject = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = findObject.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
-        else audioControl = findObject.GetComponent<AudioControl>();
+        else audioControl = go_Audio.GetComponent<AudioControl>();
     }
 
     void Update()

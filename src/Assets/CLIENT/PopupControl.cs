@@ -31,13 +31,13 @@ public class PopupControl : MonoBehaviour
 
     private void Awake()
     {
-        GameObject findObject = GameObject.Find("Audio(Clone)");
-        if (findObject == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            findObject = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = findObject.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
-        else audioControl = findObject.GetComponent<AudioControl>();
+        else audioControl = go_Audio.GetComponent<AudioControl>();
     }
 
     void Update()

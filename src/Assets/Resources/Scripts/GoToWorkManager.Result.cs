@@ -9,7 +9,7 @@ public partial class GoToWorkManager : MonoBehaviour
 {
     private string getBuffColor(float fl_BuffSum)
     {
-        string st_100 = string.Format("{0:X}", 255);
+        string st_R = string.Format("{0:X}", 255);
 
         float fl_ValueG = (fl_BuffSum < 50) ? (255 - 1.84f * fl_BuffSum) : ((163-3.26f*(fl_BuffSum-50) < 0) ? 0 : (163 - 3.26f * (fl_BuffSum - 50)));
         float fl_ValueB = (fl_BuffSum < 50) ? (255 - 4.54f * fl_BuffSum) : ((28-0.56f*(fl_BuffSum-50) < 0) ? 0 : (28 - 0.56f * (fl_BuffSum - 50)));
@@ -17,7 +17,7 @@ public partial class GoToWorkManager : MonoBehaviour
         string st_G = string.Format("{0:X}", (int)fl_ValueG);
         string st_B = string.Format("{0:X}", (int)fl_ValueB);
 
-        return st_100 + ((st_G.Length > 1) ? st_G : "0" + st_G) + ((st_B.Length > 1) ? st_B : "0" + st_B);
+        return st_R + ((st_G.Length > 1) ? st_G : "0" + st_G) + ((st_B.Length > 1) ? st_B : "0" + st_B);
     }
 
     IEnumerator FailFinish()

@@ -100,16 +100,16 @@ public GameObject go_Info;
 
     void Start()
     {
-        GameObject go_Temp = GameObject.Find("Audio(Clone)");
-        if (go_Temp == null)
+        GameObject go_Audio = GameObject.Find("Audio(Clone)");
+        if (go_Audio == null)
         {
-            go_Temp = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-            audioControl = go_Temp.GetComponent<AudioControl>();
+            go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+            audioControl = go_Audio.GetComponent<AudioControl>();
             audioControl.DontDestory();
         }
         else
         {
-            audioControl = go_Temp.GetComponent<AudioControl>();
+            audioControl = go_Audio.GetComponent<AudioControl>();
         }
         if (audioControl.getBaseAudioClip() != Params.AudioClip.Boss)
         {

@@ -702,18 +702,18 @@ public partial class GoToWorkManager : MonoBehaviour
     public void OnTouchHitRepeat()
     {
         audioControl.SubPlayEffectSound(Params.AudioClip.Hit);
-        GameObject go_HitRepeat = Instantiate(oj_TouchHit, this.go_HitRepeat.transform) as GameObject;
+        GameObject go_TouchHit = Instantiate(oj_TouchHit, go_HitRepeat.transform) as GameObject;
         if (Input.touchCount > 0)
         {
-            Vector2 vector2 = Camera.main.ScreenToViewportPoint(Input.GetTouch(Input.touchCount - 1).position);
-            vector2 = new Vector2((vector2.x * v2_ScreenSize.x) - (v2_ScreenSize.x / 2), (vector2.y * v2_ScreenSize.y) - (v2_ScreenSize.y / 2));
-            go_HitRepeat.transform.localPosition = vector2;
+            Vector2 v2_TouchPos = Camera.main.ScreenToViewportPoint(Input.GetTouch(Input.touchCount - 1).position);
+            v2_TouchPos = new Vector2((v2_TouchPos.x * v2_ScreenSize.x) - (v2_ScreenSize.x / 2), (v2_TouchPos.y * v2_ScreenSize.y) - (v2_ScreenSize.y / 2));
+            go_TouchHit.transform.localPosition = v2_TouchPos;
         } 
         else if (Input.GetMouseButtonDown(0))
         {
-            Vector2 vector2 = Camera.main.ScreenToViewportPoint(Input.mousePosition);
-            vector2 = new Vector2((vector2.x * v2_ScreenSize.x) - (v2_ScreenSize.x / 2), (vector2.y * v2_ScreenSize.y) - (v2_ScreenSize.y / 2));
-            go_HitRepeat.transform.localPosition = vector2;
+            Vector2 v2_TouchPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+            v2_TouchPos = new Vector2((v2_TouchPos.x * v2_ScreenSize.x) - (v2_ScreenSize.x / 2), (v2_TouchPos.y * v2_ScreenSize.y) - (v2_ScreenSize.y / 2));
+            go_TouchHit.transform.localPosition = v2_TouchPos;
         }
        
         userControl.TunnelMove();

@@ -32,14 +32,14 @@ public class PushControl : MonoBehaviour {
 	// function //
 
 	void Awake () {
-		GameObject audio = GameObject.Find("Audio(Clone)");
+		GameObject go_Audio = GameObject.Find("Audio(Clone)");
 		
 		// don't find Audio(Clone) Object //
-		if(audio == null) {
-			audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
-			audioControl = audio.GetComponent<AudioControl>();
+		if(go_Audio == null) {
+			go_Audio = Instantiate(Resources.Load("Prefabs/UIs/Audio")) as GameObject;
+			audioControl = go_Audio.GetComponent<AudioControl>();
 		} else {
-			audioControl = audio.GetComponent<AudioControl>();
+			audioControl = go_Audio.GetComponent<AudioControl>();
 		}
 	}
 
@@ -105,8 +105,8 @@ public class PushControl : MonoBehaviour {
 
 			bt_Close.gameObject.SetActive(true);
 		} else {
-			DateTime dt_psh = Util.getParsedDate(st_PushStartTime);
-			DateTime dt_psh2 = Util.getParsedDate(st_PushFinishTime);
+			DateTime dt_PushStartTime = Util.getParsedDate(st_PushStartTime);
+			DateTime dt_PushFinishTime = Util.getParsedDate(st_PushFinishTime);
 
 			// door push no sales //
 			if(it_PushSort == 0) {
@@ -127,31 +127,31 @@ public class PushControl : MonoBehaviour {
 
 				oj_PushItem2 = Resources.Load("Prefabs/UIs/PushItem2");
 
-				string[] st_split = st_PushSubSort.Split(new char[] { ',' });
-				string[] st_split2 = st_PushSubCount.Split(new char[] { ',' });
-				for(int i = 0; i < st_split.Length; i++) {
+				string[] st_PushSubSortList = st_PushSubSort.Split(new char[] { ',' });
+				string[] st_PushSubCountList = st_PushSubCount.Split(new char[] { ',' });
+				for(int i = 0; i < st_PushSubSortList.Length; i++) {
 					GameObject pushItem = Instantiate(oj_PushItem2) as GameObject;
 					pushItem.transform.SetParent(tf_PushItem);
 					pushItem.transform.localScale = new Vector3(1,1,1);
-					pushItem.GetComponent<RectTransform>().anchoredPosition = new Vector2( i * 120 - (st_split.Length - 1) * 60, 0 );
-					int it_Index = int.Parse( st_split[i] );
-					pushItem.transform.GetComponent<Image>().sprite = Resources.Load(Params.getAchievePath(it_Index, 0), typeof(Sprite)) as Sprite;
+					pushItem.GetComponent<RectTransform>().anchoredPosition = new Vector2( i * 120 - (st_PushSubSortList.Length - 1) * 60, 0 );
+					int it_ItemSort = int.Parse( st_PushSubSortList[i] );
+					pushItem.transform.GetComponent<Image>().sprite = Resources.Load(Params.getAchievePath(it_ItemSort, 0), typeof(Sprite)) as Sprite;
 					
-					if( it_Index == 0 ) {	// asset item //
-						pushItem.transform.GetChild(0).GetComponent<Text>().text = "재산\r\n" + Util.getUnitNumber(long.Parse(st_split2[i])) + " 만원";
-					} else if( it_Index == 1 ) {
-						pushItem.transform.GetChild(0).GetComponent<Text>().text = "마계석\r\n" + st_split2[i] + " 개";
-					} else if( it_Index == 2 ) {
-						pushItem.transform.GetChild(0).GetComponent<Text>().text = "스킨 조각\r\n" + st_split2[i] + " 개";
-					} else if( it_Index == 3 ) {
-						pushItem.transform.GetChild(0).GetComponent<Text>().text = "경쟁전 티켓\r\n" + st_split2[i] + " 개";
-					} else if( it_Index >= 10 ) {
-						pushItem.transform.GetChild(0).GetComponent<Text>().text = Params.getShopName((Params.ShopSort)(it_Index %	10)) + "\r\n" + st_split2[i] + " 개";
+					if( it_ItemSort == 0 ) {	// asset item //
+						pushItem.transform.GetChild(0).GetComponent<Text>().text = "재산\r\n" + Util.getUnitNumber(long.Parse(st_PushSubCountList[i])) + " 만원";
+					} else if( it_ItemSort == 1 ) {
+						pushItem.transform.GetChild(0).GetComponent<Text>().text = "마계석\r\n" + st_PushSubCountList[i] + " 개";
+					} else if( it_ItemSort == 2 ) {
+						pushItem.transform.GetChild(0).GetComponent<Text>().text = "스킨 조각\r\n" + st_PushSubCountList[i] + " 개";
+					} else if( it_ItemSort == 3 ) {
+						pushItem.transform.GetChild(0).GetComponent<Text>().text = "경쟁전 티켓\r\n" + st_PushSubCountList[i] + " 개";
+					} else if( it_ItemSort >= 10 ) {
+						pushItem.transform.GetChild(0).GetComponent<Text>().text = Params.getShopName((Params.ShopSort)(it_ItemSort %	10)) + "\r\n" + st_PushSubCountList[i] + " 개";
 					}
 				}
 
 				tx_PushTime.gameObject.SetActive(true);
-				tx_PushTime.text = dt_psh.ToString("MM/dd HH:mm") + "부터 " + dt_psh2.ToString("MM/dd HH:mm") + "까지";
+				tx_PushTime.text = dt_PushStartTime.ToString("MM/dd HH:mm") + "부터 " + dt_PushFinishTime.ToString("MM/dd HH:mm") + "까지";
 				tx_Action.text = "아이템 받으러 이동";
 
 				bt_Close.gameObject.SetActive(true);
@@ -165,19 +165,19 @@ public class PushControl : MonoBehaviour {
 
 				string st_Sale = string.Empty;
 
-				string[] st_split = st_PushSubSort.Split(new char[] { ',' });
-				string[] st_split2 = st_PushSubCount.Split(new char[] { ',' });
-				for(int i = 0; i < st_split.Length; i++) {
+				string[] st_PushSubSortList = st_PushSubSort.Split(new char[] { ',' });
+				string[] st_PushSubCountList = st_PushSubCount.Split(new char[] { ',' });
+				for(int i = 0; i < st_PushSubSortList.Length; i++) {
 					if(i != 0) { st_Sale += ", "; }
 
-					st_Sale += Params.getShopName((Params.ShopSort)int.Parse(st_split[i]));
-					st_Sale += " " + st_split2[i] + "%";
+					st_Sale += Params.getShopName((Params.ShopSort)int.Parse(st_PushSubSortList[i]));
+					st_Sale += " " + st_PushSubCountList[i] + "%";
 				}
 
 				tx_PushSale.text = st_Sale;
 
 				tx_PushTime.gameObject.SetActive(true);
-				tx_PushTime.text = dt_psh.ToString("MM/dd HH:mm") + "부터 " + dt_psh2.ToString("MM/dd HH:mm") + "까지";
+				tx_PushTime.text = dt_PushStartTime.ToString("MM/dd HH:mm") + "부터 " + dt_PushFinishTime.ToString("MM/dd HH:mm") + "까지";
 				tx_Action.text = "게임 다시 시작";
 
 				bt_Action.gameObject.SetActive(true);
@@ -192,19 +192,19 @@ public class PushControl : MonoBehaviour {
 
 				string st_Sale = string.Empty;
 
-				string[] st_split = st_PushSubSort.Split(new char[] { ',' });
-				string[] st_split2 = st_PushSubCount.Split(new char[] { ',' });
-				for(int i = 0; i < st_split.Length; i++) {
+				string[] st_PushSubSortList = st_PushSubSort.Split(new char[] { ',' });
+				string[] st_PushSubCountList = st_PushSubCount.Split(new char[] { ',' });
+				for(int i = 0; i < st_PushSubSortList.Length; i++) {
 					if(i != 0) { st_Sale += ", "; }
 
-					st_Sale += SaveData.Instance().getDataExchange((Params.Exchange)int.Parse(st_split[i]));
-					st_Sale += " " + st_split2[i] + "%";
+					st_Sale += SaveData.Instance().getDataExchange((Params.Exchange)int.Parse(st_PushSubSortList[i]));
+					st_Sale += " " + st_PushSubCountList[i] + "%";
 				}
 
 				tx_PushSale.text = st_Sale;
 
 				tx_PushTime.gameObject.SetActive(true);
-				tx_PushTime.text = dt_psh.ToString("MM/dd HH:mm") + "부터 " + dt_psh2.ToString("MM/dd HH:mm") + "까지";
+				tx_PushTime.text = dt_PushStartTime.ToString("MM/dd HH:mm") + "부터 " + dt_PushFinishTime.ToString("MM/dd HH:mm") + "까지";
 				tx_Action.text = "게임 재시작";
 
 				bt_Action.gameObject.SetActive(true);
@@ -232,7 +232,7 @@ public class PushControl : MonoBehaviour {
 				}
 
 				tx_PushTime.gameObject.SetActive(true);
-				tx_PushTime.text = dt_psh.ToString("MM/dd HH:mm") + "부터 " + dt_psh2.ToString("MM/dd HH:mm") + "까지";
+				tx_PushTime.text = dt_PushStartTime.ToString("MM/dd HH:mm") + "부터 " + dt_PushFinishTime.ToString("MM/dd HH:mm") + "까지";
 
 				bt_Action.gameObject.SetActive(true);
 			}

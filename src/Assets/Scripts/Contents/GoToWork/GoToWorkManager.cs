@@ -7,42 +7,42 @@ public partial class GoToWorkManager : MonoBehaviour
 {
     private void OnHttpRequest(string st_Url, UnityWebRequest unityWebRequest)
     {
-        JObject item = JObject.Parse(unityWebRequest.downloadHandler.text);
+        JObject jo_Receive = JObject.Parse(unityWebRequest.downloadHandler.text);
 
         if (st_Url == "QuizAnswer")
         {
-            if (item["Header"]["Code"].ToString() == WWWHelper.OK)
+            if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.OK)
             {
-                int it_QuizRewardSort = (int)item["Data"]["it_QuizRewardSort"];
+                int it_QuizRewardSort = (int)jo_Receive["Data"]["it_QuizRewardSort"];
                 string st_Reward = string.Empty;
 
                 if (it_QuizRewardSort == 0)
                 {
-                    saveData.setUserShopCount(Params.ShopSort.Reinforce, saveData.getUserShopCount(1) + 1);
+                    saveData.setUserShopCount(Params.ShopSort.Reinforce, saveData.getUserShopCount(Params.ShopSort.Reinforce) + 1);
                     st_Reward = Params.getShopName(Params.ShopSort.Reinforce) + " 획득!";
                 }
                 else if (it_QuizRewardSort == 1)
                 {
-                    saveData.setUserShopCount(Params.ShopSort.MemoryInitialize, saveData.getUserShopCount(2) + 1);
+                    saveData.setUserShopCount(Params.ShopSort.MemoryInitialize, saveData.getUserShopCount(Params.ShopSort.MemoryInitialize) + 1);
                     st_Reward = Params.getShopName(Params.ShopSort.MemoryInitialize) + " 획득!";
                 }
                 else if (it_QuizRewardSort == 2)
                 {
-                    saveData.setUserShopCount(Params.ShopSort.ComBoost, saveData.getUserShopCount(4) + 1);
+                    saveData.setUserShopCount(Params.ShopSort.ComBoost, saveData.getUserShopCount(Params.ShopSort.ComBoost) + 1);
                     st_Reward = Params.getShopName(Params.ShopSort.ComBoost) + " 획득!";
                 }
                 else if (it_QuizRewardSort == 3)
                 {
-                    saveData.setUserShopCount(Params.ShopSort.FatigueRecovery, saveData.getUserShopCount(0) + 1);
+                    saveData.setUserShopCount(Params.ShopSort.FatigueRecovery, saveData.getUserShopCount(Params.ShopSort.FatigueRecovery) + 1);
                     st_Reward = Params.getShopName(Params.ShopSort.FatigueRecovery) + " 획득!";
                 }
                 else if(it_QuizRewardSort == 4)
                 {
-                    saveData.getUserData().lg_UserMoney += (int)item["Data"]["it_QuizRewardCount"];
-                    st_Reward = "추가 재산 " + Util.getUnitNumber((int)item["Data"]["it_QuizRewardCount"]) + " 만원 획득!";
+                    saveData.getUserData().lg_UserMoney += (int)jo_Receive["Data"]["it_QuizRewardCount"];
+                    st_Reward = "추가 재산 " + Util.getUnitNumber((int)jo_Receive["Data"]["it_QuizRewardCount"]) + " 만원 획득!";
                 }
 
-                saveData.getUserData().it_UserQuizCount = (int)item["Data"]["it_UserQuizCount"];
+                saveData.getUserData().it_UserQuizCount = (int)jo_Receive["Data"]["it_UserQuizCount"];
 
                 audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
                 GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
@@ -57,7 +57,7 @@ public partial class GoToWorkManager : MonoBehaviour
                         dc_Quiz.FinishQuiz();
                     });
             }
-            else if (item["Header"]["Code"].ToString() == WWWHelper.ALREADY)
+            else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.ALREADY)
             {
                 GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                 popup.GetComponent<PopupControl>().setData(
@@ -71,7 +71,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     dc_Quiz.FinishQuiz();
                 });
             }
-            else if (item["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS)
+            else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS)
             {
                 GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                 popup.GetComponent<PopupControl>().setData(
@@ -89,25 +89,25 @@ public partial class GoToWorkManager : MonoBehaviour
         else if (st_Url == "GoToWorkResult_v2")
         {
             tx_GameName.text = "출근 결과";
-            if (item["Header"]["Code"].ToString() == WWWHelper.OK)
+            if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.OK)
             {
-                jo_ResultData = item["Data"] as JObject;
+                jo_ResultData = jo_Receive["Data"] as JObject;
 
                 tf_ResultNew.gameObject.SetActive(true);
                 if ((int)jo_ResultData["it_Result"] == 1) 
                 {
-                    if (((JObject)item["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken value))
+                    if (((JObject)jo_Receive["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken value))
                     {
                         saveData.getUserData().dt_UserDailyMissionTime = (string)value;
-                        saveData.getUserData().it_UserDailyMissionPVE = (int)item["Data"]["it_UserDailyMissionPVE"];
-                        saveData.getUserData().it_UserDailyMissionRuleTheWorld = (int)item["Data"]["it_UserDailyMissionRuleTheWorld"];
-                        saveData.getUserData().it_UserDailyMissionInsentive = (int)item["Data"]["it_UserDailyMissionInsentive"];
-                        saveData.getUserData().it_UserDailyMissionIdx = (int)item["Data"]["it_UserDailyMissionIdx"];
+                        saveData.getUserData().it_UserDailyMissionPVE = (int)jo_Receive["Data"]["it_UserDailyMissionPVE"];
+                        saveData.getUserData().it_UserDailyMissionRuleTheWorld = (int)jo_Receive["Data"]["it_UserDailyMissionRuleTheWorld"];
+                        saveData.getUserData().it_UserDailyMissionInsentive = (int)jo_Receive["Data"]["it_UserDailyMissionInsentive"];
+                        saveData.getUserData().it_UserDailyMissionIdx = (int)jo_Receive["Data"]["it_UserDailyMissionIdx"];
                     }
-                    saveData.getUserData().it_UserDailyMissionRun = (int)item["Data"]["it_UserDailyMissionRun"];
-                    saveData.getUserData().it_UserDailyMissionCombo = (int)item["Data"]["it_UserDailyMissionCombo"];
-                    saveData.getUserData().it_UserDomperignonCount = (int)item["Data"]["it_UserDomperignonCount"];
-                    JArray ja_UserChrBuffCountList = item["Data"]["ja_UserChrBuffCountList"] as JArray;
+                    saveData.getUserData().it_UserDailyMissionRun = (int)jo_Receive["Data"]["it_UserDailyMissionRun"];
+                    saveData.getUserData().it_UserDailyMissionCombo = (int)jo_Receive["Data"]["it_UserDailyMissionCombo"];
+                    saveData.getUserData().it_UserDomperignonCount = (int)jo_Receive["Data"]["it_UserDomperignonCount"];
+                    JArray ja_UserChrBuffCountList = jo_Receive["Data"]["ja_UserChrBuffCountList"] as JArray;
                     for (int i = 0; i < ja_UserChrBuffCountList.Count; i++)
                     {
                         saveData.getUserChrDataByUserChrIdx((int)ja_UserChrBuffCountList[i]["it_UserChrIdx"]).it_UserChrBuffCount = (int)ja_UserChrBuffCountList[i]["it_UserChrBuffCount"];
@@ -121,41 +121,41 @@ public partial class GoToWorkManager : MonoBehaviour
                     audioControl.StopBase();
                     audioControl.SubPlayEffectSound(Params.AudioClip.Success);
 
-                    int it_MMG = 0;
-                    for (int sum = 0; fl_ComboGage >= sum + (it_MMG + 1) * 5 && it_MMG < 5; it_MMG++)
+                    int it_ComboRank = 0;
+                    for (int it_ComboGageSum = 0; fl_ComboGage >= it_ComboGageSum + (it_ComboRank + 1) * 5 && it_ComboRank < 5; it_ComboRank++)
                     {
-                        sum += (it_MMG + 1) * 5;
+                        it_ComboGageSum += (it_ComboRank + 1) * 5;
                     }
-                    string st_Sort = "D";
-                    switch (it_MMG)
+                    string st_ComboRank = "D";
+                    switch (it_ComboRank)
                     {
                         case 0:
-                            st_Sort = "D";
+                            st_ComboRank = "D";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(113, 140, 0, 255);
                             break;
                         case 1:
-                            st_Sort = "C";
+                            st_ComboRank = "C";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(254, 160, 0, 255);
                             break;
                         case 2:
-                            st_Sort = "B";
+                            st_ComboRank = "B";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(255, 85, 0, 255);
                             break;
                         case 3:
-                            st_Sort = "A";
+                            st_ComboRank = "A";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(238, 15, 0, 255);
                             break;
                         case 4:
-                            st_Sort = "S";
+                            st_ComboRank = "S";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(255, 3, 126, 255);
                             break;
                         case 5:
-                            st_Sort = "SS";
+                            st_ComboRank = "SS";
                             tf_ResultNew.GetChild(2).GetComponent<Text>().color = new Color32(255, 3, 126, 255);
                             break;
                     }
 
-                    tf_ResultNew.GetChild(2).GetComponent<Text>().text = "<size=150>" + st_Sort + "</size> 랭크 "
+                    tf_ResultNew.GetChild(2).GetComponent<Text>().text = "<size=150>" + st_ComboRank + "</size> 랭크 "
                         + "<size=80>" + it_Combo + "</size> 콤보 "
                         + ((int)jo_ResultData["it_UserGoToWorkHard"] == 1 ? "하드" : "일반") + "모드"
                         + "\r\n 남은 시간 " + Util.getFloatNumber((float)jo_ResultData["fl_LeftTime"], 1) + "초";
@@ -174,17 +174,17 @@ public partial class GoToWorkManager : MonoBehaviour
 
                     tf_ResultNew.GetChild(8).GetComponent<Text>().text = "남은 시간 "
                         + "<color=#FEA000>" + "+" + Util.getUnitNumber((long)jo_ResultData["lg_LeftTimeMoney"]) + " 만원" + "</color>";
-                    tf_ResultNew.GetChild(9).GetChild(0).GetChild(0).GetComponent<Text>().text = "<color=#FEA000>" + "x" + (item["Data"]["ja_UserGetItemList"] as JArray).Count + "개" + "</color>";
+                    tf_ResultNew.GetChild(9).GetChild(0).GetChild(0).GetComponent<Text>().text = "<color=#FEA000>" + "x" + (jo_Receive["Data"]["ja_UserGetItemList"] as JArray).Count + "개" + "</color>";
 
-                    JToken ja;
-                    if (jo_ResultData.TryGetValue("ja_UserMaterialList", out ja))
+                    JToken jt_Value;
+                    if (jo_ResultData.TryGetValue("ja_UserMaterialList", out jt_Value))
                     {
-                        saveData.setMaterialList(item["Data"]["ja_UserMaterialList"].ToString());
+                        saveData.setMaterialList(jo_Receive["Data"]["ja_UserMaterialList"].ToString());
                     }
-                    if (jo_ResultData.TryGetValue("ja_WeaponList", out ja))
+                    if (jo_ResultData.TryGetValue("ja_WeaponList", out jt_Value))
                     {
-                        saveData.setWeaponList(item["Data"]["ja_WeaponList"].ToString());
-                        saveData.getNotifData().st_NotifWeaponList = item["Data"]["st_NotifWeaponList"].ToString();
+                        saveData.setWeaponList(jo_Receive["Data"]["ja_WeaponList"].ToString());
+                        saveData.getNotifData().st_NotifWeaponList = jo_Receive["Data"]["st_NotifWeaponList"].ToString();
                     }
 
                     saveData.getUserData().lg_UserMoney = (long)jo_ResultData["lg_UserMoney"];
@@ -192,9 +192,9 @@ public partial class GoToWorkManager : MonoBehaviour
                     saveData.getUserData().it_UserPVETicket = (int)jo_ResultData["it_UserPVETicket"];
                     saveData.getUserData().it_UserDevilGold = (int)jo_ResultData["it_UserDevilGold"];
 
-                    if (jo_ResultData.TryGetValue("it_UserDevilkingUsableSkillIdx", out ja))
+                    if (jo_ResultData.TryGetValue("it_UserDevilkingUsableSkillIdx", out jt_Value))
                     {
-                        saveData.getUserDevilkingData().it_UserDevilkingUsableSkillIdx = (int)ja;
+                        saveData.getUserDevilkingData().it_UserDevilkingUsableSkillIdx = (int)jt_Value;
                     }
                     if (saveData.getUserDevilkingData().it_UserDevilkingRank != -1)
                     {
@@ -221,7 +221,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     }
 
                     saveData.getComDataByComIdx((int)jo_ResultData["it_ComIdx"]).it_ComPlayCount = (int)jo_ResultData["it_ComPlayCount"];
-                    if ((int)item["Data"]["it_UserChrIdx"] != -1)
+                    if ((int)jo_Receive["Data"]["it_UserChrIdx"] != -1)
                     {
                         tf_ResultNew.GetChild(1).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(saveData.getUserChrDataByUserChrIdx((int)jo_ResultData["it_UserChrIdx"]).it_ChrIdx, saveData.getUserChrDataByUserChrIdx((int)jo_ResultData["it_UserChrIdx"]).it_UserChrSkinIdx));
                         saveData.getUserChrDataByUserChrIdx((int)jo_ResultData["it_UserChrIdx"]).it_UserChrRunCount = (int)jo_ResultData["it_UserChrRunCount"];
@@ -257,17 +257,17 @@ public partial class GoToWorkManager : MonoBehaviour
                         }
 
                     }
-                    if (jo_ResultData.TryGetValue("it_UserTutorialWatch", out ja))
+                    if (jo_ResultData.TryGetValue("it_UserTutorialWatch", out jt_Value))
                     {
-                        saveData.getUserData().it_UserTutorialWatch = (int)ja;
+                        saveData.getUserData().it_UserTutorialWatch = (int)jt_Value;
                     }
-                    if (jo_ResultData.TryGetValue("it_CatchUserChrIdx", out ja))
+                    if (jo_ResultData.TryGetValue("it_CatchUserChrIdx", out jt_Value))
                     {
-                        saveData.getUserChrDataByUserChrIdx((int)ja).it_UserChrActive = (int)jo_ResultData["it_CatchUserChrActive"];
+                        saveData.getUserChrDataByUserChrIdx((int)jt_Value).it_UserChrActive = (int)jo_ResultData["it_CatchUserChrActive"];
                     }
-                    if (jo_ResultData.TryGetValue("it_UserTimeMachineCount", out ja))
+                    if (jo_ResultData.TryGetValue("it_UserTimeMachineCount", out jt_Value))
                     {
-                        saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, (int)ja);
+                        saveData.setUserShopCount(Params.ShopSort.TimeMachineTicket, (int)jt_Value);
                     }
                     am_UI.SetTrigger("UIResultNew");
                     StartCoroutine("AddBuff");
@@ -285,9 +285,9 @@ public partial class GoToWorkManager : MonoBehaviour
                     StartCoroutine("FailFinish");
                 }
             }
-            else if (item["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS)
+            else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.NOT_EXISTS)
             {
-                if (item["Header"]["Message"].ToString() == "TimeMachineTicket Not Exists")
+                if (jo_Receive["Header"]["Message"].ToString() == "TimeMachineTicket Not Exists")
                 {
                     GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                     popup.GetComponent<PopupControl>().setData(
@@ -302,7 +302,7 @@ public partial class GoToWorkManager : MonoBehaviour
                         SceneManager.LoadScene("Loading");
                     });
                 }
-                else if (item["Header"]["Message"].ToString() == "Com Not Exists")
+                else if (jo_Receive["Header"]["Message"].ToString() == "Com Not Exists")
                 {
                     GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                     popup.GetComponent<PopupControl>().setData(
@@ -318,7 +318,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     });
                 }
             }
-            else if (item["Header"]["Code"].ToString() == WWWHelper.ERROR)
+            else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.ERROR)
             {
                 GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                 popup.GetComponent<PopupControl>().setData(
@@ -340,29 +340,29 @@ public partial class GoToWorkManager : MonoBehaviour
             go_PVEResult.SetActive(true);
             go_ResultGage.SetActive(false);
         
-            if (item["Header"]["Code"].ToString() == WWWHelper.OK)
+            if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.OK)
             {
-                if (((JObject)item["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken value))
+                if (((JObject)jo_Receive["Data"]).TryGetValue("dt_UserDailyMissionTime", out JToken value))
                 {
                     saveData.getUserData().dt_UserDailyMissionTime = (string)value;
-                    saveData.getUserData().it_UserDailyMissionRun = (int)item["Data"]["it_UserDailyMissionRun"];
-                    saveData.getUserData().it_UserDailyMissionCombo = (int)item["Data"]["it_UserDailyMissionCombo"];
-                    saveData.getUserData().it_UserDailyMissionRuleTheWorld = (int)item["Data"]["it_UserDailyMissionRuleTheWorld"];
-                    saveData.getUserData().it_UserDailyMissionInsentive = (int)item["Data"]["it_UserDailyMissionInsentive"];
-                    saveData.getUserData().it_UserDailyMissionIdx = (int)item["Data"]["it_UserDailyMissionIdx"];
+                    saveData.getUserData().it_UserDailyMissionRun = (int)jo_Receive["Data"]["it_UserDailyMissionRun"];
+                    saveData.getUserData().it_UserDailyMissionCombo = (int)jo_Receive["Data"]["it_UserDailyMissionCombo"];
+                    saveData.getUserData().it_UserDailyMissionRuleTheWorld = (int)jo_Receive["Data"]["it_UserDailyMissionRuleTheWorld"];
+                    saveData.getUserData().it_UserDailyMissionInsentive = (int)jo_Receive["Data"]["it_UserDailyMissionInsentive"];
+                    saveData.getUserData().it_UserDailyMissionIdx = (int)jo_Receive["Data"]["it_UserDailyMissionIdx"];
                 }
-                saveData.getUserData().it_UserDailyMissionPVE = (int)item["Data"]["it_UserDailyMissionPVE"];
+                saveData.getUserData().it_UserDailyMissionPVE = (int)jo_Receive["Data"]["it_UserDailyMissionPVE"];
 
                 im_ResultText.color = new Color(0f, 0.8274f, 0.6549f);
                 im_ResultText.sprite = Resources.Load("Images/UIs/Icons/ResultFinish", typeof(Sprite)) as Sprite;
-                saveData.getUserData().dt_UserPVETime = (string)item["Data"]["dt_UserPVETime"];
-                saveData.getUserData().db_UserDevilPoint = (double)item["Data"]["db_UserDevilPoint"];
-                saveData.getUserData().it_UserDevilRank = (int)item["Data"]["it_UserDevilRank"];
-                saveData.getUserData().ja_UserChrRankList[(int)item["Data"]["it_ChrIdx"] + 1].db_UserChrDevilPoint = (double)item["Data"]["db_UserChrDevilPoint"];
-                saveData.getUserData().ja_UserChrRankList[(int)item["Data"]["it_ChrIdx"] + 1].it_UserChrDevilRank = (int)item["Data"]["it_UserChrDevilRank"];
+                saveData.getUserData().dt_UserPVETime = (string)jo_Receive["Data"]["dt_UserPVETime"];
+                saveData.getUserData().db_UserDevilPoint = (double)jo_Receive["Data"]["db_UserDevilPoint"];
+                saveData.getUserData().it_UserDevilRank = (int)jo_Receive["Data"]["it_UserDevilRank"];
+                saveData.getUserData().ja_UserChrRankList[(int)jo_Receive["Data"]["it_ChrIdx"] + 1].db_UserChrDevilPoint = (double)jo_Receive["Data"]["db_UserChrDevilPoint"];
+                saveData.getUserData().ja_UserChrRankList[(int)jo_Receive["Data"]["it_ChrIdx"] + 1].it_UserChrDevilRank = (int)jo_Receive["Data"]["it_UserChrDevilRank"];
 
-                JArray ja_UserPVERankList = item["Data"]["ja_UserPVERankList"] as JArray;
-                int sum = 0;
+                JArray ja_UserPVERankList = jo_Receive["Data"]["ja_UserPVERankList"] as JArray;
+                int it_RacerIdx = 0;
                 for (int y = 0; y < ja_UserPVERankList.Count; y++)
                 {
                     JArray ja_UserPVERankElList = ja_UserPVERankList[y] as JArray;
@@ -370,7 +370,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     {
                         JObject jo_El = ja_UserPVERankElList[i] as JObject;
                         int it_UserIdx = (int)jo_El["it_UserIdx"];
-                        saveData.getUserData().lg_UserMoney = (long)item["Data"]["lg_UserMoney"];
+                        saveData.getUserData().lg_UserMoney = (long)jo_Receive["Data"]["lg_UserMoney"];
 
                         if (it_UserIdx == saveData.getUserData().it_UserIdx)
                         {
@@ -380,36 +380,36 @@ public partial class GoToWorkManager : MonoBehaviour
                                 {
                                     if (saveData.getUserDevilkingData().it_UserDevilkingRank == -1)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1000);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1000);
                                     }
                                     else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 0)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1001);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1001);
                                     }
                                     else if (saveData.getUserDevilkingData().it_UserDevilkingRank < 3)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1002);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1002);
                                     }
                                     else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1003);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1003);
                                     }
                                     else
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1004);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1004);
                                     }
                                 }
                                 else
                                 {
-                                    tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(-1, saveData.getUserDevilkingData().it_UserDevilkingSkinIdx));
+                                    tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(-1, saveData.getUserDevilkingData().it_UserDevilkingSkinIdx));
                                 }
                             }
                             else
                             {
-                                tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(saveData.getUserChrDataByUserChrIdx(stageData.it_UserChrIdx).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(stageData.it_UserChrIdx).it_UserChrSkinIdx));
+                                tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(saveData.getUserChrDataByUserChrIdx(stageData.it_UserChrIdx).it_ChrIdx, saveData.getUserChrDataByUserChrIdx(stageData.it_UserChrIdx).it_UserChrSkinIdx));
 
                             }                            
-                            tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetChild(0).GetChild(0).GetComponent<Text>().text = saveData.getUserDevilkingData().st_UserDevilkingName + "\r\n<size=25>" + Util.getFloatNumber((float)jo_El["fl_UserPVEDistance"], 3) + "m</size>";
+                            tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetChild(0).GetChild(0).GetComponent<Text>().text = saveData.getUserDevilkingData().st_UserDevilkingName + "\r\n<size=25>" + Util.getFloatNumber((float)jo_El["fl_UserPVEDistance"], 3) + "m</size>";
                         }
                         else
                         {
@@ -420,64 +420,64 @@ public partial class GoToWorkManager : MonoBehaviour
                                 {
                                     if (you.it_YourDevilkingRank == -1)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1000);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1000);
                                     }
                                     else if (you.it_YourDevilkingRank == 0)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1001);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1001);
                                     }
                                     else if (you.it_YourDevilkingRank < 3)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1002);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1002);
                                     }
                                     else if (you.it_YourDevilkingRank == 3)
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1003);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1003);
                                     }
                                     else
                                     {
-                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", 1004);
+                                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", 1004);
                                     }
                                 }
                                 else
                                 {
-                                    tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(-1, you.it_YourSkinIdx));
+                                    tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(-1, you.it_YourSkinIdx));
                                 }
                             }
                             else
                             {
-                                tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(you.it_YourChrIdx, you.it_YourSkinIdx));
+                                tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetComponent<Animator>().SetInteger("it_ChrSkin", Params.getSkinIdx(you.it_YourChrIdx, you.it_YourSkinIdx));
                             }
-                            tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetChild(0).GetChild(0).GetComponent<Text>().text = you.st_YourDevilkingName + "\r\n<size=25>" + Util.getFloatNumber((float)jo_El["fl_UserPVEDistance"], 3) + "m</size>";
+                            tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetChild(0).GetChild(0).GetComponent<Text>().text = you.st_YourDevilkingName + "\r\n<size=25>" + Util.getFloatNumber((float)jo_El["fl_UserPVEDistance"], 3) + "m</size>";
                         }
-                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + sum).GetChild(1).GetComponent<Text>().text = (y + 1) + "";
-                        sum++;
+                        tf_PVEResult.GetChild(0).GetChild(0).GetChild(1 + it_RacerIdx).GetChild(1).GetComponent<Text>().text = (y + 1) + "";
+                        it_RacerIdx++;
                     }
                 }
-                tf_PVEResult.GetChild(0).GetChild(1).GetChild(0).GetComponent<Text>().text = (int)item["Data"]["it_Result"] + 1 +"등";
-                tf_PVEResult.GetChild(0).GetChild(0).GetChild((int)item["Data"]["it_Result"] + 1).GetChild(1).GetComponent<Text>().color = new Color32(254, 176, 48, 255);
-                tf_PVEResult.GetChild(0).GetChild(0).GetChild((int)item["Data"]["it_Result"] + 1).GetChild(1).GetComponent<Text>().text = (int)item["Data"]["it_Result"] + 1 + "등";
+                tf_PVEResult.GetChild(0).GetChild(1).GetChild(0).GetComponent<Text>().text = (int)jo_Receive["Data"]["it_Result"] + 1 +"등";
+                tf_PVEResult.GetChild(0).GetChild(0).GetChild((int)jo_Receive["Data"]["it_Result"] + 1).GetChild(1).GetComponent<Text>().color = new Color32(254, 176, 48, 255);
+                tf_PVEResult.GetChild(0).GetChild(0).GetChild((int)jo_Receive["Data"]["it_Result"] + 1).GetChild(1).GetComponent<Text>().text = (int)jo_Receive["Data"]["it_Result"] + 1 + "등";
                 tf_PVEResult.GetChild(0).GetChild(1).GetChild(3).GetChild(0).GetComponent<Text>().text = "총 재산 " + "<color=#FEB030FF>" + Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + " 만원</color>";
-                switch ((int)item["Data"]["it_Result"])
+                switch ((int)jo_Receive["Data"]["it_Result"])
                 {
                     case 0:
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "1등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"]) + " 만원</color>";
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>"+"+" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"]) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "1등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"]) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>"+"+" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"]) + " 만원</color>";
                         tf_PVEResult.GetChild(0).GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 69.6f, 0);
                         break;
                     case 1:
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "2등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5 * 4) + " 만원</color>";
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5 * 4) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "2등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5 * 4) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5 * 4) + " 만원</color>";
                         tf_PVEResult.GetChild(0).GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector3(-149.53f, -9.7f, 0);
                         break;
                     case 2:
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "3등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5 * 2) + " 만원</color>";
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5 * 2) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "3등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5 * 2) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5 * 2) + " 만원</color>";
                         tf_PVEResult.GetChild(0).GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector3(146.96f, -36.20001f, 0);
                         break;
                     case 3:
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "4등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5) + " 만원</color>";
-                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)item["Data"]["lg_UserGoToPVEMoney"] / 5) + " 만원</color>" ;
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = "4등 상금 " + "<color=#B60400FF>" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5) + " 만원</color>";
+                        tf_PVEResult.GetChild(0).GetChild(1).GetChild(2).GetChild(0).GetComponent<Text>().text = "재산 " + "<color=#FEB030FF>" + "+" + Util.getUnitNumber((long)jo_Receive["Data"]["lg_UserGoToPVEMoney"] / 5) + " 만원</color>" ;
                         tf_PVEResult.GetChild(0).GetChild(0).GetChild(0).gameObject.SetActive(false);
                         break;
                     case 4:
@@ -486,7 +486,7 @@ public partial class GoToWorkManager : MonoBehaviour
                         tf_PVEResult.GetChild(0).GetChild(0).GetChild(0).gameObject.SetActive(false);
                         break;
                 }
-                if ((int)item["Data"]["it_Result"] < 3)
+                if ((int)jo_Receive["Data"]["it_Result"] < 3)
                 {
                     am_UI.SetTrigger("UIPVEResultWin");
                     audioControl.StopBase();
@@ -499,7 +499,7 @@ public partial class GoToWorkManager : MonoBehaviour
                     audioControl.SubPlayEffectSound(Params.AudioClip.Fail);
                 }
             }
-            else if (item["Header"]["Code"].ToString() == WWWHelper.ERROR)
+            else if (jo_Receive["Header"]["Code"].ToString() == WWWHelper.ERROR)
             {
                 GameObject popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
                 popup.GetComponent<PopupControl>().setData(
