@@ -136,7 +136,7 @@ public class SpeachControl : MonoBehaviour
             {
                 if (j != it_BeforeSpeachIdx)
                 {
-                    if(it_ChrIdx != 2 || j != 3)
+                    if(it_ChrIdx != (int)Params.ChrSort.Zombie || j != 3)
                     {
                         idxList.Add(j);
                     }
@@ -145,7 +145,7 @@ public class SpeachControl : MonoBehaviour
                      
             int r = (int)idxList[Random.Range(0, idxList.Count)];
 
-            if(it_ChrIdx == 2 && it_SpeachCount >= 20)
+            if(it_ChrIdx == (int)Params.ChrSort.Zombie && it_SpeachCount >= 20)
             {
                 r = 3;
             }
@@ -173,7 +173,7 @@ public class SpeachControl : MonoBehaviour
 
             if(it_ContinueSubSpeachIdx + 1 >= st_SubSpeachs.Length)
             {
-                if(it_ChrIdx == 2 && it_SelectSpeachIdx == 3 && it_ContinueSubSpeachIdx == 2)
+                if(it_ChrIdx == (int)Params.ChrSort.Zombie && it_SelectSpeachIdx == 3 && it_ContinueSubSpeachIdx == 2)
                 {
                     isEnd = true;
                 }

@@ -542,9 +542,7 @@ public partial class GoToWorkManager : MonoBehaviour
                 it_TempSort = UnityEngine.Random.Range(2, 4);
             }
 
-            UnityEngine.Object oj_Temp = oj_MonsterList[it_TempSort];
-
-            GameObject go_Temp = Instantiate(oj_Temp, tf_Characters) as GameObject;
+            GameObject go_Temp = Instantiate(oj_MonsterList[it_TempSort], tf_Characters) as GameObject;
 
             go_Temp.GetComponent<MonsterControl>().setData((Params.MonsterSort)it_TempSort, it_TempPos, new MonsterControl.AddFever((int it_AddFever) => { it_HitMonsterCount++; AddFever(it_AddFever); }), new MonsterControl.AddCombo(() => { AddCombo(2); }));
             go_Temp.GetComponent<MonsterControl>().setMonsterState(Params.UnitState.Normal);

@@ -31,8 +31,7 @@ public partial class DialogControl : MonoBehaviour
         tf_Quiz.GetChild(it_AnswerIdx).GetComponent<Button>().interactable = false;
         if(it_AnswerIdx ==it_QuizAnswerList[it_QuizIdx])
         {
-            WWWForm myForm = new WWWForm();
-            WWWHelper.Instance.post("QuizAnswer", null, true, myForm);
+            WWWHelper.Instance.post("QuizAnswer", null, true, new WWWForm());
         }
         else
         {

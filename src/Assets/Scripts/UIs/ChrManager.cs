@@ -115,9 +115,9 @@ public partial class ChrManager : MonoBehaviour
                 bt_DevilGoldBuy.gameObject.SetActive(false);
                 bt_SkinSelect.transform.GetChild(0).GetComponent<Text>().text = "스킨 선택";
             }
-            else if(( it_ChrIdx == 0 && it_SkinIdx == 3 ) ||
-                    ( it_ChrIdx == 0 && it_SkinIdx == 4) ||
-                    ( it_ChrIdx == 2 && it_SkinIdx == 3))
+            else if(( it_ChrIdx == (int)Params.ChrSort.Dracula && it_SkinIdx == 3 ) ||
+                    ( it_ChrIdx == (int)Params.ChrSort.Dracula && it_SkinIdx == 4) ||
+                    ( it_ChrIdx == (int)Params.ChrSort.Zombie && it_SkinIdx == 3))
             {
                 //업적 캐릭터들
                 bt_SkinSelect.gameObject.SetActive(true);
@@ -125,7 +125,7 @@ public partial class ChrManager : MonoBehaviour
                 bt_DevilGoldBuy.gameObject.SetActive(false);
                 bt_SkinSelect.transform.GetChild(0).GetComponent<Text>().text = "업적 달성 시 지급";
             }
-            else if(it_ChrIdx == 4 && it_SkinIdx == 2)
+            else if(it_ChrIdx == (int)Params.ChrSort.Domperignon && it_SkinIdx == 2)
             {
                 bt_SkinSelect.gameObject.SetActive(false);
                 bt_SkinPieceBuy.gameObject.SetActive(false);
@@ -247,9 +247,9 @@ public partial class ChrManager : MonoBehaviour
             }
         }
         else if (( it_ChrIdx == -1 && it_SkinIdx == 11) || //업적 스킨
-                ( it_ChrIdx == 0 && it_SkinIdx == 3) ||
-                 ( it_ChrIdx == 0 && it_SkinIdx == 4) ||
-                 ( it_ChrIdx == 2 && it_SkinIdx == 3))
+                ( it_ChrIdx == (int)Params.ChrSort.Dracula && it_SkinIdx == 3) ||
+                 ( it_ChrIdx == (int)Params.ChrSort.Dracula && it_SkinIdx == 4) ||
+                 ( it_ChrIdx == (int)Params.ChrSort.Zombie && it_SkinIdx == 3))
         {
             GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
             go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.All, GameObject.Find("UI").transform,"업적", "업적을 확인하러 이동하시겠습니까?", "확인");

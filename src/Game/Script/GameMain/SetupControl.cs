@@ -26,7 +26,6 @@ public class SetupControl : MonoBehaviour
         setToggle(tf_Alarm, Setup.getAlarm());
         setToggle(tf_FriendReceive, saveData.getUserData().it_UserFriendReceive == 1);
         setToggle(tf_MoveRight, Setup.getMoveRight());
-        bool check = Setup.getQuality();
         setToggle(tf_Quality, Setup.getQuality());
     }
 

@@ -76,7 +76,7 @@ public class ShopControl : MonoBehaviour
 
         for(int i = 0; i < tf_ShopList.childCount; i++)
         {
-            if(i == 7)
+            if(i == (int)Params.ShopSort.PVETicket)
             {
                 tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = "현재 보유 : " + (saveData.getUserData().it_UserPVETicket + saveData.getUserShopCount((Params.ShopSort)i)) + " 개";
             }
@@ -91,7 +91,7 @@ public class ShopControl : MonoBehaviour
                     tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = Util.getParsedDate(saveData.getUserData().dt_UserADFreeFinishTime).ToString("MM월 dd일\r\nHH시 mm분까지");
                 }
             }
-            else if(i != 10)
+            else if(i != (int)Params.ShopSort.NameChange)
             {
                 tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = "현재 보유 : " + saveData.getUserShopCount((Params.ShopSort)i) + " 개";
             }
@@ -316,7 +316,7 @@ public class ShopControl : MonoBehaviour
         GameObject.Find("Audio(Clone)").GetComponent<AudioControl>().PlayButtonClick();
 
         this.it_ShopIdx = it_ShopIdx;
-        if(it_ShopIdx == 10)
+        if(it_ShopIdx == (int)Params.ShopSort.NameChange)
         {
             bt_NameSet.interactable = false;
             tx_DevilkingName.text = string.Empty;
@@ -379,7 +379,7 @@ public class ShopControl : MonoBehaviour
     {
         GameObject.Find("Audio(Clone)").GetComponent<AudioControl>().PlayButtonClick();
 
-        if(it_ShopIdx == 10)
+        if(it_ShopIdx == (int)Params.ShopSort.NameChange)
         {
             go_NameChange.SetActive(false);
         }
@@ -534,7 +534,7 @@ public class ShopControl : MonoBehaviour
 
                 for (int i = 0; i < tf_ShopList.childCount; i++)
                 {
-                    if(i == 7)
+                    if(i == (int)Params.ShopSort.PVETicket)
                     {
                         tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = "현재 보유 : " + (saveData.getUserData().it_UserPVETicket + saveData.getUserShopCount((Params.ShopSort)i)) + " 개";
                     }
@@ -549,7 +549,7 @@ public class ShopControl : MonoBehaviour
                             tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = Util.getParsedDate(saveData.getUserData().dt_UserADFreeFinishTime).ToString("MM월 dd일\r\nHH시 mm분까지");
                         }
                     }
-                    else if(i != 10)
+                    else if(i != (int)Params.ShopSort.NameChange)
                     {
                         tf_ShopList.GetChild(i).GetChild(3).GetComponent<Text>().text = "현재 보유 : " + saveData.getUserShopCount((Params.ShopSort)i) + " 개";
                     }
