@@ -218,19 +218,19 @@ public class PrepareToWorkManager : MonoBehaviour
         {
             it_MoveCount = 0;
 
-            float it_EndPos = tf_ComListContent.localPosition.x;
+            float fl_EndPos = tf_ComListContent.localPosition.x;
 
             if (it_MoveSign == 0)
             {
-                it_ComPos = (int)(it_EndPos / 160) - (int)(it_EndPos / 320);
+                it_ComPos = (int)(fl_EndPos / 160) - (int)(fl_EndPos / 320);
             }
             else if (it_MoveSign == -1)
             {
-                it_ComPos = (int)(it_EndPos / 320) - 1;
+                it_ComPos = (int)(fl_EndPos / 320) - 1;
             }
             else
             {
-                it_ComPos = (int)(it_EndPos / 320);
+                it_ComPos = (int)(fl_EndPos / 320);
             }
 
             if (it_ComPos < 1 - tf_ComList.Length)
@@ -401,7 +401,7 @@ public class PrepareToWorkManager : MonoBehaviour
         {
             it_StageLevel = -1;
             ChangeStageLevel();
-            tf_ComListContent.localPosition = new Vector3((float)fl_MoveEndPosX, tf_ComListContent.localPosition.y);
+            tf_ComListContent.localPosition = new Vector3(fl_MoveEndPosX, tf_ComListContent.localPosition.y);
             for (int i = 0; i < im_NavigationList.Length; i++)
             {
                 if (i == it_ComPos)
@@ -559,25 +559,25 @@ public class PrepareToWorkManager : MonoBehaviour
                 tf_ComList[i].GetChild(2).GetComponent<Text>().text = comData.st_ComName;
                 switch (comData.it_ComArea)
                 {
-                    case 0:
+                    case (int)Params.RuleTheWorldArea.Asia:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[아시아]";
                         break;
-                    case 1:
+                    case (int)Params.RuleTheWorldArea.Europe:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[유럽]";
                         break;
-                    case 2:
+                    case (int)Params.RuleTheWorldArea.Africa:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[아프리카]";
                         break;
-                    case 3:
+                    case (int)Params.RuleTheWorldArea.MiddlEast:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[중동]";
                         break;
-                    case 4:
+                    case (int)Params.RuleTheWorldArea.NorthAmerica:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[북아메리카]";
                         break;
-                    case 5:
+                    case (int)Params.RuleTheWorldArea.SouthAmerica:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[남아메리카]";
                         break;
-                    case 6:
+                    case (int)Params.RuleTheWorldArea.Oceania:
                         tf_ComList[i].GetChild(3).GetComponent<Text>().text = "[오세아니아]";
                         break;
                 }
@@ -722,7 +722,7 @@ public class PrepareToWorkManager : MonoBehaviour
             {
                 it_StageLevel = 0;
             }
-            int lg_Level = getDifficulty() - it_StageLevel * 20;
+            int it_Level = getDifficulty() - it_StageLevel * 20;
             if (it_StageLevel == 0)
             {
                 tx_StageLevelMoney.text = "스테이지 레벨 선택\r\n최대 월급의 100%";
@@ -739,8 +739,8 @@ public class PrepareToWorkManager : MonoBehaviour
             {
                 tx_StageLevelMoney.text = "스테이지 레벨 선택\r\n최대 월급의 20%";
             }
-            tx_StageLevel.text = "스테이지 레벨 " + lg_Level;
-            if (lg_Level <= 0)
+            tx_StageLevel.text = "스테이지 레벨 " + it_Level;
+            if (it_Level <= 0)
             {
                 it_StageLevel = -1;
                 ChangeStageLevel();
@@ -1212,7 +1212,7 @@ public class PrepareToWorkManager : MonoBehaviour
                 stageData.it_Difficulty = (int)jObject["Data"]["it_Difficulty"];
                 stageData.it_GameSort = (int)jObject["Data"]["it_GameSort"];
                 stageData.it_WeatherSort = (int)jObject["Data"]["it_WeatherSort"];
-                if (stageData.it_GameSort == 1)
+                if (stageData.it_GameSort == (int)Params.GameSort.Boss)
                 {
                     stageData.it_BossSort = (int)jObject["Data"]["it_BossSort"];
                 }
@@ -1275,7 +1275,7 @@ public class PrepareToWorkManager : MonoBehaviour
                 stageData.it_Difficulty = (int)jObject["Data"]["it_Difficulty"];
                 stageData.it_GameSort = (int)jObject["Data"]["it_GameSort"];
                 stageData.it_WeatherSort = (int)jObject["Data"]["it_WeatherSort"];
-                if (stageData.it_GameSort == 1)
+                if (stageData.it_GameSort == (int)Params.GameSort.Boss)
                 {
                     stageData.it_BossSort = (int)jObject["Data"]["it_BossSort"];
                 }

@@ -1384,7 +1384,7 @@ public class MainManager : MonoBehaviour {
                 stageData.it_Difficulty = (int)jo_Result["Data"]["it_Difficulty"];
                 stageData.it_GameSort = (int)jo_Result["Data"]["it_GameSort"];
                 stageData.it_WeatherSort = (int)jo_Result["Data"]["it_WeatherSort"];
-                if (stageData.it_GameSort == 1) {
+                if (stageData.it_GameSort == (int)Params.GameSort.Boss) {
                     stageData.it_BossSort = (int)jo_Result["Data"]["it_BossSort"];
                 }
                 stageData.fl_StartTime = (float)jo_Result["Data"]["fl_StartTime"];

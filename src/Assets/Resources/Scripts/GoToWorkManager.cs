@@ -124,21 +124,21 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                     if (en_StageList[it_CurrentStage] == Params.Stage.Construction ||
                         en_StageList[it_CurrentStage] == Params.Stage.Zoo)
                     {
-                        ArrayList AL_DefaultList = new ArrayList();
+                        ArrayList al_DefaultList = new ArrayList();
                         for (int i = 0; i < al_DiffAreaList.Count; i++)
                         {
                             if ((Params.AreaSort)al_DiffAreaList[i] != Params.AreaSort.RushHour)
                             {
-                                AL_DefaultList.Add((Params.AreaSort)al_DiffAreaList[i]);
+                                al_DefaultList.Add((Params.AreaSort)al_DiffAreaList[i]);
                             }
                         }
 
-                        areaSort = (Params.AreaSort)AL_DefaultList[Random.Range(0, AL_DefaultList.Count)];
+                        areaSort = (Params.AreaSort)al_DefaultList[Random.Range(0, al_DefaultList.Count)];
                     }
                     else
                     {
-                        int it_TestAreaSortResult = Random.Range(-1, al_DiffAreaList.Count);
-                        areaSort = (Params.AreaSort)(it_TestAreaSortResult < 1 ? al_DiffAreaList[0] : al_DiffAreaList[it_TestAreaSortResult]);
+                        int it_AreaSortIndex = Random.Range(-1, al_DiffAreaList.Count);
+                        areaSort = (Params.AreaSort)(it_AreaSortIndex < 1 ? al_DiffAreaList[0] : al_DiffAreaList[it_AreaSortIndex]);
                     }
 
                     //튜토리얼 완료후 구역 설명 구역을 연속으로 발현 시키기 위함
@@ -205,17 +205,17 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 int it_PreRandomBuildingSort = -1;
                 while (fl_XPos < 70)
                 {
-                    ArrayList al_TestBuildingArray = new ArrayList();
+                    ArrayList al_BuildingSortList = new ArrayList();
                     for (int i = 0; i < oj_BuildingList.Length; i++)
                     {
                         if (i != it_PreRandomBuildingSort)
                         {
-                            al_TestBuildingArray.Add(i);
+                            al_BuildingSortList.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
+                    int it_RandomBuildingSort = (int)al_BuildingSortList[Random.Range(0, al_BuildingSortList.Count)];
                     it_PreRandomBuildingSort = it_RandomBuildingSort;
 
                     GameObject go_NewBuilding = (GameObject)Instantiate(oj_BuildingList[it_RandomBuildingSort], tf_Buildings);
@@ -236,17 +236,17 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
                 it_PreRandomBuildingSort = -1;
                 while (fl_XPos < 20 * (it_BossHP + 0.5f))
                 {
-                    ArrayList al_TestBuildingArray = new ArrayList();
+                    ArrayList al_BuildingSortList = new ArrayList();
                     for (int i = 0; i < oj_BossBuildingList.Length; i++)
                     {
                         if (i != it_PreRandomBuildingSort)
                         {
-                            al_TestBuildingArray.Add(i);
+                            al_BuildingSortList.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
+                    int it_RandomBuildingSort = (int)al_BuildingSortList[Random.Range(0, al_BuildingSortList.Count)];
                     it_PreRandomBuildingSort = it_RandomBuildingSort;
                     float fl_RandomSpace = Random.Range(2, 4);
 
@@ -413,35 +413,35 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
 
                 while (fl_XPos < 20 * (stageData.it_MapCount + 0.5f))
                 {
-                    ArrayList al_TestBuildingArray = new ArrayList();
+                    ArrayList al_BuildingSortList = new ArrayList();
                     for (int i = 0; i < oj_BuildingList.Length; i++)
                     {
                         if (i != it_PreRandomBuildingSort)
                         {
-                            al_TestBuildingArray.Add(i);
+                            al_BuildingSortList.Add(i);
                         }
                     }
 
                     //랜덤 건물
-                    int it_RandomBuildingSort = (int)al_TestBuildingArray[Random.Range(0, al_TestBuildingArray.Count)];
+                    int it_RandomBuildingSort = (int)al_BuildingSortList[Random.Range(0, al_BuildingSortList.Count)];
 
                     if (fl_XPos + Params.fl_BuildingSizeList[it_RandomBuildingSort] > 20 * ((float)it_ConstructionPos - 0.5f) &&
                          fl_XPos < 20 * ((float)it_ConstructionPos + 0.5f))
                     {
-                        bool bl_ItCanSpace = false;
+                        bool bl_CanSpace = false;
                         for (int i = 0; i < Params.fl_BuildingSizeList.Length; i++)
                         {
                             if (fl_XPos + Params.fl_BuildingSizeList[i] + (gameSort == Params.GameSort.Versus ? 5 : 0) <= 20 * ((float)it_ConstructionPos - 0.5f) &&
                                  it_RandomBuildingSort != i)
                             {
-                                bl_ItCanSpace = true;
+                                bl_CanSpace = true;
                                 it_RandomBuildingSort = i;
 
                                 break;
                             }
                         }
 
-                        if (!bl_ItCanSpace)
+                        if (!bl_CanSpace)
                         {
                             fl_XPos = 20 * ((float)it_ConstructionPos + 0.5f);
                         }
@@ -508,11 +508,11 @@ public partial class GoToWorkManager : MonoBehaviour    //스테이지 셋팅 �
 
             for (int i = 1; i < stageData.it_MapCount * 2; i++)
             {
-                GameObject go_NewGround = (GameObject)Instantiate(oj_Column, tf_Obstacles);
-                int it_RandomBackGround = Random.Range(0, 3);
-                go_NewGround.transform.localPosition = new Vector3(i * 17, 0, Params.fl_ZPosList[it_RandomBackGround] - 0.3f);
-                go_NewGround.GetComponent<SpriteRenderer>().sortingLayerName = "Line" + it_RandomBackGround;
-                go_NewGround.GetComponent<SpriteRenderer>().sortingOrder = 500;
+                GameObject go_NewColumn = (GameObject)Instantiate(oj_Column, tf_Obstacles);
+                int it_RandomZPos = Random.Range(0, 3);
+                go_NewColumn.transform.localPosition = new Vector3(i * 17, 0, Params.fl_ZPosList[it_RandomZPos] - 0.3f);
+                go_NewColumn.GetComponent<SpriteRenderer>().sortingLayerName = "Line" + it_RandomZPos;
+                go_NewColumn.GetComponent<SpriteRenderer>().sortingOrder = 500;
             }
 
             fl_CameraFinishXPos = stageData.it_MapCount * 20 - 3.5f;

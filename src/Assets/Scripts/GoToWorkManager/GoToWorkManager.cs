@@ -173,7 +173,7 @@ public partial class GoToWorkManager : MonoBehaviour {
 			tx_BonusMoney.text = "BONUS " + Util.getUnitNumber(stageData.lg_Money * it_MoneyCount / 100) + "만원";
 		});
 		userControl.setLineIndicator(oj_LineIndicator, tf_LineIndicators);
-		if (stageData.it_GameSort == 3) {
+		if (stageData.it_GameSort == (int)Params.GameSort.AngelCom) {
 			userControl.SetOnChangeChr(() => {
 				if (stageData.it_ChrOrder < stageData.it_ChrOrderList.Length) {
 					ChangeIconList();

@@ -360,7 +360,7 @@ public class EnermyControl : MonoBehaviour {
                     break;
                 case Params.MoveSort.Skill9_0: // 열번째 스킬은 나태의 마력폭발
                     unitState = Params.UnitState.Skill;
-                    setSkillSpeed(3);
+                    setSkillSpeed((int)Params.SkillSpeed.NotStrongRunSpeed);
                     break;
                 case Params.MoveSort.Skill9_1:
                     unitState = Params.UnitState.Normal;
