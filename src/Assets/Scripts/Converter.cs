@@ -7,13 +7,11 @@ public class Converter {
 	}
 
 	public static byte[] getByteArray (string st_Data) {
-		byte[] bt_ByteArray = System.Text.Encoding.UTF8.GetBytes (st_Data);
-		return bt_ByteArray;
+		return System.Text.Encoding.UTF8.GetBytes (st_Data);
 	}
 
 	public static string getString (byte[] bt_ByteArray) {
-		string st_Data = System.Text.Encoding.UTF8.GetString (bt_ByteArray);
-		return st_Data;
+		return System.Text.Encoding.UTF8.GetString (bt_ByteArray);
 	}
 
 	public static int ByteArrayToInt(byte[] bt_ByteArray){

@@ -407,9 +407,9 @@ public class MainManager : MonoBehaviour {
         it_NotifFriendNum = (saveData.getNotifData().st_NotifComCooperationReqList == string.Empty ? 0 : 1) + (saveData.getNotifData().st_NotifFriendReqList == string.Empty ? 0 : 1)
             + (saveData.getNotifData().st_NotifFriendList == string.Empty ? 0 : 1);
         it_NotifFatigueRecoveryNum = saveData.getNotifData().it_NotifFatigueRecoveryCount;
-        DateTime dt_ThisMonday = Util.NowTime().DayOfWeek < DayOfWeek.Wednesday || (Util.NowTime().DayOfWeek == DayOfWeek.Wednesday && Util.NowTime().Hour < 4)
+        DateTime dt_LastRankingReset = Util.NowTime().DayOfWeek < DayOfWeek.Wednesday || (Util.NowTime().DayOfWeek == DayOfWeek.Wednesday && Util.NowTime().Hour < 4)
             ? Util.NowTime().Date.AddDays(3 - (int)Util.NowTime().DayOfWeek - 7).AddHours(4) : Util.NowTime().Date.AddDays(3 - (int)Util.NowTime().DayOfWeek).AddHours(4);
-        it_NotifRankingNum = Util.getParsedDate(saveData.getNotifData().dt_NotifRankingReward) < dt_ThisMonday ? 1 : 0;
+        it_NotifRankingNum = Util.getParsedDate(saveData.getNotifData().dt_NotifRankingReward) < dt_LastRankingReset ? 1 : 0;
         it_NotifPrepareToGo = saveData.getNotifData().st_NotifComFullIdxList == string.Empty ? 0 : saveData.getNotifData().st_NotifComFullIdxList.Split(',').Length;
 
         setNotifNum(go_NotifProfile, it_NotifProfileNum);
@@ -853,166 +853,166 @@ public class MainManager : MonoBehaviour {
         go_Story.SetActive(true);
         for(int i = 0; i < go_Story.transform.GetChild(2).GetChild(0).GetChild(0).childCount; i++) {
             if (i < 41) {
-                int dif = go_Story.transform.GetChild(2).GetChild(0).GetChild(0).childCount - 1;
+                int it_LastStoryIdx = go_Story.transform.GetChild(2).GetChild(0).GetChild(0).childCount - 1;
                 if (saveData.getUserDevilkingData().it_UserDevilkingRank == 0 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 1;
+                    it_LastStoryIdx = 1;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 2;
+                    it_LastStoryIdx = 2;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
-                    dif = 3;
+                    it_LastStoryIdx = 3;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
-                    dif = 4;
+                    it_LastStoryIdx = 4;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 1 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
-                    dif = 5;
+                    it_LastStoryIdx = 5;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 6;
+                    it_LastStoryIdx = 6;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
-                    dif = 8;
+                    it_LastStoryIdx = 8;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
-                    dif = 9;
+                    it_LastStoryIdx = 9;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
-                    dif = 10;
+                    it_LastStoryIdx = 10;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 400) {
-                    dif = 10;
+                    it_LastStoryIdx = 10;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
-                    dif = 11;
+                    it_LastStoryIdx = 11;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
-                    dif = 14;
+                    it_LastStoryIdx = 14;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 2 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
-                    dif = 17;
+                    it_LastStoryIdx = 17;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 18;
+                    it_LastStoryIdx = 18;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
-                    dif = 19;
+                    it_LastStoryIdx = 19;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
-                    dif = 20;
+                    it_LastStoryIdx = 20;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
-                    dif = 21;
+                    it_LastStoryIdx = 21;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 400) {
-                    dif = 21;
+                    it_LastStoryIdx = 21;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
-                    dif = 22;
+                    it_LastStoryIdx = 22;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
-                    dif = 23;
+                    it_LastStoryIdx = 23;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 3 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
-                    dif = 24;
+                    it_LastStoryIdx = 24;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 24;
+                    it_LastStoryIdx = 24;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
-                    dif = 26;
+                    it_LastStoryIdx = 26;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
-                    dif = 28;
+                    it_LastStoryIdx = 28;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
-                    dif = 29;
+                    it_LastStoryIdx = 29;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 400) {
-                    dif = 29;
+                    it_LastStoryIdx = 29;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
-                    dif = 30;
+                    it_LastStoryIdx = 30;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
-                    dif = 31;
+                    it_LastStoryIdx = 31;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 4 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
-                    dif = 32;
+                    it_LastStoryIdx = 32;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 0) {
-                    dif = 33;
+                    it_LastStoryIdx = 33;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 100) {
-                    dif = 34;
+                    it_LastStoryIdx = 34;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 200) {
-                    dif = 35;
+                    it_LastStoryIdx = 35;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 300) {
-                    dif = 36;
+                    it_LastStoryIdx = 36;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 400) {
-                    dif = 36;
+                    it_LastStoryIdx = 36;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 500) {
-                    dif = 37;
+                    it_LastStoryIdx = 37;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 600) {
-                    dif = 38;
+                    it_LastStoryIdx = 38;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 700) {
-                    dif = 39;
+                    it_LastStoryIdx = 39;
                 } else if (saveData.getUserDevilkingData().it_UserDevilkingRank == 5 && saveData.getUserDevilkingData().it_UserDevilkingEXE == 800) {
-                    dif = 40;
+                    it_LastStoryIdx = 40;
                 }
-                go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i).GetChild(1).GetComponent<Button>().interactable = (i <= dif);
+                go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i).GetChild(1).GetComponent<Button>().interactable = (i <= it_LastStoryIdx);
             } else if (i < 61) {
-                int dif = 0;
+                int it_LastStoryIdx = 0;
                 if(i < 43 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Dracula)) {
-                    dif = 40;
+                    it_LastStoryIdx = 40;
                     if(saveData.getUserChrDataByChrIdx(Params.ChrSort.Dracula).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Dracula).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Dracula).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 46 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.HumanFriend)) {
-                    dif = 42;
+                    it_LastStoryIdx = 42;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.HumanFriend).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.HumanFriend).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.HumanFriend).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 49 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Zombie)) {
-                    dif = 45;
+                    it_LastStoryIdx = 45;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Zombie).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Zombie).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Zombie).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 52 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Butler)) {
-                    dif = 48;
+                    it_LastStoryIdx = 48;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Butler).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Butler).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Butler).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 55 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Domperignon)) {
-                    dif = 51;
+                    it_LastStoryIdx = 51;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Domperignon).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Domperignon).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Domperignon).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 58 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Dragon)) {
-                    dif = 54;
+                    it_LastStoryIdx = 54;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Dragon).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Dragon).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Dragon).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 } else if (i < 61 && saveData.hasUserChrDataByChrIdx(Params.ChrSort.Asmodeus)) {
-                    dif = 57;
+                    it_LastStoryIdx = 57;
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Asmodeus).it_UserChrActive1 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Asmodeus).it_UserChrActive2 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                     if (saveData.getUserChrDataByChrIdx(Params.ChrSort.Asmodeus).it_UserChrActive3 == 1) {
-                        dif++;
+                        it_LastStoryIdx++;
                     }
                 }
-                go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i).GetChild(1).GetComponent<Button>().interactable = (i <= dif);
+                go_Story.transform.GetChild(2).GetChild(0).GetChild(0).GetChild(i).GetChild(1).GetComponent<Button>().interactable = (i <= it_LastStoryIdx);
             } else {
                 bool bl_Interactable = false;
                 if(i == 61 && saveData.isExistSkin(-1, 10)) {
@@ -1373,11 +1373,11 @@ public class MainManager : MonoBehaviour {
                 saveData.getUserData().dt_UserFatigueTime = (string)jo_Result["Data"]["dt_UserFatigueTime"];
                 StageData stageData = new StageData();
                 stageData.it_UserChrIdx = (int)jo_Result["Data"]["it_UserChrIdx"];
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("jo_CatchUserChrData", out JToken jt_Res)) {
-                    saveData.addUserChrData(jt_Res.ToString());
-                    stageData.it_CatchUserChrIdx = (int)jt_Res["it_UserChrIdx"];
-                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("it_CatchUserChrIdx", out JToken jt_Res2)) {
-                    stageData.it_CatchUserChrIdx = (int)jt_Res2;
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("jo_CatchUserChrData", out JToken jt_CatchUserChrData)) {
+                    saveData.addUserChrData(jt_CatchUserChrData.ToString());
+                    stageData.it_CatchUserChrIdx = (int)jt_CatchUserChrData["it_UserChrIdx"];
+                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("it_CatchUserChrIdx", out JToken jt_CatchUserChrIdx)) {
+                    stageData.it_CatchUserChrIdx = (int)jt_CatchUserChrIdx;
                 }
                 stageData.st_SecretKey = jo_Result["Data"]["st_SecretKey"].ToString();
                 stageData.lg_Money = (long)jo_Result["Data"]["lg_Money"];
@@ -1418,7 +1418,7 @@ public class MainManager : MonoBehaviour {
         } else if (st_Url == "DailyMission") {
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK) {
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("dt_UserDailyMissionTime", out JToken jt_Res)) {
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("dt_UserDailyMissionTime", out JToken jt_UserDailyMissionTime)) {
                     saveData.getUserData().it_UserDailyMissionRun = (int)jo_Result["Data"]["it_UserDailyMissionRun"];
                     saveData.getUserData().it_UserDailyMissionCombo = (int)jo_Result["Data"]["it_UserDailyMissionCombo"];
                     saveData.getUserData().it_UserDailyMissionPVE = (int)jo_Result["Data"]["it_UserDailyMissionPVE"];
@@ -1428,24 +1428,24 @@ public class MainManager : MonoBehaviour {
                     saveData.getUserData().dt_UserDailyMissionTime = (string)jo_Result["Data"]["dt_UserDailyMissionTime"];
                 }
                 saveData.getUserData().it_UserDailyMissionIdx = (int)jo_Result["Data"]["it_UserDailyMissionIdx"];
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("lg_UserMoney", out JToken jt_Res2)) {
-                    saveData.getUserData().lg_UserMoney = (long)jt_Res2;
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("lg_UserMoney", out JToken jt_UserMoney)) {
+                    saveData.getUserData().lg_UserMoney = (long)jt_UserMoney;
                     tx_Money.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
                     tx_MoneyShadow.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
                 }
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserPVETicket", out JToken jt_Res3)) {
-                    saveData.getUserData().it_UserPVETicket = (int)jt_Res3;
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserPVETicket", out JToken jt_UserPVETicket)) {
+                    saveData.getUserData().it_UserPVETicket = (int)jt_UserPVETicket;
                 }
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserSkinPiece", out JToken jt_Res4)) {
-                    saveData.getUserData().it_UserSkinPiece = (int)jt_Res4;
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserSkinPiece", out JToken jt_UserSkinPiece)) {
+                    saveData.getUserData().it_UserSkinPiece = (int)jt_UserSkinPiece;
                 }
                 audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "일일 미션", "미션 아이템을 모두 받았습니다!", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "일일 미션", "미션 아이템을 모두 받았습니다!", "확인");
                 setDailyMission();
             } else if (jo_Result["Header"]["Code"].ToString() == WWWHelper.LACK) {
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "부족", "달성도가 부족합니다", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "부족", "달성도가 부족합니다", "확인");
             }
         } else if (st_Url == "EventList") {
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
@@ -1458,32 +1458,32 @@ public class MainManager : MonoBehaviour {
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK) {
                 JObject jo_ResultData = (JObject)jo_Result["Data"];
-                if (jo_ResultData.TryGetValue("lg_UserMoney", out JToken jt_Res1)) {
-                    SaveData.Instance().getUserData().lg_UserMoney = (long)jt_Res1;
+                if (jo_ResultData.TryGetValue("lg_UserMoney", out JToken jt_UserMoney)) {
+                    SaveData.Instance().getUserData().lg_UserMoney = (long)jt_UserMoney;
                 }
-                if (jo_ResultData.TryGetValue("it_UserDevilGold", out JToken jt_Res2)) {
-                    SaveData.Instance().getUserData().it_UserDevilGold = (int)jt_Res2;
+                if (jo_ResultData.TryGetValue("it_UserDevilGold", out JToken jt_UserDevilGold)) {
+                    SaveData.Instance().getUserData().it_UserDevilGold = (int)jt_UserDevilGold;
                 }
-                if (jo_ResultData.TryGetValue("it_UserSkinPiece", out JToken jt_Res3)) {
-                    SaveData.Instance().getUserData().it_UserSkinPiece = (int)jt_Res3;
+                if (jo_ResultData.TryGetValue("it_UserSkinPiece", out JToken jt_UserSkinPiece)) {
+                    SaveData.Instance().getUserData().it_UserSkinPiece = (int)jt_UserSkinPiece;
                 }
-                if (jo_ResultData.TryGetValue("it_UserPVETicket", out JToken jt_Res4)) {
-                    SaveData.Instance().getUserData().it_UserPVETicket = (int)jt_Res4;
+                if (jo_ResultData.TryGetValue("it_UserPVETicket", out JToken jt_UserPVETicket)) {
+                    SaveData.Instance().getUserData().it_UserPVETicket = (int)jt_UserPVETicket;
                 }
-                if (jo_ResultData.TryGetValue("ja_UserShopList", out JToken jt_Res5)) {
-                    JArray ja_UserShopList = (JArray)jt_Res5;
+                if (jo_ResultData.TryGetValue("ja_UserShopList", out JToken jt_UserShopList)) {
+                    JArray ja_UserShopList = (JArray)jt_UserShopList;
                     for (int i = 0; i < ja_UserShopList.Count; i++) {
                         SaveData.Instance().setUserShopCount((Params.ShopSort)(int)ja_UserShopList[i]["it_ShopIdx"], (int)ja_UserShopList[i]["it_ShopCount"]);
                     }
                 }
-                if(((JObject)jo_Result["Data"]).TryGetValue("dt_UserADFreeFinishTime", out JToken jt_Res6)) {
-                    saveData.getUserData().dt_UserADFreeFinishTime = (string)jt_Res6;
+                if(((JObject)jo_Result["Data"]).TryGetValue("dt_UserADFreeFinishTime", out JToken jt_UserADFreeFinishTime)) {
+                    saveData.getUserData().dt_UserADFreeFinishTime = (string)jt_UserADFreeFinishTime;
                 }
-                if (jo_ResultData.TryGetValue("ja_UserMaterialList", out JToken jt_Res7)) {
-                    SaveData.Instance().setMaterialList(jt_Res7.ToString());
+                if (jo_ResultData.TryGetValue("ja_UserMaterialList", out JToken jt_UserMaterialList)) {
+                    SaveData.Instance().setMaterialList(jt_UserMaterialList.ToString());
                 }
-                if (jo_ResultData.TryGetValue("ja_WeaponList", out JToken jt_Res8)) {
-                    SaveData.Instance().setWeaponList(jt_Res8.ToString());
+                if (jo_ResultData.TryGetValue("ja_WeaponList", out JToken jt_WeaponList)) {
+                    SaveData.Instance().setWeaponList(jt_WeaponList.ToString());
                     SaveData.Instance().getNotifData().st_NotifWeaponList = (string)jo_Result["Data"]["st_NotifWeaponList"];
                 }
                 saveData.setEventList(jo_Result["Data"]["ja_EventList"].ToString());
@@ -1494,35 +1494,35 @@ public class MainManager : MonoBehaviour {
                 tx_DevilGold.text = "x " + Util.getUnitNumber(saveData.getUserData().it_UserDevilGold);
                 tx_FatigueRecovery.text = "x " + saveData.getUserShopCount(Params.ShopSort.FatigueRecovery);
                 audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "이벤트", "이벤트 아이템을 모두 받았습니다!", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "이벤트", "이벤트 아이템을 모두 받았습니다!", "확인");
             }
         } else if(st_Url == "RuleTheWorldBoost") {
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK) {
                 saveData.getUserData().dt_RuleTheWorldBuffTime = jo_Result["Data"]["dt_RuleTheWorldBuffTime"].ToString();
                 audioControl.SubPlayEffectSound(Params.AudioClip.ItemGet);
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "모든 마왕들에게 알림을 보냈습니다!\r\n지금 부터 1시간동안\r\n정복자 버프가 적용됩니다!", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "모든 마왕들에게 알림을 보냈습니다!\r\n지금 부터 1시간동안\r\n정복자 버프가 적용됩니다!", "확인");
             } else if(jo_Result["Header"]["Code"].ToString() == WWWHelper.ALREADY) {
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "아직 사용 시간이 아닙니다", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "아직 사용 시간이 아닙니다", "확인");
             } else if (jo_Result["Header"]["Code"].ToString() == WWWHelper.ERROR) {
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "지난주 정복자가 아니세요", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "정복자 버프", "지난주 정복자가 아니세요", "확인");
             }
             RuleTheWorldBuffTimeChange();
         } else if(st_Url == "SignOut") {
             JObject jo_Result = JObject.Parse(unityWebRequest.downloadHandler.text);
             if (jo_Result["Header"]["Code"].ToString() == WWWHelper.OK) {
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "게임 탈퇴", "게임을 즐겨주셔서 감사합니다!\r\n다음에 또 뵈어요!", "확인");
-                go_Dialog.GetComponent<PopupControl>().setOnClickAction(() => {
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "게임 탈퇴", "게임을 즐겨주셔서 감사합니다!\r\n다음에 또 뵈어요!", "확인");
+                go_Popup.GetComponent<PopupControl>().setOnClickAction(() => {
                     Application.Quit();
                 });
             } else if (jo_Result["Header"]["Code"].ToString() == WWWHelper.FAIL) {
-                GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
-                go_Dialog.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "게임 탈퇴", "마왕 이름이 잘못되었습니다", "확인");
+                GameObject go_Popup = Instantiate(Resources.Load("Prefabs/UIs/Popup")) as GameObject;
+                go_Popup.GetComponent<PopupControl>().setData(PopupControl.Mode.NoClose, GameObject.Find("UI").transform, "게임 탈퇴", "마왕 이름이 잘못되었습니다", "확인");
             }
         } else if(st_Url == "CardSelect") {
             bl_CardSelect = false;
@@ -1537,19 +1537,19 @@ public class MainManager : MonoBehaviour {
                     go_DailyCard.transform.GetChild(7).GetChild(1).gameObject.SetActive(false);
                     go_DailyCard.transform.GetChild(7).GetChild(0).gameObject.SetActive(true);
                 }
-                if (jo_Result["Data"].Value<JObject>().TryGetValue("lg_UserMoney", out JToken jt_Res)) {
-                    saveData.getUserData().lg_UserMoney = (long)jt_Res;
+                if (jo_Result["Data"].Value<JObject>().TryGetValue("lg_UserMoney", out JToken jt_UserMoney)) {
+                    saveData.getUserData().lg_UserMoney = (long)jt_UserMoney;
                     tx_Money.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
                     tx_MoneyShadow.text = Util.getUnitNumber(saveData.getUserData().lg_UserMoney) + "만";
-                } else if(jo_Result["Data"].Value<JObject>().TryGetValue("it_UserDevilGold", out JToken jt_Res2)) {
-                    saveData.getUserData().it_UserDevilGold = (int)jt_Res2;
+                } else if(jo_Result["Data"].Value<JObject>().TryGetValue("it_UserDevilGold", out JToken jt_UserDevilGold)) {
+                    saveData.getUserData().it_UserDevilGold = (int)jt_UserDevilGold;
                     tx_DevilGold.text = "x " + Util.getUnitNumber(saveData.getUserData().it_UserDevilGold);
-                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserSkinPiece", out JToken jt_Res3)) {
-                    saveData.getUserData().it_UserSkinPiece = (int)jt_Res3;
-                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("ja_UserMaterialList", out JToken jt_Res4)) {
-                    saveData.setMaterialList(jt_Res4.ToString());
-                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("ja_WeaponList", out JToken jt_Res5)) {
-                    saveData.setWeaponList(jt_Res5.ToString());
+                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("it_UserSkinPiece", out JToken jt_UserSkinPiece)) {
+                    saveData.getUserData().it_UserSkinPiece = (int)jt_UserSkinPiece;
+                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("ja_UserMaterialList", out JToken jt_UserMaterialList)) {
+                    saveData.setMaterialList(jt_UserMaterialList.ToString());
+                } else if (jo_Result["Data"].Value<JObject>().TryGetValue("ja_WeaponList", out JToken jt_WeaponList)) {
+                    saveData.setWeaponList(jt_WeaponList.ToString());
                     saveData.getNotifData().st_NotifWeaponList += (saveData.getNotifData().st_NotifWeaponList == string.Empty ? "" + (int)jo_Result["Data"]["it_NewWeaponIdx"] : "," + (int)jo_Result["Data"]["it_NewWeaponIdx"]);
                 }
                 setNotif();

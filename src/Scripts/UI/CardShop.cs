@@ -47,8 +47,7 @@ public class CardControl : MonoBehaviour
             GameObject go = GameObject.Find("Audio(Clone)");
             if (go != null)
             {
-                AudioControl as_audio = go.GetComponent<AudioControl>();
-                as_audio.SubPlayEffectSound(Params.AudioClip.ItemGet);
+                go.GetComponent<AudioControl>().SubPlayEffectSound(Params.AudioClip.ItemGet);
             }
         }
         if (userCardData == null)

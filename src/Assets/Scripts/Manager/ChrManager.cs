@@ -214,9 +214,9 @@ public partial class ChrManager : MonoBehaviour
                 tx_BuffCount.text = userChrData.it_UserChrBuffCount + string.Empty;
 
                 TimeSpan time = Util.NowTime() - Util.getParsedDate(userChrData.dt_UserChrRefreshTime);
-                int plusEx = (int) (time.TotalMilliseconds / 10800000d) * 100;
+                int it_DownExe = (int) (time.TotalMilliseconds / 10800000d) * 100;
                 int level = userChrData.it_UserChrLevel;
-                int exe = userChrData.it_UserChrExe - plusEx;
+                int exe = userChrData.it_UserChrExe - it_DownExe;
                 if (exe < 0)
                 {
                     if (level == 1 || level == 4 || level == 8)
@@ -255,16 +255,16 @@ public partial class ChrManager : MonoBehaviour
                 }
                 else
                 {
-                    var t = Util.getParsedDate(userChrData.dt_UserChrRefreshTime).AddMilliseconds(
+                    var dt_NextExeDown = Util.getParsedDate(userChrData.dt_UserChrRefreshTime).AddMilliseconds(
                         ((long) (time.TotalMilliseconds / 10800000d) + 1L) * 10800000L);
                     if (exe != 0)
                     {
-                        tx_Exe.text = Util.getRemainTime(t) + " 후 경험치 " +
+                        tx_Exe.text = Util.getRemainTime(dt_NextExeDown) + " 후 경험치 " +
                                       Util.getFloatNumber(100f / (level * 4f), 1) + "% 감소";
                     }
                     else
                     {
-                        tx_Exe.text = Util.getRemainTime(t) + " 후 경험치 " +
+                        tx_Exe.text = Util.getRemainTime(dt_NextExeDown) + " 후 경험치 " +
                                       Util.getFloatNumber(100f / ((level - 1) * 4f), 1) + "% 감소";
                     }
                 }
@@ -417,8 +417,8 @@ public partial class ChrManager : MonoBehaviour
 
                 if (PlayerPrefs.HasKey("ChrBuff"))
                 {
-                    GameObject g_DialogObject = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
-                    g_DialogObject.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.Dracula, true, 4,
+                    GameObject go_Dialog = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
+                    go_Dialog.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.Dracula, true, 4,
                         null);
 
                     PlayerPrefs.DeleteKey("ChrBuff");
