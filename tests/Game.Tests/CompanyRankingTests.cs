@@ -199,6 +199,23 @@ public class CompanyRankingTests
     }
 
     [Fact]
+    public void TheWorkerPickedWhileTooTiredGoesToWorkFromTheGoToWorkButtonInTheChosenMode()
+    {
+        PrepareToWorkManager prepareToWorkManager = OpenTired<PrepareToWorkManager>("PrepareToWork", 95);
+        prepareToWorkManager.OnClickModeChange();
+        prepareToWorkManager.OnClickCom();
+        prepareToWorkManager.OnClickChrSelect(1);
+        TestSetup.Confirm("피로 최대치");
+        prepareToWorkManager.OnClickFatigueRecovery();
+        TestSetup.Reply("FatigueRecovery", () => TestSetup.Confirm("피로 회복제 사용"));
+
+        TestSetup.Reply("GoToWork", () => prepareToWorkManager.OnClickGoToWork(0));
+        StageData stageData = HandedStageData();
+        Assert.Equal(101, stageData.it_UserChrIdx); // 드라큘라, the company's first worker
+        Assert.Equal((int)Params.GameSort.Boss, stageData.it_GameSort);
+    }
+
+    [Fact]
     public void AnEmployeeGoesToWorkAtDomperignonsCompanyForHisRanksPay()
     {
         PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () =>
@@ -213,6 +230,22 @@ public class CompanyRankingTests
         StageData stageData = HandedStageData();
         Assert.Equal("sample-secret-key", stageData.st_SecretKey);
         Assert.Equal(-1, stageData.it_ComIdx);
+    }
+
+    [Fact]
+    public void AnEmployeeInTheHardModeGoesToTheBossStageAtDomperignonsCompany()
+    {
+        PrepareToWorkManager prepareToWorkManager = TestSetup.Open<PrepareToWorkManager>("PrepareToWork", () =>
+        {
+            SaveData.Instance().getUserDevilkingData().it_UserDevilkingRank = 2;
+            SaveData.Instance().getComDataByComPos(0).it_ComSort = -1;
+        });
+        prepareToWorkManager.OnClickModeChange();
+        Assert.True(TestSetup.Shows("tf_ComList0/Child5/Child0: 7,500 만원"));
+
+        TestSetup.Reply("GoToWorkNPC", () => prepareToWorkManager.OnClickGoToWork(0));
+        StageData stageData = HandedStageData();
+        Assert.Equal((int)Params.GameSort.Boss, stageData.it_GameSort);
     }
 
     [Fact]

@@ -1021,6 +1021,7 @@ public class PrepareToWorkManager : MonoBehaviour
     public void OnClickChrSelect(int it_ChrPos)
     {
         this.it_ChrPos = it_ChrPos;
+        ht_SelectedChr[it_ComPos] = it_ChrPos;
         if (it_UserFatigue > 90)
         {
             audioControl.PlayButtonClick();
@@ -1089,11 +1090,12 @@ public class PrepareToWorkManager : MonoBehaviour
         audioControl.PlayButtonClick();
         if (it_UserFatigue <= 90)
         {
+            WWWForm wWWForm = new WWWForm();
+            wWWForm.AddField("it_HardMode", PlayerPrefs.GetInt("it_Mode"));
             if (saveData.getUserDevilkingData().it_UserDevilkingRank == -1)
             {
                 if (ht_SelectedChr.ContainsKey(it_ComPos))
                 {
-                    WWWForm wWWForm = new WWWForm();
                     wWWForm.AddField("it_ComIdx", saveData.getComDataByComPos(it_ComPos).it_ComIdx);
                     wWWForm.AddField("it_ComChr", (int)ht_SelectedChr[it_ComPos]);
                     wWWForm.AddField("it_StageLevel", it_StageLevel);
@@ -1112,12 +1114,12 @@ public class PrepareToWorkManager : MonoBehaviour
                 GameObject obj = Instantiate(Resources.Load("Prefabs/UIs/Dialog")) as GameObject;
                 obj.GetComponent<DialogControl>().SetData(DialogControl.DialogSort.State5, true, () =>
                 {
-                    wwwHelper.post("GoToWorkNPC", null, true, null);
+                    wwwHelper.post("GoToWorkNPC", null, true, wWWForm);
                 });
             }
             else
             {
-                wwwHelper.post("GoToWorkNPC", null, true, null);
+                wwwHelper.post("GoToWorkNPC", null, true, wWWForm);
             }
         }
         else

@@ -218,8 +218,8 @@ public partial class GoToWorkManager : MonoBehaviour {
 							OnClickMoveDown();
 						}
 					}
+					break;
 				}
-				break;
 			}
 		} else if (Input.GetMouseButtonDown(0)) {
 			Vector2 v2_TouchPos = (Vector2)Camera.main.ScreenToViewportPoint(Input.mousePosition);
